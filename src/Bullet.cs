@@ -7,6 +7,10 @@ using System.Collections.Generic;
 /// </summary>
 public class Bullet : MonoBehaviour {
 
+    // Keys of a curve beam's CurveRenderer curve: 0 is the root.
+    public const int POINT_MIDDLE = 1;
+    public const int POINT_TAIL = 2;
+
     public string trailName;
     public string hitName;
 

@@ -4,6 +4,11 @@ using UnityEngine;
 public class Enemy : MonoBehaviour {
 	public const byte AC_WAIT = 0;
 	public const byte AC_PATH = 1;
+	// Boss types of the first stages, in stage order (rankData's last row of each stage).
+	public const int TYPE_BOSS_BAT = 30;
+	public const int TYPE_BOSS_LIZZARD = 31;
+	public const int TYPE_BOSS_FLY = 32;
+	public const int TYPE_BOSS_BULLY = 33;
 
 	private const int SHOW = 1;
 	private const int HIDE = 2;

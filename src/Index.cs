@@ -147,6 +147,14 @@ public class Index
 		return focus == index;
 	}
 
+	/// <summary>
+	/// Whether a focus is set: a timer-only index starts with focus -1, and focus 0 clears it.
+	/// </summary>
+	public bool IsFocus ()
+	{
+		return focus != 0;
+	}
+
 	public void Feel ()
 	{
 		time = 0;

@@ -87,7 +87,7 @@ public class MainScript :GameContraler
 	
 	void Start()		 
 	{
-		if(Scene.IsState(Scene.STAGE_PLAYING)){
+		if(Scene.IsState(Scene.ST_PLAY)){
 			InitRank();
 			InitCamera();
 		}
@@ -100,7 +100,7 @@ public class MainScript :GameContraler
 
 	void Update()
 	{switch(Scene.state)
-	 {case Scene.STAGE_PLAYING:
+	 {case Scene.ST_PLAY:
 	  case Scene.MANUAL_PLAYING:
 			ContralGame();
 	  		break;
@@ -108,7 +108,7 @@ public class MainScript :GameContraler
 	}
 	void FixedUpdate()	
 	{
-		if(Scene.IsState(Scene.STAGE_PLAYING))
+		if(Scene.IsState(Scene.ST_PLAY))
 		{UpdateEnemy();
 		}
 
@@ -162,7 +162,7 @@ public class MainScript :GameContraler
 			Player.GetPower(Player.planeType, Player.wingType) < Rank.POWER[gameRank]
 		)
 			{SetGameSpeed(GS_PAUSE);
-			 UI		.ShowTip((byte)UI.Tips.YouPowerNotEnough);
+			 UI		.ShowTip(UI.TIP_LESSPOWER);
 			 return false;
 			}
 			return true;
@@ -177,7 +177,7 @@ public class MainScript :GameContraler
 			enemys.DestoryBranchs(true);
 		}
 		void PreheatItem()
-		{Destroy(Item.AddItem(Item.TYPE_BOX_6GIFTS, preheatPoint));
+		{Destroy(Item.AddItem(Item.CAPSULE, preheatPoint));
 		}
 		void PreheatEffect()
 		{foreach (byte key in Effect.keys)
@@ -208,7 +208,7 @@ public class MainScript :GameContraler
 			{money					-= price;
 			planeUnlock[planeId]	 = 1;
 			Record.Save();
-			UI.ShowTip((byte)UI.Tips.A9_Buy_OK, 0.5F);
+			UI.ShowTip(UI.TIP_PAY_SUCCESS, 0.5F);
 			return true;
 			}
 			UI.ShowPayGoldTip(price - money, 0.5F);
@@ -220,7 +220,7 @@ public class MainScript :GameContraler
 			{money							-= price;
 			WingPlane.UNLOCKS[wingId]	 = true;
 			Record.Save();
-			UI.ShowTip((byte)UI.Tips.A9_Buy_OK, 0.5F);
+			UI.ShowTip(UI.TIP_PAY_SUCCESS, 0.5F);
 			return true;
 			}
 			UI.ShowPayGoldTip(price - money, 0.5F);
@@ -480,7 +480,7 @@ public class MainScript :GameContraler
 		}
 		void RunRankEnd()
 		{if(rankEnd == null){return;}
-		 if(rankEnd.IsEnd() && Scene.IsState(Scene.STAGE_PLAYING))
+		 if(rankEnd.IsEnd() && Scene.IsState(Scene.ST_PLAY))
 		 {role.LeaveStage();rankEnd = null;
 		  return;
 		 }
@@ -488,7 +488,7 @@ public class MainScript :GameContraler
 		}
 		public bool IsRankEnd()
 		{if(rankEnd == null){return false;}
-		 return rankEnd.IsEnd() && Scene.IsState(Scene.STAGE_PLAYING);
+		 return rankEnd.IsEnd() && Scene.IsState(Scene.ST_PLAY);
 		}
 		/// <summary>
 		/// Unlocks the next level only; the last level has no next level.

@@ -128,7 +128,7 @@ public class Map : MonoBehaviour
 	
 	public float GetMoveSpeed()//获取地图的移动速度
 	{
-		if(Launcher.state == LauncherState.READY)
+		if(Launcher.state == Launcher.StateEnum.Start)
 		{return 0;
 		}
       // Boss fights scroll at half the normal speed (5 versus 10 units per second).

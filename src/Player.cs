@@ -8,6 +8,8 @@ public class Player : MonoBehaviour {
 	public const byte WP_INDEX_MAX = 3;
 	public const int WP_LEVEL_MAX = 3;
 	public const int WS_LEVEL_MAX = 3;
+	public const int PLANE_RED = 0;
+	public const int PLANE_COLOR = 2;
 
 	private const string BRANCH_LASER = "Laser";
 	private const string BRANCH_CURVE = "Curve";
@@ -392,13 +394,13 @@ public class Player : MonoBehaviour {
 	private void SetWeaponType(int weaponType) {
 		this.weaponType = weaponType;
 		switch (weaponType) {
-		case Plane.Weapon.TYPE_CURVE:
+		case Plane.WT_CURVE:
 			bulletBranch = laserMng.GetBranch(BRANCH_CURVE);
 			break;
-		case Plane.Weapon.TYPE_LASER:
+		case Plane.WT_LASER:
 			bulletBranch = laserMng.GetBranch(BRANCH_LASER);
 			break;
-		case Plane.Weapon.TYPE_ROCKCURVE:
+		case Plane.WT_CURVE_ROCK:
 			bulletBranch = laserMng.GetBranch(BRANCH_CURVE_ROCK);
 			break;
 		}
@@ -406,7 +408,7 @@ public class Player : MonoBehaviour {
 
 	private void ClearWeapon() {
 		switch (weaponType) {
-		case Plane.Weapon.TYPE_LASER:
+		case Plane.WT_LASER:
 			Transform laser = laserMng.GetBranch(BRANCH_LASER);
 			for (int i = 0; i < laser.childCount; i++) {
 				var child = laser.GetChild(i);
@@ -546,21 +548,21 @@ public class Player : MonoBehaviour {
 		}
 		string weaponKey = (weaponIndex + 1) + "";
 		switch (weaponType) {
-		case Plane.Weapon.TYPE_SHOT:
+		case Plane.WT_SHOT:
 			Shot(weaponGroupsFather, isControl);
 			break;
-		case Plane.Weapon.TYPE_LASER:
+		case Plane.WT_LASER:
 			Laser(weaponGroupsFather, isControl);
 			break;
-		case Plane.Weapon.TYPE_TRAIL:
+		case Plane.WT_TRAIL:
 			Trail(weaponGroupsFather, isControl);
 			break;
-		case Plane.Weapon.TYPE_CURVE:
+		case Plane.WT_CURVE:
 			if (Curve(weaponGroupsFather, isControl)) {
 				UpdateCurveHandRocker();
 			}
 			break;
-		case Plane.Weapon.TYPE_ROCKCURVE:
+		case Plane.WT_CURVE_ROCK:
 			if (Curve(weaponGroupsFather, isControl)) {
 				AutoRockCurveMottion(1, 0.5f);
 			}	
@@ -825,7 +827,7 @@ public class Player : MonoBehaviour {
 			shotSoundOff -= Time.deltaTime;
 			return;
 		}
-		Sound.PlaySound(Sound.CLIP_SHOT);
+		Sound.PlaySound(Sound.SHOT);
 		shotSoundOff = shotSoundOffMax;
 	}
 
@@ -842,7 +844,7 @@ public class Player : MonoBehaviour {
 		GameObject last = null;
 		first = MainScript.GetActiveEnemy(true);
 		last = MainScript.GetActiveEnemy(false);
-		Sound.PlaySound(Sound.CLIP_TRAIL_SHOT);
+		Sound.PlaySound(Sound.TRAIL);
 		Transform weaponGroup;
 		Transform weapon = null;
 		GameObject bullet;
@@ -867,7 +869,7 @@ public class Player : MonoBehaviour {
 		if (!isControl) {
 			return false;
 		}
-		Sound.PlayLooper(Sound.CLIP_LASER);
+		Sound.PlayLooper(Sound.LASER);
 		Transform weaponGroup;
 		Transform weapon = null;
 		GameObject bullet;
@@ -910,7 +912,7 @@ public class Player : MonoBehaviour {
 		// Lasers use only the first weapon group.
 		Transform weaponGroup = weaponGroups.GetChild(0);
 		Transform weapon = null;
-		Sound.PlayLooper(Sound.CLIP_LASER);
+		Sound.PlayLooper(Sound.LASER);
 		GameObject bullet;
 		Laser laser;
 		string lName, lKey;
@@ -959,13 +961,13 @@ public class Player : MonoBehaviour {
 		Sound.PauseLooper();
 		Transform branch;
 		switch (weaponType) {
-		case Plane.Weapon.TYPE_LASER:
+		case Plane.WT_LASER:
 			branch = laserMng.GetBranch(BRANCH_LASER);
 			break;
-		case Plane.Weapon.TYPE_CURVE:
+		case Plane.WT_CURVE:
 			branch = laserMng.GetBranch(BRANCH_CURVE);
 			break;
-		case Plane.Weapon.TYPE_ROCKCURVE:
+		case Plane.WT_CURVE_ROCK:
 			branch = laserMng.GetBranch(BRANCH_CURVE_ROCK);
 			break;
 		default:
@@ -1049,10 +1051,10 @@ public class Player : MonoBehaviour {
 		switch (weaponType) {
 		case 7:
 			return 1.3f;
-		case Plane.Weapon.TYPE_LASER:
+		case Plane.WT_LASER:
 			return 1f + 0.2f * mainWeaponLevel;
-		case Plane.Weapon.TYPE_CURVE:
-		case Plane.Weapon.TYPE_ROCKCURVE:
+		case Plane.WT_CURVE:
+		case Plane.WT_CURVE_ROCK:
 			return 2f + 0.3f * mainWeaponLevel;
 		}
 		return 1;
@@ -1126,8 +1128,8 @@ public class Player : MonoBehaviour {
 		// The level-up effects play only when the level rises and the main script exists. A call
 		// from Start with 0 therefore shows nothing.
 		if (MainScript.me && level > weaponLevel) {
-			MainScript.effects.AddMember(Scene.EFFECT_WPUP1, transform, transform.position, transform.rotation);
-			MainScript.effects.AddMember(Scene.EFFECT_WPUP2, transform, transform.position, transform.rotation);
+			MainScript.effects.AddMember(Effect.UPER, transform, transform.position, transform.rotation);
+			MainScript.effects.AddMember(Effect.UPER_TRAIL, transform, transform.position, transform.rotation);
 		}
 		weaponLevel = level;
 		level += plane.Upgrade;
@@ -1192,7 +1194,7 @@ public class Player : MonoBehaviour {
 	}
 
 	private bool IsLaser(int weaponType) {
-		return weaponType == Plane.Weapon.TYPE_LASER || weaponType == Plane.Weapon.TYPE_CURVE || weaponType == Plane.Weapon.TYPE_ROCKCURVE;
+		return weaponType == Plane.WT_LASER || weaponType == Plane.WT_CURVE || weaponType == Plane.WT_CURVE_ROCK;
 	}
 
 	internal static float GetPower(int planeType, int wingType) {
@@ -1229,7 +1231,7 @@ public class Player : MonoBehaviour {
 
 	internal float GetAtkSpace() {
 		switch (weaponType) {
-		case Plane.Weapon.TYPE_LASER:
+		case Plane.WT_LASER:
 			return 0.2f;
 		}
 		return 0;
@@ -1360,7 +1362,7 @@ public class Player : MonoBehaviour {
 			deathClock = deathTime;
 		}
 		life.hp = -1f;
-		Sound.PlaySound(Sound.CLIP_HERO_DEAD);
+		Sound.PlaySound(Sound.BOMB);
 		MainScript.effects.AddMember("playerbomb", transform.position, transform.rotation);
 		MainScript.effects.AddMember("hurt", "Hurt", transform.position);
 		Disable(false, false, true);
@@ -1371,7 +1373,7 @@ public class Player : MonoBehaviour {
 	}
 
 	private void SetRefresh() {
-		Sound.PlaySound(Sound.CLIP_HERO_DEAD);
+		Sound.PlaySound(Sound.BOMB);
 		transform.position = deathStagePath[0];
 		Disable(false, false, true);
 	}
@@ -1495,9 +1497,9 @@ public class Player : MonoBehaviour {
 	private void LeaveStageEnd() {
 		isStage = false;
 		if (Game.IsChallengeMode) {
-			Scene.SetNextState(Scene.STATE_OP_CHALLENGE);
+			Scene.SetNextState(Scene.ST_STATISTICS);
 		} else {
-			Scene.SetNextState(Scene.STATE_OP_LENPALLY);
+			Scene.SetNextState(Scene.ST_STATISTICS);
 		}
 	}
 

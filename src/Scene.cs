@@ -36,6 +36,13 @@ public class Scene
 
 	public const byte ST_EVEMENTTIP = 17;				//不满足条件提示界面
 	public const byte ST_321GO = 18;					//321go界面
+	public const byte MANUAL_PLAYING = 19;				//手动游戏: the player steers; no screen enters it
+
+	/// <summary>
+	/// Combined weapon level (weapon level plus plane upgrade) from which the super weapon's "+"
+	/// prefabs are used: the highest one.
+	/// </summary>
+	public const int SW_LEVEL = Player.WP_LEVEL_MAX - 1 + Plane.UPGRADE_MAX;
 
 	public static AsyncOperation async = null;
 

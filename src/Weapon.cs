@@ -60,7 +60,7 @@ public class Weapon : GameScript
         // Continue on it.
         if(isTrapShooting || isGround)
         {
-            ai = GetComponentInFather<AI>();
+            ai = Tool.GetComponentInFathers<AI>(transform);
         }
 	}
 

@@ -250,6 +250,20 @@ namespace UnityEngine
 			get { return keys [index]; }
 		}
 
+		public int MoveKey (int index, Keyframe key)
+		{
+			keys [index] = key;
+			return index;
+		}
+
+		// Both tangents of the key take the slope between its neighbours.
+		public void SmoothTangents (int index, float weight)
+		{
+			Keyframe before = keys [Mathf.Max (index - 1, 0)], after = keys [Mathf.Min (index + 1, keys.Length - 1)];
+			float dt = after.time - before.time;
+			keys [index].inTangent = keys [index].outTangent = dt > 0 ? (after.value - before.value) / dt : 0;
+		}
+
 		// Hermite between the keys, clamped outside them.
 		public float Evaluate (float time)
 		{

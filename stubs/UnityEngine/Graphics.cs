@@ -207,6 +207,29 @@ namespace UnityEngine
 		}
 	}
 
+	public class LineRenderer : Renderer
+	{
+		private Vector3[] positions = new Vector3[0];
+		public float startWidth;
+		public float endWidth;
+
+		public void SetVertexCount (int count)
+		{
+			System.Array.Resize (ref positions, count);
+		}
+
+		public void SetPosition (int index, Vector3 position)
+		{
+			positions [index] = position;
+		}
+
+		public void SetWidth (float start, float end)
+		{
+			startWidth = start;
+			endWidth = end;
+		}
+	}
+
 	public class GUITexture : Behaviour
 	{
 		public Texture texture;

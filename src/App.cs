@@ -1,0 +1,8 @@
+
+/// <summary>
+/// 应用
+/// </summary>
+public class App
+{
+	public static bool pause;
+}
