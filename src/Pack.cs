@@ -21,8 +21,7 @@ public class Pack
 		FixedDB(GetPath(),packName);
 		if(File.Exists(packPath))
 		{
-			// The stream stays open for later Read and Skip calls; ClosePack must run after
-			// LoadPack has opened it, or fileStream is null.
+			// The stream stays open for later Read and Skip calls until ClosePack.
 			fileStream = File.OpenRead(packPath);
 			OpenPack();
 		}
@@ -30,7 +29,8 @@ public class Pack
 	
 	public static void ClosePack()
 	{
-		fileStream.Close();
+		if (fileStream != null)
+			fileStream.Close();
 	}
 	/// <summary>
 	/// 打开包
@@ -90,6 +90,7 @@ public class Pack
 	static void FixedDB(string appDBPath, string appDBPathName) {
 		Debug.Log("!File.Exists");
 		WWW db_path = new WWW("jar:file://" + Application.dataPath+"!/assets/"+appDBPathName);
+		while (!db_path.isDone) { }
 		Debug.Log("WriteAllBytes | "+db_path.size+" | "+Application.dataPath);
 		File.WriteAllBytes(appDBPath + appDBPathName,db_path.bytes);//直接为文件路径赋值 
 	}

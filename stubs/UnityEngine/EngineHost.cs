@@ -310,6 +310,9 @@ namespace UnityEngine
 		// inside the copied hierarchy pointing at the copies.
 		internal static Object Clone (Object original)
 		{
+			if (!original) {
+				throw new ArgumentException ("The thing you want to instantiate is null.");
+			}
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null) {
 				Object copy = (Object)typeof(object).GetMethod ("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke (original, null);
