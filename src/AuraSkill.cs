@@ -26,7 +26,7 @@ public class AuraSkill : MonoBehaviour {
 	  }
 	  fireBallStart = new Vector3(0, 0, 20);
 	  // The index starts full and counts down, so the fireballs travel from z 20 to the origin.
-	  fireBallIndex = new Index(1, 1);
+	  fireBallIndex = new Index(1f, 1f);
 	  fireBallIndex.SetLast();
 	}
 	

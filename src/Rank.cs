@@ -73,10 +73,7 @@ public class Rank
 						if(gold      >= TARGET_SCORE[id])	{count++;}
 						return count;
  }
- /// <summary>
- /// Writes under Rank plus id, a key other than the one Unlock uses.
- /// </summary>
  public void Save()
- {PlayerPrefs.SetString(key + id, unlock + "");
+ {PlayerPrefs.SetString(key + "|" + id + "|Unlock", unlock + "");
  }
 }

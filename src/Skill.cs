@@ -40,9 +40,9 @@ public class Skill:MonoBehaviour{
 	public static void SetSkill(){
 		MainScript.SetGameSpeed(1);
 		time = 5;
-		outStage = new Index(0, 1);//Camera拉近
-		castSkill = new Index(0, 4);//转屏+敌人爆
-		inStage = new Index(1, 1);//Camera拉开
+		outStage = new Index(0f, 1f);//Camera拉近
+		castSkill = new Index(0f, 4f);//转屏+敌人爆
+		inStage = new Index(1f, 1f);//Camera拉开
 	}
 	
 	void FixedUpdate(){

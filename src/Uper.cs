@@ -17,9 +17,9 @@ public class Uper : MonoBehaviour
 	
 	void Awake()
 	{
-		bottom = new Index(0, 1);
-		move = new Index(0, 1);
-		top = new Index(0, 0);
+		bottom = new Index(0f, 1f);
+		move = new Index(0f, 1f);
+		top = new Index(0f, 0f);
 		
 		// Starts half a range back, so the path is centred on where it was placed.
 		transform.Translate(range / 2 * Vector3.back);
