@@ -749,8 +749,9 @@ public class Enemy : MonoBehaviour {
 
 		switch(dropType)
 		{
-			case 0:
-			Item.AddItem((byte)0, new Vector3(transform.position.x, 
+			case Item.CAPSULE:
+			case Item.UPGRADER:
+			Item.AddItem((byte)dropType, new Vector3(transform.position.x, 
 				Player.defaultPosition.y, transform.position.z));
 			break;
 			default:
