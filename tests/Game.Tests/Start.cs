@@ -69,10 +69,11 @@ public sealed class Start : AssemblyLoadContext
 	}
 
 	/// <summary>
-	/// What the saved preferences file holds after the run, a line each.
+	/// What the saved preferences file holds after the run, a line each ("" when nothing was saved).
 	/// </summary>
 	public static string Prefs (string dataFolder)
 	{
-		return File.ReadAllText (System.IO.Path.Combine (dataFolder, "PlayerPrefs.txt"));
+		string file = System.IO.Path.Combine (dataFolder, "PlayerPrefs.txt");
+		return File.Exists (file) ? File.ReadAllText (file) : "";
 	}
 }

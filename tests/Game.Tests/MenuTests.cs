@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// The menu jobs on the "choosePlane" scene, run from the start with taps on the rects UI.cs draws.
+/// </summary>
+public class MenuTests
+{
+	// A fresh start: the daily screen closed by its X, then the menu's 5.5 s intro.
+	private static readonly string[] ToMenu = { "wait 12", "tap 628 475", "wait 12" };
+	// A later run (tutorial done): the menu's Start leads to the plane screen.
+	private static readonly string[] ToPlanes = { "wait 12", "tap 628 475", "wait 12", "tap 360 964", "wait 6" };
+
+	private static string[] Script (string[] start, params string[] then)
+	{
+		string[] all = new string[start.Length + then.Length];
+		start.CopyTo (all, 0);
+		then.CopyTo (all, start.Length);
+		return all;
+	}
+
+	// Progress saved by an earlier run: the tutorial done, and this much gold.
+	private static string LaterRun (int money, string more = "")
+	{
+		string folder = Start.NewDataFolder ();
+		File.WriteAllText (System.IO.Path.Combine (folder, "PlayerPrefs.txt"),
+			"i\tTeach.IsFirstTeaching\t1\ni\t0\t" + money + "\ni\tCourse.ChoosePlane\t2\ni\tCourse.ChooseWing\t2\n"
+			+ "i\tCourse.UpgradeFrame\t2\ni\tCourse.Wing2Rank\t2\n" + more);
+		return folder;
+	}
+
+	private static string Last (string log, string marker)
+	{
+		return log.Substring (log.LastIndexOf (marker));
+	}
+
+	[Fact]
+	public void ClaimingTheDailyRewardPaysTheStreakAndAClaimedDayGoesStraightToTheMenu ()
+	{
+		string folder = Start.NewDataFolder ();
+		File.WriteAllText (System.IO.Path.Combine (folder, "PlayerPrefs.txt"),
+			"i\tDaily|ComboDay\t1\ns\tDaily|" + DateTime.Today.AddDays (-1) + "\t500\n");
+		Start run = Start.Run (folder, "wait 12", "tap 361 879", "wait 3");
+		Assert.Equal (1000, run.Static ("MainScript", "money"));
+		string prefs = Start.Prefs (folder);
+		Assert.Contains ("i\tDaily|ComboDay\t2", prefs);
+		Assert.Contains ("s\tDaily|" + DateTime.Today + "\t1000", prefs);
+		Assert.Contains ("i\t0\t1000", prefs);
+
+		Assert.Contains ("state 1 (choosePlane)", Start.Run (folder, "wait 12", "screen").log);
+	}
+
+	[Fact]
+	public void TheDailyXClosesWithoutClaiming ()
+	{
+		string folder = Start.NewDataFolder ();
+		Start run = Start.Run (folder, Script (ToMenu, "screen"));
+		Assert.Contains ("state 1 (choosePlane)", run.log);
+		Assert.Equal (0, run.Static ("MainScript", "money"));
+		Assert.DoesNotContain ("Daily|", Start.Prefs (folder));
+	}
+
+	[Fact]
+	public void StartGoesStraightToPlayOnAFirstRunAndToThePlaneScreenLater ()
+	{
+		Assert.Contains ("state 3 (play)", Start.Run (Start.NewDataFolder (), Script (ToMenu, "tap 360 964", "wait 8", "screen")).log);
+		Assert.Contains ("state 11 (choosePlane)", Start.Run (LaterRun (0), Script (ToPlanes, "screen")).log);
+	}
+
+	[Fact]
+	public void HelpOpensAndItsBackButtonReturnsToTheMenu ()
+	{
+		Start run = Start.Run (Start.NewDataFolder (), Script (ToMenu, "tap 77 1002", "wait 2", "screen", "tap 580 1204", "wait 2", "screen"));
+		Assert.Contains ("state 9 (choosePlane)", run.log);
+		Assert.Contains ("Box [HelpInfo]", run.log);
+		Assert.Contains ("state 1 (choosePlane)", Last (run.log, "state"));
+	}
+
+	[Fact]
+	public void QuitAsksFirstCancelStaysAndConfirmEndsTheProgram ()
+	{
+		Start run = Start.Run (Start.NewDataFolder (), Script (ToMenu, "tap 642 1202", "wait 2", "screen", "tap 535 642", "wait 2", "screen"));
+		Assert.Contains ("<querentuichu>", run.log);
+		Assert.DoesNotContain ("<querentuichu>", Last (run.log, "state"));
+		Assert.DoesNotContain ("application quit", run.log);
+
+		run = Start.Run (Start.NewDataFolder (), Script (ToMenu, "tap 642 1202", "wait 2", "tap 180 642", "wait 2", "screen"));
+		Assert.Contains ("application quit", run.log);
+		Assert.DoesNotContain ("state", run.log);
+	}
+
+	[Fact]
+	public void TheSoundButtonTurnsMusicAndSoundOffAndOn ()
+	{
+		Start run = Start.Run (Start.NewDataFolder (), Script (ToMenu, "tap 77 1202", "wait 1", "screen"));
+		Assert.Contains ("Button [Closed]", run.log);
+		Assert.Equal (false, run.Static ("Sound", "openSound"));
+		Assert.Equal (false, run.Static ("Sound", "openMusic"));
+
+		run = Start.Run (Start.NewDataFolder (), Script (ToMenu, "tap 77 1202", "wait 1", "tap 77 1202", "wait 1", "screen"));
+		Assert.Contains ("Button [Opened]", run.log);
+		Assert.Equal (true, run.Static ("Sound", "openSound"));
+	}
+}
