@@ -397,7 +397,11 @@ public class UI : GameContraler {
 	private void ClickGuideButton(Course.CourseName courseName) {
 		switch (courseName) {
 			case Course.CourseName.UpgradeFrame:
-				indexs[(int)Wing_Animation_Bar].SetLastDirection(true);
+				if (MainScript.HasMoney(Player.Instance.plane.NextUpgradePrice)) {
+					indexs[(int)Wing_Animation_Bar].SetLastDirection(true);
+				} else {
+					ShowPayGoldTip(Player.Instance.plane.NextUpgradePrice - MainScript.money, 0.4f);
+				}
 				break;
 			case Course.CourseName.Wing2Rank:
 				// click the wing's next button
@@ -2478,11 +2482,8 @@ public class UI : GameContraler {
 		// left and right
 		tempRect = Element.GetRect(65, 455, 65, 107);
 		if (Button(tempRect, "", "Arrow")) {
+			// The rank group is turned through the window's change handler.
 			dragWindow.Next(-1);
-			// These arrows still turn the plane group using the plane angle; the rank group is
-			// turned only through the window's change handler.
-			float destAngle = GetIndexWithMiddle(dragWindow.Index.next, 3) * planeOffAngle;
-			iTween.RotateTo(planeGroups, Vector3.forward * destAngle, 1F);
 		}
 		tempRect = Element.GetRect(655, 455, -65, 107);
 		if (!Teach.IsTeaching)
@@ -2490,8 +2491,6 @@ public class UI : GameContraler {
 
 		if (Button(Element.GetRect(590, 455, 65, 107), "", "None")) {
 			dragWindow.Next(1);
-			float destAngle = GetIndexWithMiddle(dragWindow.Index.next, 3) * planeOffAngle;
-			iTween.RotateTo(planeGroups, Vector3.forward * destAngle, 1F);
 		}
 
 		tempRect = Element.GetRect(85 - stageInIndex.SurplusTime() * 360, 1008 + 52, 239, 112);

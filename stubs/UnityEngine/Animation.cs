@@ -170,7 +170,7 @@ namespace UnityEngine
 			}
 		}
 
-		// Advances the playing states and fires the events they pass.
+		// Advances the playing states (backward at a negative speed) and fires the events they pass.
 		internal void Tick (float deltaTime)
 		{
 			foreach (AnimationState s in states.ToArray ()) {
@@ -181,13 +181,14 @@ namespace UnityEngine
 				s.time += deltaTime * s.speed;
 				float length = s.length;
 				bool loops = s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong;
-				Fire (s, from, loops || s.time < length ? s.time : length);
+				bool forward = s.speed >= 0;
+				Fire (s, from, loops ? s.time : Mathf.Clamp (s.time, 0, length), forward);
 				if (loops && length > 0) {
-					while (s.time >= length) {
-						s.time -= length;
-						Fire (s, -1, s.time);
+					while (s.time >= length || s.time < 0) {
+						s.time += forward ? -length : length;
+						Fire (s, forward ? -1 : length + 1, s.time, forward);
 					}
-				} else if (s.time >= length && s.wrapMode != WrapMode.ClampForever) {
+				} else if ((forward ? s.time >= length : s.time <= 0) && s.wrapMode != WrapMode.ClampForever) {
 					s.enabled = false;
 					s.time = 0;
 					if (queued.Count > 0) {
@@ -199,10 +200,11 @@ namespace UnityEngine
 			}
 		}
 
-		private void Fire (AnimationState s, float from, float to)
+		private void Fire (AnimationState s, float from, float to, bool forward)
 		{
 			foreach (AnimationEvent e in s.clip.events.ToArray ()) {
-				if (e.time > from && e.time <= to && !destroyed) {
+				bool passed = forward ? e.time > from && e.time <= to || e.time == 0 && from == 0 : e.time >= to && e.time < from;
+				if (passed && !destroyed) {
 					gameObject.SendMessage (e.functionName, e, SendMessageOptions.DontRequireReceiver);
 				}
 			}
