@@ -60,8 +60,11 @@ public static class Scenes
 	private static void AddWingPositioner ()
 	{
 		GameObject wings = Make ("WingPositioner", null);
+		// Each wing type's point holds one child a wing plane, named by its prefab (Prefabs/WingPlane/<n>).
 		for (int i = 0; i < 5; i++) {
-			Make ("Wing_" + i, wings).transform.localPosition = new Vector3 ((i % 2 == 0 ? -1 : 1) * (2 + i / 2 * 2), 0, -1 - i / 2);
+			GameObject point = Make ("Wing_" + i, wings);
+			Make (i + "", point).transform.localPosition = new Vector3 (-3, 0, -1);
+			Make (i + "", point).transform.localPosition = new Vector3 (3, 0, -1);
 		}
 		Make ("SkillTarget", wings).transform.localPosition = new Vector3 (0, 0, 10);
 		wings.AddComponent<SceneObject> ();
