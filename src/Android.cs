@@ -110,7 +110,7 @@ public class Android : AndroidLinker
 			break;
 		}
 		
-		UI.ShowTip (19);
+		UI.ShowTip (UI.TIP_PAY_FAIL, 0f);
 	}
 
 	internal override void SendCancel(int msgId)

@@ -24,10 +24,10 @@ namespace UnityEngine
 			answerPaid = paid;
 		}
 
-		// The pay points that can be bought again; the one-time ones (0, 4, 5) cannot.
+		// The pay points that can be bought again; the one-time ones (0, 4) cannot.
 		private static bool IsRepeat (int id)
 		{
-			return id != 0 && id != 4 && id != 5;
+			return id != 0 && id != 4;
 		}
 
 		public void Call (string methodName, params object[] args)
