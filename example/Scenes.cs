@@ -140,7 +140,7 @@ public static class Scenes
 		Make ("Waring", textures).AddComponent<GUITexture> ().gameObject.active = false;
 
 		Make ("Boss Father", null).tag = "BossFather";
-		Make ("Map", null).AddComponent<Map> ();
+		Make ("Map", null).AddComponent<Map> ().width = 32;
 		Make ("Item", null).AddComponent<Item> ();
 		AddWingPositioner ();
 		AddUI ();

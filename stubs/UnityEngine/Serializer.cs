@@ -74,6 +74,9 @@ namespace UnityEngine
 				}
 				return copy;
 			}
+			if (value is AnimationCurve) {
+				return new AnimationCurve ((Keyframe[])((AnimationCurve)value).keys.Clone ());
+			}
 			if (value.GetType ().Namespace == "UnityEngine" || value.GetType ().IsValueType) {
 				return value;
 			}
