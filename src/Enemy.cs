@@ -483,8 +483,10 @@ public class Enemy : MonoBehaviour {
 		path = team.paths[0];
 
 		// The current tween is removed first so its oncomplete cannot call Ready in the middle of
-		// this move.
+		// this move, and a Ready already given is taken back, so a wait that ends cannot start the
+		// next path over it.
 		Destroy(GetComponent<iTween>());
+		ready = false;
 
 		if(path.point.Length > 1)
 		{
