@@ -23,10 +23,14 @@ public class EnemyChain : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Handler is subscribed to the limb's death event but has no body.
+	/// The next enemy of the chain comes out where the limb died and flies its enemy's team.
 	/// </summary>
 	private void OnLimbDead()
 	{
+		GameObject next = MainScript.enemys.AddMember(deathEventBean.PrefabName, deathEventBean.PrefabName, transform.position);
+		Enemy enemy = next.GetComponent<Enemy>();
+		enemy.team = Tool.GetComponentInFathers<Enemy>(transform).team;
+		enemy.Bring();
 	}
 
 }

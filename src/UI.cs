@@ -2504,7 +2504,7 @@ public class UI : GameContraler {
 		tempRect = Element.GetRect(396 + stageInIndex.SurplusTime() * 360, 1008 + 52, 239, 112);
 		if (Button(tempRect, "", "Button", !Teach.IsTeaching)) {
 			MainScript.gameRank = windowIndex.focus;
-			if (CanPlayRank(windowIndex.focus)) {
+			if (CanPlayRank(windowIndex.focus) && MainScript.CheckPower()) {
 				FreeChooseRank();
 				ClickChooseButton(3, false); // choose boss
 			}
