@@ -1,7 +1,9 @@
 // The start: a short console program that does the host's part and no more. It registers the
 // scenes and prefabs that the game loads, loads "sp" and runs frames as a script says:
-//   wait <s> | tap <x> <y> | drag <x1> <y1> <x2> <y2> <s> | screen | pause | resume | quit
-// Coordinates are in the 720x1280 design space with the origin at the top left.
+//   wait <s> | tap <x> <y> | drag <x1> <y1> <x2> <y2> <s> | hold <x1> <y1> <x2> <y2> <s> | release
+//   | screen | pause | resume | quit
+// Coordinates are in the 720x1280 design space with the origin at the top left. hold is a drag whose
+// finger stays down until release; taps and drags meanwhile use a second finger.
 using System;
 using System.Globalization;
 using System.IO;
@@ -9,6 +11,8 @@ using UnityEngine;
 
 public static class Program
 {
+	private static bool holding;
+
 	public static int Main (string[] args)
 	{
 		if (args.Length != 1) {
@@ -25,6 +29,7 @@ public static class Program
 		Scenes.Register ();
 		Prefabs.Register ();
 		EngineHost.Start ("sp");
+		holding = false;
 		foreach (string line in script) {
 			string[] w = line.Trim ().Split ((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0 || w [0].StartsWith ("#")) {
@@ -36,10 +41,19 @@ public static class Program
 				EngineHost.Run (Number (w [1]));
 				break;
 			case "tap":
-				Drag (Number (w [1]), Number (w [2]), Number (w [1]), Number (w [2]), 0);
+				Drag (holding ? 1 : 0, Number (w [1]), Number (w [2]), Number (w [1]), Number (w [2]), 0, true);
 				break;
 			case "drag":
-				Drag (Number (w [1]), Number (w [2]), Number (w [3]), Number (w [4]), Number (w [5]));
+				Drag (holding ? 1 : 0, Number (w [1]), Number (w [2]), Number (w [3]), Number (w [4]), Number (w [5]), true);
+				break;
+			case "hold":
+				Drag (0, Number (w [1]), Number (w [2]), Number (w [3]), Number (w [4]), Number (w [5]), false);
+				holding = true;
+				break;
+			case "release":
+				Input.Release (0);
+				EngineHost.Frame ();
+				holding = false;
 				break;
 			case "screen":
 				output.WriteLine ("state " + Scene.state + " (" + Application.loadedLevelName + ")");
@@ -80,17 +94,19 @@ public static class Program
 		return new Vector2 (x * Screen.width / 720f, (1280f - y) * Screen.height / 1280f);
 	}
 
-	private static void Drag (float x1, float y1, float x2, float y2, float seconds)
+	private static void Drag (int finger, float x1, float y1, float x2, float y2, float seconds, bool lift)
 	{
-		Input.Press (0, ToScreen (x1, y1));
+		Input.Press (finger, ToScreen (x1, y1));
 		EngineHost.Frame ();
 		int steps = Mathf.Max (1, Mathf.RoundToInt (seconds / EngineHost.FrameTime));
 		for (int i = 1; i <= steps && seconds > 0; i++) {
-			Input.Press (0, ToScreen (x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps));
+			Input.Press (finger, ToScreen (x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps));
 			EngineHost.Frame ();
 		}
-		Input.Release (0);
-		EngineHost.Frame ();
+		if (lift) {
+			Input.Release (finger);
+			EngineHost.Frame ();
+		}
 	}
 
 	// The folder that holds assets/ stands for the APK.
