@@ -20,12 +20,13 @@ public static class Prefabs
 	private static readonly int[] weaponTypes = { Plane.WT_SHOT, Plane.WT_LASER, Plane.WT_TRAIL };
 
 	// AIObject rows of the data pack the prefabs run: 2 straight ahead fast, 3 speeding up, 7 to the
-	// player (coins fly to it). The pack has no row that homes on an enemy (a move to the target
-	// with target 0 or 3), so trail shots fly straight too. Enemy bullet <n> (weapon row n shoots
-	// bullet n) runs enemyBulletAI[n]: straight, speeding up, aimed at the player (4), spinning (6).
+	// player (coins fly to it), 8 fast ahead turning towards the target the shooter gave (trail shots
+	// home on the enemies the player picks). Enemy bullet <n> (weapon row n shoots bullet n) runs
+	// enemyBulletAI[n]: straight, speeding up, aimed at the player (4), spinning (6).
 	public const int AI_SHOT = 2;
 	public const int AI_FAST = 3;
 	public const int AI_TO_TARGET = 7;
+	public const int AI_HOMING = 8;
 	private static readonly int[] enemyBulletAI = { 1, 0, 1, 3, 4, 6, 4, 2, 1, 0 };
 
 	// Weapon rows of the data pack for the player's helpers: single shots (3), pairs (4), a stream (5),
@@ -210,7 +211,10 @@ public static class Prefabs
 	// Prefabs/Enemy/<type> for every type in Data.rankData, its life row the data pack's row <type>.
 	// "Enemy" (0..9, 40..59): one life phase, a box of its own. "Elite" (10..29), "Boss" (30..39,
 	// 600) and "BossChain" (60..69, the challenge's chain) go through their life phases a limb each:
-	// limb i is on in phase i and its gun "Weapon|<i>|<i + 1>" fires then.
+	// limb i is on in phase i and its gun "Weapon|<i>|<i + 1>" fires then. A boss's first limb is a
+	// link of a chain (EnemyChain): when it dies, the next enemy, an escort, comes out where it was.
+	public const int BOSS_ESCORT = 40;
+
 	private static void RegisterEnemies ()
 	{
 		foreach (int[,] rank in Data.rankData) {
@@ -271,6 +275,9 @@ public static class Prefabs
 			limb.lifeId = type;
 			limb.activePhase = i;
 			limb.limitTime = 30;
+			if (i == 0 && Enemy.IsBoss (go.tag)) {
+				part.AddComponent<EnemyChain> ().nextEnemyName = BOSS_ESCORT + "";
+			}
 			string phases = "|" + i + (i + 1 < limbs ? "|" + (i + 1) : "");
 			Gun (Make ("Weapon" + phases, part, new Vector3 (0, 0, size / 2)), (type + i) % 10, -1);
 		}
@@ -346,7 +353,7 @@ public static class Prefabs
 			go.tag = "PlayerBullet";
 			Shape (go, new Vector3 (0.4f, 0.1f, 1.2f));
 			Box (go, new Vector3 (0.6f, 2, 1.2f), false);
-			Brain (go, type == Plane.WT_SUPER ? AI_FAST : AI_SHOT);
+			Brain (go, type == Plane.WT_SUPER ? AI_FAST : type == Plane.WT_TRAIL ? AI_HOMING : AI_SHOT);
 			break;
 		}
 		return go;
