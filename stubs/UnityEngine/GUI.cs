@@ -136,37 +136,34 @@ namespace UnityEngine
 			return image ? "<" + image.name + ">" : "";
 		}
 
-		private static bool Released (Rect rect)
+		// The first touch inside the rect (through the groups and GUI.matrix) in this phase, or any
+		// phase when ended is false: the point in the rect's own coordinates.
+		private static Vector2? Touched (Rect rect, bool ended)
 		{
-			if (releaseUsed || !enabled) {
-				return false;
+			if (!enabled) {
+				return null;
 			}
-			Matrix4x4 inverse = matrix.inverse;
-			Vector2 o = Offset ();
-			Rect placed = new Rect (rect.x + o.x, rect.y + o.y, rect.width, rect.height);
-			for (int i = 0; i < Input.touchCount; i++) {
-				Touch t = Input.GetTouch (i);
-				if (t.phase == TouchPhase.Ended && placed.Contains (inverse.MultiplyPoint3x4 (new Vector3 (t.position.x, Screen.height - t.position.y, 0)))) {
-					releaseUsed = true;
-					return true;
-				}
-			}
-			return false;
-		}
-
-		private static Vector2? Held (Rect rect)
-		{
 			Matrix4x4 inverse = matrix.inverse;
 			Vector2 o = Offset ();
 			Rect placed = new Rect (rect.x + o.x, rect.y + o.y, rect.width, rect.height);
 			for (int i = 0; i < Input.touchCount; i++) {
 				Touch t = Input.GetTouch (i);
 				Vector2 p = inverse.MultiplyPoint3x4 (new Vector3 (t.position.x, Screen.height - t.position.y, 0));
-				if (enabled && placed.Contains (p)) {
+				if ((!ended || t.phase == TouchPhase.Ended) && placed.Contains (p)) {
 					return p - o;
 				}
 			}
 			return null;
+		}
+
+		// This frame's release inside the rect, taken by the first button that asks.
+		private static bool Released (Rect rect)
+		{
+			if (releaseUsed || !Touched (rect, true).HasValue) {
+				return false;
+			}
+			releaseUsed = true;
+			return true;
 		}
 
 		public static void Box (Rect position, string text) { Record ("Box", position, text, skin.box); }
@@ -210,7 +207,7 @@ namespace UnityEngine
 
 		public static float HorizontalSlider (Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
 		{
-			Vector2? held = Held (position);
+			Vector2? held = Touched (position, false);
 			if (held.HasValue) {
 				value = leftValue + (held.Value.x - position.x) / position.width * (rightValue - leftValue);
 			}

@@ -200,7 +200,11 @@ namespace UnityEngine
 
 		public void Rotate (Vector3 eulerAngles, Space relativeTo)
 		{
-			Quaternion q = Quaternion.Euler (eulerAngles);
+			Rotate (Quaternion.Euler (eulerAngles), relativeTo);
+		}
+
+		private void Rotate (Quaternion q, Space relativeTo)
+		{
 			if (relativeTo == Space.Self) {
 				localRotation = localRotation * q;
 			} else {
@@ -225,12 +229,7 @@ namespace UnityEngine
 
 		public void Rotate (Vector3 axis, float angle, Space relativeTo)
 		{
-			Quaternion q = Quaternion.AngleAxis (angle, axis);
-			if (relativeTo == Space.Self) {
-				localRotation = localRotation * q;
-			} else {
-				rotation = q * rotation;
-			}
+			Rotate (Quaternion.AngleAxis (angle, axis), relativeTo);
 		}
 
 		public void LookAt (Transform target)
