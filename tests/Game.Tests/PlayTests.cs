@@ -24,11 +24,16 @@ public class PlayTests
 	private const string WeaponButton = "tap 643 1204";
 
 	// Saved progress of a later run: the courses done, this plane upgrade, 1000 gold, 3 skills and
-	// shields, and the first gift bought (so the results are not replaced by its offer).
+	// shields, and pay point 0 bought (so the results are not replaced by its offer).
 	private static string Folder (int upgrade, params string[] more)
 	{
+		return Folder (upgrade, 1, more);
+	}
+
+	private static string Folder (int upgrade, int paypoint0, params string[] more)
+	{
 		List<string> prefs = new List<string> { "i\tTeach.IsFirstTeaching\t1", "i\t0\t1000", "i\tSkillNum\t3", "i\tShieldNum\t3",
-			"i\tPlane|0|Upgrade\t" + upgrade, "i\tpaypoint0\t1" };
+			"i\tPlane|0|Upgrade\t" + upgrade, "i\tpaypoint0\t" + paypoint0 };
 		foreach (string course in new string[] { "ChoosePlane", "ChooseWing", "UpgradeFrame", "Wing2Rank", "ChangeWeapon", "Shield", "Skill", "Win" }) {
 			prefs.Add ("i\tCourse." + course + "\t2");
 		}
@@ -376,5 +381,18 @@ public class PlayTests
 		Assert.Contains ("i\t100\t" + score + "\n", prefs);
 		Assert.Contains ("s\tRank|1|Unlock\tTrue\n", prefs);
 		Assert.Contains ("i\t0\t" + (1000 + gold) + "\n", prefs);
+	}
+
+	[Fact]
+	public void WithPayPointZeroNotBoughtAClearedStagesResultsGiveWayToItsOfferWhichUnpaidShowsTheFailTip ()
+	{
+		string folder = Folder (5, 0);
+		Start run = Start.Run (folder, Script (ToPlay, Shield, Sweeps (78), "wait 3", "screen", "tap 550 1190", "wait 1", "screen"));
+		string[] screens = Screens (run);
+		Assert.StartsWith ("state 10 (play)", screens [0]);
+		Assert.Contains ("Texture [] \"<pay0>\"", screens [0]);
+		Assert.Contains ("SendFaild msgId = 0", run.log);
+		Assert.Contains ("Texture [] \"<goumaishibai>\"", screens [1]);
+		Assert.Contains ("s\tRank|1|Unlock\tTrue", Start.Prefs (folder));
 	}
 }
