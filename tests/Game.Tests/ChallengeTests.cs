@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
+using static Start;
 
 /// <summary>
 /// Challenge mode (job 28) run from the start: the menu's Challenge, the plane and wing screens,
@@ -25,39 +26,7 @@ public class ChallengeTests
 
 	private static string Folder (string[] prefs, params string[] more)
 	{
-		string folder = Start.NewDataFolder ();
-		File.WriteAllLines (System.IO.Path.Combine (folder, "PlayerPrefs.txt"), Script (prefs, more));
-		return folder;
-	}
-
-	private static string[] Script (params string[][] parts)
-	{
-		List<string> lines = new List<string> ();
-		foreach (string[] part in parts) {
-			lines.AddRange (part);
-		}
-		return lines.ToArray ();
-	}
-
-	private static string[] Repeat (int times, params string[] lines)
-	{
-		List<string> all = new List<string> ();
-		for (int i = 0; i < times; i++) {
-			all.AddRange (lines);
-		}
-		return all.ToArray ();
-	}
-
-	// What each `screen` printed, in order.
-	private static string[] Screens (Start run)
-	{
-		string[] parts = run.log.Split ("> screen\n");
-		string[] screens = new string[parts.Length - 1];
-		for (int i = 1; i < parts.Length; i++) {
-			int end = parts [i].IndexOf ("\n> ");
-			screens [i - 1] = end < 0 ? parts [i] : parts [i].Substring (0, end);
-		}
-		return screens;
+		return NewDataFolder (Script (prefs, more));
 	}
 
 	private static int FirstWith (string[] screens, string text)

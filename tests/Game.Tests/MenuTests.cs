@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Xunit;
+using static Start;
 
 /// <summary>
 /// The menu jobs on the "choosePlane" scene, run from the start with taps on the rects UI.cs draws.
@@ -12,22 +13,11 @@ public class MenuTests
 	// A later run (tutorial done): the menu's Start leads to the plane screen.
 	private static readonly string[] ToPlanes = { "wait 12", "tap 628 475", "wait 12", "tap 360 964", "wait 6" };
 
-	private static string[] Script (string[] start, params string[] then)
-	{
-		string[] all = new string[start.Length + then.Length];
-		start.CopyTo (all, 0);
-		then.CopyTo (all, start.Length);
-		return all;
-	}
-
 	// Progress saved by an earlier run: the tutorial done, and this much gold.
-	private static string LaterRun (int money, string more = "")
+	private static string LaterRun (int money, params string[] more)
 	{
-		string folder = Start.NewDataFolder ();
-		File.WriteAllText (System.IO.Path.Combine (folder, "PlayerPrefs.txt"),
-			"i\tTeach.IsFirstTeaching\t1\ni\t0\t" + money + "\ni\tCourse.ChoosePlane\t2\ni\tCourse.ChooseWing\t2\n"
-			+ "i\tCourse.UpgradeFrame\t2\ni\tCourse.Wing2Rank\t2\ni\tSkillNum\t3\ni\tShieldNum\t3\n" + more);
-		return folder;
+		return NewDataFolder (Script (new string[] { "i\tTeach.IsFirstTeaching\t1", "i\t0\t" + money, "i\tCourse.ChoosePlane\t2", "i\tCourse.ChooseWing\t2",
+			"i\tCourse.UpgradeFrame\t2", "i\tCourse.Wing2Rank\t2", "i\tSkillNum\t3", "i\tShieldNum\t3" }, more));
 	}
 
 	private static string Last (string log, string marker)
@@ -38,9 +28,7 @@ public class MenuTests
 	[Fact]
 	public void ClaimingTheDailyRewardPaysTheStreakAndAClaimedDayGoesStraightToTheMenu ()
 	{
-		string folder = Start.NewDataFolder ();
-		File.WriteAllText (System.IO.Path.Combine (folder, "PlayerPrefs.txt"),
-			"i\tDaily|ComboDay\t1\ns\tDaily|" + DateTime.Today.AddDays (-1) + "\t500\n");
+		string folder = NewDataFolder ("i\tDaily|ComboDay\t1", "s\tDaily|" + DateTime.Today.AddDays (-1) + "\t500");
 		Start run = Start.Run (folder, "wait 12", "tap 361 879", "wait 3");
 		Assert.Equal (1000, run.Static ("MainScript", "money"));
 		string prefs = Start.Prefs (folder);
@@ -160,7 +148,7 @@ public class MenuTests
 	[Fact]
 	public void TheStageScreenRefusesALockedStageAndStartsAnOpenOneThroughTheLoader ()
 	{
-		Start run = Start.Run (LaterRun (0, "i\tPlane|0|Upgrade\t1\n"), Script (ToPlanes, "tap 515 1116", "wait 4", "tap 515 1116", "wait 4",
+		Start run = Start.Run (LaterRun (0, "i\tPlane|0|Upgrade\t1"), Script (ToPlanes, "tap 515 1116", "wait 4", "tap 515 1116", "wait 4",
 			"tap 622 508", "wait 2", "tap 515 1116", "wait 2", "screen", "tap 360 642", "wait 2", "tap 97 508", "wait 2", "tap 515 1116", "wait 8", "screen"));
 		Assert.Contains ("Box [CR_Name1]", run.log);
 		Assert.Contains ("<chenggongtongguo>", run.log);
@@ -181,7 +169,7 @@ public class MenuTests
 		Assert.Equal (3, run.Static ("Player", "skillNum"));
 		Assert.Equal (100, run.Static ("MainScript", "money"));
 
-		run = Start.Run (LaterRun (30000, "i\tSkillNum\t9\n"), Script (toShop, "tap 573 598", "wait 2", "screen"));
+		run = Start.Run (LaterRun (30000, "i\tSkillNum\t9"), Script (toShop, "tap 573 598", "wait 2", "screen"));
 		Assert.Contains ("<shuliangyida>", Last (run.log, "state"));
 		Assert.Equal (30000, run.Static ("MainScript", "money"));
 	}

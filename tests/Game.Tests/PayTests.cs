@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
+using static Start;
 
 /// <summary>
 /// Pay points through the billing stand-in (it answers unpaid unless the test runs it paid), and
@@ -21,45 +22,12 @@ public class PayTests
 		"i	Course.Skill	2", "i	Course.Shield	2", "i	Course.ChangeWeapon	2", "i	Plane|0|Upgrade	1",
 		"i	SkillNum	0", "i	ShieldNum	0"
 	};
-	private static readonly string[] ToPlay = Join (ToMenu,
+	private static readonly string[] ToPlay = Script (ToMenu,
 		"tap 360 964", "wait 4", "tap 515 1115", "wait 4", "tap 515 1115", "wait 4", "tap 515 1115", "wait 15");
 	// A tip's Confirm.
 	private const string Confirm = "tap 360 692";
 	private const string PayFailTip = "Texture [] \"<goumaishibai>\"";
 	private const string BackButton = "Box [Button] \"\" (x:85, y:1060, width:239, height:112)";
-
-	private static string Folder (params string[] prefs)
-	{
-		string folder = Start.NewDataFolder ();
-		File.WriteAllLines (System.IO.Path.Combine (folder, "PlayerPrefs.txt"), prefs);
-		return folder;
-	}
-
-	private static string[] Script (params string[][] parts)
-	{
-		List<string> lines = new List<string> ();
-		foreach (string[] part in parts) {
-			lines.AddRange (part);
-		}
-		return lines.ToArray ();
-	}
-
-	private static string[] Join (string[] a, params string[] b)
-	{
-		return Script (a, b);
-	}
-
-	// What each `screen` printed, in order.
-	private static string[] Screens (Start run)
-	{
-		string[] parts = run.log.Split ("> screen\n");
-		string[] screens = new string[parts.Length - 1];
-		for (int i = 1; i < parts.Length; i++) {
-			int end = parts [i].IndexOf ("\n> ");
-			screens [i - 1] = end < 0 ? parts [i] : parts [i].Substring (0, end);
-		}
-		return screens;
-	}
 
 	private static bool MusicPlays (Start run)
 	{
@@ -71,7 +39,7 @@ public class PayTests
 	public void ThePayScreenDeclinesLocallyOnTheLeftAndSendsThePayPointOnTheRight ()
 	{
 		// Shop: the plane screen's Shop, then the big gift (pay id 5).
-		Start run = Start.Run (Folder (NotFirstRun), Script (ToMenu, new string[] {
+		Start run = Start.Run (NewDataFolder (NotFirstRun), Script (ToMenu, new string[] {
 			"tap 360 964", "wait 6", "tap 360 1200", "wait 3",
 			"tap 540 480", "wait 0.5", "screen",
 			"tap 184 1190", "wait 5", "screen",
@@ -96,7 +64,7 @@ public class PayTests
 	[Fact]
 	public void AShopGoldPackReachesTheStandInAndEveryUIButtonIsOffUntilItAnswers ()
 	{
-		Start run = Start.Run (Folder (NotFirstRun), Script (ToMenu, new string[] {
+		Start run = Start.Run (NewDataFolder (NotFirstRun), Script (ToMenu, new string[] {
 			"tap 360 964", "wait 6", "tap 360 1200", "wait 3", "screen",
 			"tap 280 300", "screen", "wait 1", "screen"
 		}));
@@ -115,7 +83,7 @@ public class PayTests
 	public void ThePayGoldTipForAPlaneShortOfGoldSendsTheSmallestPackAndShowsTheFailTip ()
 	{
 		// 30000 gold against plane 1's 40656: 10656 short, the 20000 pack (id 6).
-		Start run = Start.Run (Folder (Join (NotFirstRun, "i	0	30000")), Script (ToMenu, new string[] {
+		Start run = Start.Run (NewDataFolder (Script (NotFirstRun, "i	0	30000")), Script (ToMenu, new string[] {
 			"tap 360 964", "wait 4", "tap 622 508", "wait 2", "tap 515 1115", "wait 2",
 			"tap 360 642", "wait 2", "screen", "tap 360 642", "wait 2", "screen"
 		}));
@@ -132,7 +100,7 @@ public class PayTests
 	[Fact]
 	public void TheStageGoOfAPlayedStageSendsPayPointZeroAndUnpaidStaysOnTheStageScreen ()
 	{
-		Start run = Start.Run (Folder (Join (NotFirstRun, "i	Course.ChooseWing	2", "i	Course.Wing2Rank	2",
+		Start run = Start.Run (NewDataFolder (Script (NotFirstRun, "i	Course.ChooseWing	2", "i	Course.Wing2Rank	2",
 			"i	Plane|0|Upgrade	1", "s	Rank|0|IsPlayed	True")), Script (ToMenu, new string[] {
 			"tap 360 964", "wait 4", "tap 515 1115", "wait 4", "tap 515 1115", "wait 4",
 			"tap 515 1115", "wait 0.5", "screen", "tap 550 1190", "wait 1", "screen"
@@ -149,7 +117,7 @@ public class PayTests
 	[Fact]
 	public void PayPointZeroDeclinedFromTheMenusChallengeGoesBackToTheMenu ()
 	{
-		Start run = Start.Run (Folder ("i	Teach.IsFirstTeaching	1", "s	Challenge_Unlock	True", "s	Rank|8|IsPlayed	True"),
+		Start run = Start.Run (NewDataFolder ("i	Teach.IsFirstTeaching	1", "s	Challenge_Unlock	True", "s	Rank|8|IsPlayed	True"),
 			Script (ToMenu, new string[] {
 				// the tip that the challenge mode is open
 				"tap 360 642", "wait 12",
@@ -169,7 +137,7 @@ public class PayTests
 	public void AFirstGiftAnsweredPaidGivesGoldSkillAndShieldOnceAndIsSaved ()
 	{
 		// The first gift (4) is offered once pay point 0 has been bought.
-		string folder = Folder ("i	Teach.IsFirstTeaching	1", "i	paypoint0	1");
+		string folder = NewDataFolder ("i	Teach.IsFirstTeaching	1", "i	paypoint0	1");
 		Start run = Start.RunPaid (folder, Script (ToMenu, new string[] {
 			"screen", "tap 97 476", "wait 0.5", "screen", "tap 550 1190", "wait 1", "screen",
 			"tap 97 476", "wait 0.5", "screen"
@@ -195,20 +163,20 @@ public class PayTests
 	public void AndroidPausePausesPlayAndItsMusicAndResumeOpensThePauseMenu ()
 	{
 		// A first run's Start goes straight to play.
-		string[] toPlay = Join (ToMenu, "tap 360 964", "wait 15", "screen");
+		string[] toPlay = Script (ToMenu, "tap 360 964", "wait 15", "screen");
 		Start played = Start.Run (Start.NewDataFolder (), toPlay);
 		Assert.StartsWith ("state 3 (play)", Screens (played) [0]);
 		Assert.True (MusicPlays (played));
 		Assert.Equal (1f, (float)played.Static ("UnityEngine.Time", "timeScale"));
 
-		Start paused = Start.Run (Start.NewDataFolder (), Join (toPlay, "pause", "wait 1", "screen"));
+		Start paused = Start.Run (Start.NewDataFolder (), Script (toPlay, "pause", "wait 1", "screen"));
 		Assert.Contains ("OnPause", paused.log);
 		Assert.StartsWith ("state 3 (play)", Screens (paused) [1]);
 		Assert.Equal (0f, (float)paused.Static ("UnityEngine.Time", "timeScale"));
 		Assert.False (MusicPlays (paused));
 
 		// Resumed during play: the pause menu, which keeps the music off; resumed there: music.
-		Start resumed = Start.Run (Start.NewDataFolder (), Join (toPlay, "pause", "resume", "wait 1", "screen", "pause", "resume"));
+		Start resumed = Start.Run (Start.NewDataFolder (), Script (toPlay, "pause", "resume", "wait 1", "screen", "pause", "resume"));
 		Assert.Contains ("OnResume", resumed.log);
 		Assert.StartsWith ("state 4 (play)", Screens (resumed) [1]);
 		Assert.Contains ("Box [Continue]", Screens (resumed) [1]);
@@ -219,7 +187,7 @@ public class PayTests
 	[Fact]
 	public void ASkillBoughtInPlayWithoutGoldReachesTheStandInAndUnpaidShowsTheFailTip ()
 	{
-		Start run = Start.Run (Folder (InPlay), Join (ToPlay, "tap 77 1067", "wait 1", "screen", Confirm, "wait 3", "screen"));
+		Start run = Start.Run (NewDataFolder (InPlay), Script (ToPlay, "tap 77 1067", "wait 1", "screen", Confirm, "wait 3", "screen"));
 		string[] screens = Screens (run);
 		Assert.StartsWith ("state 3 (play)", screens [0]);
 		Assert.Contains ("Texture [] \"<Title_BuySkill>\"", screens [0]);
@@ -234,7 +202,7 @@ public class PayTests
 	public void AReliveAnsweredUnpaidGoesToTheStatistics ()
 	{
 		// Left alone, the player dies about a minute into the stage.
-		Start run = Start.Run (Folder (InPlay), Join (ToPlay, "wait 60", "screen", Confirm, "wait 1", "screen"));
+		Start run = Start.Run (NewDataFolder (InPlay), Script (ToPlay, "wait 60", "screen", Confirm, "wait 1", "screen"));
 		string[] screens = Screens (run);
 		Assert.StartsWith ("state 3 (play)", screens [0]);
 		Assert.Contains ("Texture [] \"<Title_BuyLife>\"", screens [0]);
@@ -247,8 +215,8 @@ public class PayTests
 	[Fact]
 	public void AShieldAndAReliveAnsweredPaidGiveWhatTheySayAndAreCounted ()
 	{
-		string folder = Folder (InPlay);
-		Start run = Start.RunPaid (folder, Join (ToPlay, "tap 77 1204", "wait 1", Confirm, "wait 3",
+		string folder = NewDataFolder (InPlay);
+		Start run = Start.RunPaid (folder, Script (ToPlay, "tap 77 1204", "wait 1", Confirm, "wait 3",
 			"wait 56", "screen", Confirm, "wait 10", "screen"));
 		string[] screens = Screens (run);
 		Assert.Contains ("SendSuccess msgId = 2", run.log);

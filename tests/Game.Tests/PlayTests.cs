@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Xunit;
+using static Start;
 
 /// <summary>
 /// The stage-play jobs on the "play" scene, run from the start: a later run (tutorial done) goes
@@ -38,22 +39,7 @@ public class PlayTests
 			prefs.Add ("i\tCourse." + course + "\t2");
 		}
 		prefs.AddRange (more);
-		string folder = Start.NewDataFolder ();
-		File.WriteAllLines (System.IO.Path.Combine (folder, "PlayerPrefs.txt"), prefs);
-		return folder;
-	}
-
-	private static string[] Script (params object[] parts)
-	{
-		List<string> lines = new List<string> ();
-		foreach (object part in parts) {
-			if (part is string) {
-				lines.Add ((string)part);
-			} else {
-				lines.AddRange ((IEnumerable<string>)part);
-			}
-		}
-		return lines.ToArray ();
+		return NewDataFolder (prefs.ToArray ());
 	}
 
 	// The finger sweeps the plane left and right across the middle, so it fires all the while.
@@ -63,18 +49,6 @@ public class PlayTests
 			yield return "drag 240 900 480 900 1";
 			yield return "drag 480 900 240 900 1";
 		}
-	}
-
-	// What each `screen` printed, in order.
-	private static string[] Screens (Start run)
-	{
-		string[] parts = run.log.Split ("> screen\n");
-		string[] screens = new string[parts.Length - 1];
-		for (int i = 1; i < parts.Length; i++) {
-			int end = parts [i].IndexOf ("\n> ");
-			screens [i - 1] = end < 0 ? parts [i] : parts [i].Substring (0, end);
-		}
-		return screens;
 	}
 
 	#region reading the game's objects (they live in the run's own load context)

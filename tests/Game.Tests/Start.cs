@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
@@ -45,11 +46,56 @@ public sealed class Start : AssemblyLoadContext
 		return new Start (dataFolder, true, script);
 	}
 
-	public static string NewDataFolder ()
+	/// <summary>
+	/// A new data folder, holding these lines of saved preferences (PlayerPrefs.txt) if any.
+	/// </summary>
+	public static string NewDataFolder (params string[] prefs)
 	{
 		string folder = System.IO.Path.Combine (System.IO.Path.GetTempPath (), "shooter-test-" + Guid.NewGuid ().ToString ("N"));
 		Directory.CreateDirectory (folder);
+		if (prefs.Length > 0) {
+			File.WriteAllLines (System.IO.Path.Combine (folder, "PlayerPrefs.txt"), prefs);
+		}
 		return folder;
+	}
+
+	/// <summary>
+	/// The lines of a script made of parts: lines, or lists of lines.
+	/// </summary>
+	public static string[] Script (params object[] parts)
+	{
+		List<string> lines = new List<string> ();
+		foreach (object part in parts) {
+			if (part is string) {
+				lines.Add ((string)part);
+			} else {
+				lines.AddRange ((IEnumerable<string>)part);
+			}
+		}
+		return lines.ToArray ();
+	}
+
+	public static string[] Repeat (int times, params string[] lines)
+	{
+		List<string> all = new List<string> ();
+		for (int i = 0; i < times; i++) {
+			all.AddRange (lines);
+		}
+		return all.ToArray ();
+	}
+
+	/// <summary>
+	/// What each `screen` of a run printed, in order.
+	/// </summary>
+	public static string[] Screens (Start run)
+	{
+		string[] parts = run.log.Split ("> screen\n");
+		string[] screens = new string[parts.Length - 1];
+		for (int i = 1; i < parts.Length; i++) {
+			int end = parts [i].IndexOf ("\n> ");
+			screens [i - 1] = end < 0 ? parts [i] : parts [i].Substring (0, end);
+		}
+		return screens;
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Xunit;
+using static Start;
 
 /// <summary>
 /// The first-run tutorial (job 29) run from the start: the lessons in play on the menu's Start, then
@@ -15,36 +16,6 @@ public class TutorialTests
 	// The guide buttons: ChangeWeapon's on the right, Skill's and Shield's on the left.
 	private const string RightGuide = "tap 645 805";
 	private const string LeftGuide = "tap 75 805";
-
-	private static string[] Script (params string[][] parts)
-	{
-		List<string> lines = new List<string> ();
-		foreach (string[] part in parts) {
-			lines.AddRange (part);
-		}
-		return lines.ToArray ();
-	}
-
-	private static string[] Repeat (int times, params string[] lines)
-	{
-		List<string> all = new List<string> ();
-		for (int i = 0; i < times; i++) {
-			all.AddRange (lines);
-		}
-		return all.ToArray ();
-	}
-
-	// What each `screen` printed, in order.
-	private static string[] Screens (Start run)
-	{
-		string[] parts = run.log.Split ("> screen\n");
-		string[] screens = new string[parts.Length - 1];
-		for (int i = 1; i < parts.Length; i++) {
-			int end = parts [i].IndexOf ("\n> ");
-			screens [i - 1] = end < 0 ? parts [i] : parts [i].Substring (0, end);
-		}
-		return screens;
-	}
 
 	[Fact]
 	public void TheFirstRunTeachesEachLessonInPlayAndEachGuideOnThePlaneAndWingScreens ()
