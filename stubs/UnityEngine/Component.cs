@@ -114,11 +114,6 @@ namespace UnityEngine
 			owner.SendMessage (methodName, value, options);
 		}
 
-		public void BroadcastMessage (string methodName, object value, SendMessageOptions options)
-		{
-			owner.BroadcastMessage (methodName, value, options);
-		}
-
 		// Engine components copy what is theirs after Instantiate has copied their fields.
 		internal virtual void Cloned ()
 		{
@@ -146,41 +141,12 @@ namespace UnityEngine
 		internal bool started;
 		internal List<Coroutine> coroutines = new List<Coroutine> ();
 
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{
 			Coroutine co = new Coroutine (this, routine);
 			coroutines.Add (co);
 			co.Step ();
 			return co;
-		}
-
-		public Coroutine StartCoroutine (string methodName)
-		{
-			MethodInfo m = Messages.Find (GetType (), methodName);
-			return StartCoroutine ((IEnumerator)m.Invoke (this, m.GetParameters ().Length == 0 ? null : new object[] { null }));
-		}
-
-		public void StopCoroutine (string methodName)
-		{
-			coroutines.RemoveAll (co => co.methodName == methodName);
-		}
-
-		public void StopAllCoroutines ()
-		{
-			coroutines.Clear ();
-		}
-
-		public void Invoke (string methodName, float time)
-		{
-			StartCoroutine (Delayed (methodName, time));
-		}
-
-		private IEnumerator Delayed (string methodName, float time)
-		{
-			yield return new WaitForSeconds (time);
-			Messages.Invoke (this, methodName, null, true);
 		}
 
 		public static void print (object message)
@@ -209,18 +175,12 @@ namespace UnityEngine
 		private IEnumerator routine;
 		private object waitingOn;
 		private float resumeAt;
-		internal string methodName;
 		internal bool done;
 
 		internal Coroutine (MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
 			this.routine = routine;
-			methodName = routine.GetType ().Name;
-			int end = methodName.IndexOf ('>');
-			if (methodName.StartsWith ("<") && end > 0) {
-				methodName = methodName.Substring (1, end - 1);
-			}
 		}
 
 		// Runs the routine up to its next yield, as the engine does when it resumes it.

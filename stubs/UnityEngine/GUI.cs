@@ -78,9 +78,7 @@ namespace UnityEngine
 
 		public static List<Drawn> lastFrame = new List<Drawn> ();
 		public static Matrix4x4 matrix = Matrix4x4.identity;
-		public static Color color = Color.white;
 		public static bool enabled = true;
-		public static int depth;
 
 		public static GUISkin skin {
 			get { return currentSkin ? currentSkin : defaultSkin; }
@@ -98,7 +96,6 @@ namespace UnityEngine
 		{
 			matrix = Matrix4x4.identity;
 			currentSkin = null;
-			color = Color.white;
 			enabled = true;
 			groups.Clear ();
 		}
@@ -286,12 +283,6 @@ namespace UnityEngine
 		{
 			Vector3 pivot = GUI.Unclip (pivotPoint);
 			GUI.matrix = Matrix4x4.TRS (pivot, Quaternion.Euler (0, 0, angle), Vector3.one) * Matrix4x4.TRS (-pivot, Quaternion.identity, Vector3.one) * GUI.matrix;
-		}
-
-		public static void ScaleAroundPivot (Vector2 scale, Vector2 pivotPoint)
-		{
-			Vector3 pivot = GUI.Unclip (pivotPoint);
-			GUI.matrix = Matrix4x4.TRS (pivot, Quaternion.identity, new Vector3 (scale.x, scale.y, 1)) * Matrix4x4.TRS (-pivot, Quaternion.identity, Vector3.one) * GUI.matrix;
 		}
 	}
 }

@@ -186,17 +186,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void BroadcastMessage (string methodName, object value, SendMessageOptions options)
-		{
-			if (!active) {
-				return;
-			}
-			SendMessage (methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.Children ()) {
-				child.gameObject.BroadcastMessage (methodName, value, options);
-			}
-		}
-
 		public static GameObject Find (string name)
 		{
 			if (name.Contains ("/")) {
@@ -217,11 +206,6 @@ namespace UnityEngine
 		{
 			GameObject[] found = FindGameObjectsWithTag (tag);
 			return found.Length > 0 ? found [0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag (string tag)
-		{
-			return FindWithTag (tag);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag (string tag)

@@ -73,11 +73,6 @@ namespace UnityEngine
 			t = Repeat (t, length * 2f);
 			return length - Abs (t - length);
 		}
-
-		public static bool Approximately (float a, float b)
-		{
-			return Abs (b - a) < Max (1E-06f * Max (Abs (a), Abs (b)), Epsilon * 8f);
-		}
 	}
 
 	public static class Random
@@ -130,15 +125,6 @@ namespace UnityEngine
 				float m = magnitude;
 				return m > 1E-05f ? this / m : zero;
 			}
-		}
-
-		public static float Distance (Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static float Dot (Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-
-		public static Vector2 Lerp (Vector2 a, Vector2 b, float t)
-		{
-			t = Mathf.Clamp01 (t);
-			return new Vector2 (a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
 		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2 (a.x + b.x, a.y + b.y); }
@@ -241,11 +227,6 @@ namespace UnityEngine
 				return target;
 			}
 			return current + delta / distance * maxDistanceDelta;
-		}
-
-		public static float Angle (Vector3 from, Vector3 to)
-		{
-			return Mathf.Acos (Mathf.Clamp (Dot (from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
 		}
 
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -420,11 +401,6 @@ namespace UnityEngine
 			return new Quaternion (q.x / n, q.y / n, q.z / n, q.w / n);
 		}
 
-		public static Quaternion Lerp (Quaternion a, Quaternion b, float t)
-		{
-			return Slerp (a, b, t);
-		}
-
 		public static Quaternion RotateTowards (Quaternion from, Quaternion to, float maxDegreesDelta)
 		{
 			float angle = Angle (from, to);
@@ -557,18 +533,11 @@ namespace UnityEngine
 		public static Color white { get { return new Color (1, 1, 1, 1); } }
 		public static Color black { get { return new Color (0, 0, 0, 1); } }
 		public static Color red { get { return new Color (1, 0, 0, 1); } }
-		public static Color clear { get { return new Color (0, 0, 0, 0); } }
 
 		public static Color operator * (Color c, float d) { return new Color (c.r * d, c.g * d, c.b * d, c.a * d); }
 		public static Color operator * (float d, Color c) { return c * d; }
 		public static Color operator + (Color a, Color b) { return new Color (a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
 		public static Color operator - (Color a, Color b) { return new Color (a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
-
-		public static Color Lerp (Color a, Color b, float t)
-		{
-			t = Mathf.Clamp01 (t);
-			return a + (b - a) * t;
-		}
 
 		public override string ToString ()
 		{

@@ -98,16 +98,6 @@ namespace UnityEngine
 			return Find (name);
 		}
 
-		public bool IsChildOf (Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform) {
-				if (t == other) {
-					return true;
-				}
-			}
-			return false;
-		}
-
 		public Vector3 position {
 			get { return parentTransform != null ? parentTransform.TransformPoint (localPosition) : localPosition; }
 			set { localPosition = parentTransform != null ? parentTransform.InverseTransformPoint (value) : value; }
@@ -161,11 +151,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection (Vector3 direction)
 		{
 			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection (Vector3 direction)
-		{
-			return Quaternion.Inverse (rotation) * direction;
 		}
 
 		public void Translate (Vector3 translation)
