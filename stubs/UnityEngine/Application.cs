@@ -103,6 +103,8 @@ namespace UnityEngine
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
+		// Where the finger went down: an IMGUI control answers only to a touch that began on it.
+		internal Vector2 pressedAt;
 	}
 
 	// Touches as the device reports them; the start feeds them with Press and Release.
@@ -142,7 +144,7 @@ namespace UnityEngine
 		public static void Press (int fingerId, Vector2 position)
 		{
 			int i = current.FindIndex (t => t.fingerId == fingerId);
-			Touch touch = i < 0 ? new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began } : current [i];
+			Touch touch = i < 0 ? new Touch { fingerId = fingerId, position = position, pressedAt = position, phase = TouchPhase.Began } : current [i];
 			if (i >= 0) {
 				touch.deltaPosition = position - touch.position;
 				touch.position = position;

@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine (not the engine itself): immediate-mode GUI. Nothing is
 // drawn; each call records what it would draw (style name, text, rect on screen) so the start can
-// print the screen, and GUI.Button answers this frame's release inside its rect.
+// print the screen, and GUI.Button answers this frame's release inside its rect of a touch that
+// began there.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -134,7 +135,8 @@ namespace UnityEngine
 		}
 
 		// The first touch inside the rect (through the groups and GUI.matrix) in this phase, or any
-		// phase when ended is false: the point in the rect's own coordinates.
+		// phase when ended is false, that began inside it too (the control holds the touch from
+		// press to release): the point in the rect's own coordinates.
 		private static Vector2? Touched (Rect rect, bool ended)
 		{
 			if (!enabled) {
@@ -146,7 +148,8 @@ namespace UnityEngine
 			for (int i = 0; i < Input.touchCount; i++) {
 				Touch t = Input.GetTouch (i);
 				Vector2 p = inverse.MultiplyPoint3x4 (new Vector3 (t.position.x, Screen.height - t.position.y, 0));
-				if ((!ended || t.phase == TouchPhase.Ended) && placed.Contains (p)) {
+				Vector2 down = inverse.MultiplyPoint3x4 (new Vector3 (t.pressedAt.x, Screen.height - t.pressedAt.y, 0));
+				if ((!ended || t.phase == TouchPhase.Ended) && placed.Contains (p) && placed.Contains (down)) {
 					return p - o;
 				}
 			}
