@@ -89,6 +89,8 @@ public static class Prefabs
 			go.transform.parent = parent.transform;
 			go.layer = parent.layer;
 		}
+		// As an authored prefab's child: its place and turn are kept under a turned root.
+		go.transform.localRotation = Quaternion.identity;
 		go.transform.localPosition = localPosition;
 		return go;
 	}
@@ -278,8 +280,9 @@ public static class Prefabs
 			if (i == 0 && Enemy.IsBoss (go.tag)) {
 				part.AddComponent<EnemyChain> ().nextEnemyName = BOSS_ESCORT + "";
 			}
+			// The gun just past the limb's front: a limb takes any bullet's hit, its own too.
 			string phases = "|" + i + (i + 1 < limbs ? "|" + (i + 1) : "");
-			Gun (Make ("Weapon" + phases, part, new Vector3 (0, 0, size / 2)), (type + i) % 10, -1);
+			Gun (Make ("Weapon" + phases, part, new Vector3 (0, 0, size / 2 + 0.5f)), (type + i) % 10, -1);
 		}
 		return go;
 	}

@@ -72,7 +72,7 @@ public class ChallengeTests
 		// skills are offered. Closed, the chain goes on: a phase for each part broken, the boss
 		// (3 parts) and then one enemy a part.
 		run = Start.Run (Folder (Opened, "s	OpenBossModeTip	True", "i	paypoint0	1", "i	SkillNum	1"), Script (ToMenu, ToStage8,
-			new string[] { "wait 30" }, Repeat (40, Fire), new string[] { "screen", "tap 557 335", "wait 1" }, Repeat (10, Fire)));
+			new string[] { "wait 30" }, Repeat (46, Fire), new string[] { "screen", "tap 557 335", "wait 1" }, Repeat (10, Fire)));
 		Assert.InRange (run.log.IndexOf ("Phase = 5"), 0, run.log.IndexOf ("> screen"));
 		Assert.Contains ("<Title_BuySkill>", Screens (run) [0]);
 		object engine = run.Static ("ChallengeEngine", "me");

@@ -201,7 +201,10 @@ public class PlayTests
 		List<object> enemies = Members (run.Static ("MainScript", "enemys"));
 		Assert.NotEmpty (enemies);
 		Assert.Contains (enemies, e => !IsNull (Component (e, "iTween")));
-		Assert.NotEmpty (Members (run.Static ("MainScript", "enemyBullets")));
+		// Their bullets fly down the screen, toward the player.
+		List<object> bullets = Members (run.Static ("MainScript", "enemyBullets"));
+		Assert.NotEmpty (bullets);
+		Assert.All (bullets, b => Assert.True (F (Get (b, "forward"), "z") < 0));
 		// Every team still waiting is not yet due.
 		float runtime = (float)run.Static ("EnemyRunner", "Runtime");
 		foreach (object team in (IList)run.Static ("EnemyRunner", "allRunners")) {

@@ -42,7 +42,7 @@ public class TutorialTests
 		run = Start.Run (folder, Script (ToPlay, new string[] {
 			"wait 30", "tap 360 640", "wait 1", RightGuide, "wait 1", "screen" }, Repeat (3, Fire),
 			Repeat (2, LeftGuide, "wait 1"), new string[] { "screen" }, Repeat (16, Fire),
-			Repeat (3, LeftGuide, "wait 1"), new string[] { "screen" }, Repeat (12, "drag 360 862 362 862 2"),
+			Repeat (3, LeftGuide, "wait 1"), new string[] { "screen" }, Repeat (28, "drag 360 862 362 862 2"),
 			new string[] { "wait 6" }, Repeat (4, "tap 360 640", "wait 1"), new string[] {
 				// statistics, with pay point 0 offered first: declined
 				"wait 4", "tap 184 1190", "wait 5", "tap 187 821", "wait 8", "screen",
