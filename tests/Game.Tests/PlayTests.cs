@@ -104,10 +104,13 @@ public class PlayTests
 		return members;
 	}
 
-	// A component of a transform's object, by its type's name.
+	// A component of a transform's object, by its type's name in the game, asked for as the game
+	// asks: GetComponent<T>.
 	private static object Component (object transform, string type)
 	{
-		return Call (Get (transform, "gameObject"), "GetComponent", type);
+		object go = Get (transform, "gameObject");
+		Type t = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext (go.GetType ().Assembly).LoadFromAssemblyName (new AssemblyName ("Game")).GetType (type);
+		return go.GetType ().GetMethod ("GetComponent", Type.EmptyTypes).MakeGenericMethod (t).Invoke (go, null);
 	}
 
 	private static bool IsNull (object unityObject)
