@@ -1,6 +1,5 @@
 // Plain stand-in for the Unity engine (not the engine itself): animation clips that advance with
 // time and fire their events by SendMessage, and animation curves. Nothing is animated on screen.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,10 +7,7 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Loop = 2,
-		PingPong = 4,
-		ClampForever = 8
+		Once = 1
 	}
 
 	public sealed class AnimationEvent
@@ -64,22 +60,16 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class Animation : Behaviour, IEnumerable
+	public sealed class Animation : Behaviour
 	{
 		private List<AnimationState> states = new List<AnimationState> ();
 		private List<string> queued = new List<string> ();
 
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 
 		public AnimationState this [string name] {
 			get { return states.Find (s => s.name == name); }
-		}
-
-		public IEnumerator GetEnumerator ()
-		{
-			return new List<AnimationState> (states).GetEnumerator ();
 		}
 
 		public void AddClip (AnimationClip clip, string newName)
@@ -93,17 +83,6 @@ namespace UnityEngine
 
 		public bool isPlaying {
 			get { return states.Exists (s => s.enabled); }
-		}
-
-		public bool IsPlaying (string name)
-		{
-			AnimationState s = this [name];
-			return s != null && s.enabled;
-		}
-
-		public bool Play ()
-		{
-			return clip != null && Play (states.Find (s => s.clip == clip).name);
 		}
 
 		// Stops the others; a state already playing goes on without rewinding.
@@ -151,15 +130,6 @@ namespace UnityEngine
 			queued.Clear ();
 		}
 
-		public void Stop (string name)
-		{
-			AnimationState s = this [name];
-			if (s != null) {
-				s.enabled = false;
-				s.time = 0;
-			}
-		}
-
 		internal override void Cloned ()
 		{
 			List<AnimationState> source = states;
@@ -180,15 +150,9 @@ namespace UnityEngine
 				float from = s.time;
 				s.time += deltaTime * s.speed;
 				float length = s.length;
-				bool loops = s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong;
 				bool forward = s.speed >= 0;
-				Fire (s, from, loops ? s.time : Mathf.Clamp (s.time, 0, length), forward);
-				if (loops && length > 0) {
-					while (s.time >= length || s.time < 0) {
-						s.time += forward ? -length : length;
-						Fire (s, forward ? -1 : length + 1, s.time, forward);
-					}
-				} else if ((forward ? s.time >= length : s.time <= 0) && s.wrapMode != WrapMode.ClampForever) {
+				Fire (s, from, Mathf.Clamp (s.time, 0, length), forward);
+				if (forward ? s.time >= length : s.time <= 0) {
 					s.enabled = false;
 					s.time = 0;
 					if (queued.Count > 0) {

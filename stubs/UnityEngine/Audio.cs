@@ -16,7 +16,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 
 		public bool isPlaying {
 			get { return playing && (loop || clip != null && playedBefore + Time.realtimeSinceStartup - startedAt < clip.length); }

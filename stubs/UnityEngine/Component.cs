@@ -59,24 +59,9 @@ namespace UnityEngine
 			get { return owner.guiTexture; }
 		}
 
-		public bool CompareTag (string tag)
-		{
-			return owner.tag == tag;
-		}
-
 		public T GetComponent<T> () where T : Component
 		{
 			return owner.GetComponent<T> ();
-		}
-
-		public Component GetComponent (Type type)
-		{
-			return owner.GetComponent (type);
-		}
-
-		public Component GetComponent (string type)
-		{
-			return owner.GetComponent (type);
 		}
 
 		public T[] GetComponents<T> () where T : Component

@@ -6,13 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ScaleMode
-	{
-		StretchToFill,
-		ScaleAndCrop,
-		ScaleToFit
-	}
-
 	public class GUIStyle
 	{
 		public string name = "";
@@ -48,12 +41,8 @@ namespace UnityEngine
 		}
 
 		public GUIStyle box { get { return GetStyle ("box"); } }
-		public GUIStyle button { get { return GetStyle ("button"); } }
-		public GUIStyle label { get { return GetStyle ("label"); } }
 		public GUIStyle textField { get { return GetStyle ("textfield"); } }
 		public GUIStyle textArea { get { return GetStyle ("textarea"); } }
-		public GUIStyle horizontalSlider { get { return GetStyle ("horizontalslider"); } }
-		public GUIStyle horizontalSliderThumb { get { return GetStyle ("horizontalsliderthumb"); } }
 	}
 
 	public static class GUI
@@ -169,40 +158,12 @@ namespace UnityEngine
 		public static void Box (Rect position, string text) { Record ("Box", position, text, skin.box); }
 		public static void Box (Rect position, string text, GUIStyle style) { Record ("Box", position, text, style); }
 		public static void Box (Rect position, Texture image) { Record ("Box", position, Name (image), skin.box); }
-		public static void Box (Rect position, Texture image, GUIStyle style) { Record ("Box", position, Name (image), style); }
-		public static void Label (Rect position, string text) { Record ("Label", position, text, skin.label); }
-		public static void Label (Rect position, string text, GUIStyle style) { Record ("Label", position, text, style); }
-		public static void Label (Rect position, Texture image) { Record ("Label", position, Name (image), skin.label); }
-		public static void Label (Rect position, Texture image, GUIStyle style) { Record ("Label", position, Name (image), style); }
 		public static void DrawTexture (Rect position, Texture image) { Record ("Texture", position, Name (image), null); }
-		public static void DrawTexture (Rect position, Texture image, ScaleMode scaleMode) { Record ("Texture", position, Name (image), null); }
-		public static void DrawTexture (Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { Record ("Texture", position, Name (image), null); }
-
-		public static bool Button (Rect position, string text)
-		{
-			return Button (position, text, skin.button);
-		}
 
 		public static bool Button (Rect position, string text, GUIStyle style)
 		{
 			Record ("Button", position, text, style);
 			return Released (position);
-		}
-
-		public static bool Button (Rect position, Texture image)
-		{
-			return Button (position, image, skin.button);
-		}
-
-		public static bool Button (Rect position, Texture image, GUIStyle style)
-		{
-			Record ("Button", position, Name (image), style);
-			return Released (position);
-		}
-
-		public static float HorizontalSlider (Rect position, float value, float leftValue, float rightValue)
-		{
-			return HorizontalSlider (position, value, leftValue, rightValue, skin.horizontalSlider, skin.horizontalSliderThumb);
 		}
 
 		public static float HorizontalSlider (Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
@@ -232,38 +193,14 @@ namespace UnityEngine
 			return text;
 		}
 
-		public static string TextArea (Rect position, string text, GUIStyle style)
-		{
-			Record ("TextArea", position, text, style);
-			return text;
-		}
-
 		public static void BeginGroup (Rect position)
 		{
 			groups.Add (new Vector2 (position.x, position.y));
 		}
 
-		public static void BeginGroup (Rect position, string text)
-		{
-			Record ("Group", position, text, null);
-			BeginGroup (position);
-		}
-
 		public static void BeginGroup (Rect position, string text, GUIStyle style)
 		{
 			Record ("Group", position, text, style);
-			BeginGroup (position);
-		}
-
-		public static void BeginGroup (Rect position, Texture image)
-		{
-			Record ("Group", position, Name (image), null);
-			BeginGroup (position);
-		}
-
-		public static void BeginGroup (Rect position, GUIStyle style)
-		{
-			Record ("Group", position, "", style);
 			BeginGroup (position);
 		}
 

@@ -57,11 +57,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag (string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public T AddComponent<T> () where T : Component
 		{
 			return (T)AddComponent (typeof(T));
@@ -85,16 +80,6 @@ namespace UnityEngine
 		{
 			foreach (Component c in components) {
 				if (type.IsInstanceOfType (c) && !c.destroyed) {
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public Component GetComponent (string type)
-		{
-			foreach (Component c in components) {
-				if (c.GetType ().Name == type && !c.destroyed) {
 					return c;
 				}
 			}

@@ -10,9 +10,6 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
-		public bool orthographic;
-		public float orthographicSize = 5f;
-		public float depth;
 		public Color backgroundColor = Color.black;
 
 		// The enabled camera tagged "MainCamera".
@@ -43,7 +40,7 @@ namespace UnityEngine
 
 		private Vector2 HalfSize (float distance)
 		{
-			float h = orthographic ? orthographicSize : distance * Mathf.Tan (fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float h = distance * Mathf.Tan (fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector2 (h * aspect, h);
 		}
 
@@ -64,7 +61,7 @@ namespace UnityEngine
 		public Ray ScreenPointToRay (Vector3 position)
 		{
 			Vector3 near = ScreenToWorldPoint (new Vector3 (position.x, position.y, nearClipPlane));
-			return new Ray (near, orthographic ? transform.forward : near - transform.position);
+			return new Ray (near, near - transform.position);
 		}
 
 		public Ray ViewportPointToRay (Vector3 position)
@@ -141,7 +138,6 @@ namespace UnityEngine
 
 		public Color GetColor (string property) { return Get (property, Color.white); }
 		public void SetColor (string property, Color value) { properties [property] = value; }
-		public Texture GetTexture (string property) { return Get<Texture> (property, null); }
 		public void SetTexture (string property, Texture value) { properties [property] = value; }
 		public Vector2 GetTextureOffset (string property) { return Get (property + "_ST_offset", Vector2.zero); }
 		public void SetTextureOffset (string property, Vector2 value) { properties [property + "_ST_offset"] = value; }

@@ -9,8 +9,6 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 
 		public static float Abs (float f) { return Math.Abs (f); }
 		public static int Abs (int i) { return Math.Abs (i); }
@@ -24,14 +22,8 @@ namespace UnityEngine
 		public static float Tan (float f) { return (float)Math.Tan (f); }
 		public static float Asin (float f) { return (float)Math.Asin (f); }
 		public static float Acos (float f) { return (float)Math.Acos (f); }
-		public static float Atan (float f) { return (float)Math.Atan (f); }
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
-		public static float Pow (float f, float p) { return (float)Math.Pow (f, p); }
 		public static float Floor (float f) { return (float)Math.Floor (f); }
-		public static float Ceil (float f) { return (float)Math.Ceiling (f); }
-		public static float Round (float f) { return (float)Math.Round (f, MidpointRounding.ToEven); }
-		public static int FloorToInt (float f) { return (int)Math.Floor (f); }
-		public static int CeilToInt (float f) { return (int)Math.Ceiling (f); }
 		public static int RoundToInt (float f) { return (int)Math.Round (f, MidpointRounding.ToEven); }
 		public static float Sign (float f) { return f >= 0f ? 1f : -1f; }
 
@@ -48,11 +40,6 @@ namespace UnityEngine
 		public static float Clamp01 (float value)
 		{
 			return Clamp (value, 0f, 1f);
-		}
-
-		public static float Lerp (float a, float b, float t)
-		{
-			return a + (b - a) * Clamp01 (t);
 		}
 
 		public static float MoveTowards (float current, float target, float maxDelta)
@@ -168,9 +155,7 @@ namespace UnityEngine
 		public static Vector3 forward { get { return new Vector3 (0, 0, 1); } }
 		public static Vector3 back { get { return new Vector3 (0, 0, -1); } }
 		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
-		public static Vector3 down { get { return new Vector3 (0, -1, 0); } }
 		public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
-		public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
 
 		public float this [int index] {
 			get { return index == 0 ? x : index == 1 ? y : z; }
@@ -193,11 +178,6 @@ namespace UnityEngine
 				float m = magnitude;
 				return m > 1E-05f ? this / m : zero;
 			}
-		}
-
-		public void Normalize ()
-		{
-			this = normalized;
 		}
 
 		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
@@ -498,11 +478,6 @@ namespace UnityEngine
 		public bool Contains (Vector2 point)
 		{
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains (Vector3 point)
-		{
-			return Contains ((Vector2)point);
 		}
 
 		public override string ToString ()

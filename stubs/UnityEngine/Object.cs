@@ -17,11 +17,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID ()
-		{
-			return instanceId;
-		}
-
 		public static implicit operator bool (Object obj)
 		{
 			return !ReferenceEquals (obj, null) && !obj.destroyed;
@@ -79,13 +74,6 @@ namespace UnityEngine
 		public static void DestroyObject (Object obj, float t)
 		{
 			Destroy (obj, t);
-		}
-
-		public static void DestroyImmediate (Object obj)
-		{
-			if (obj) {
-				EngineHost.DestroyNow (obj);
-			}
 		}
 
 		public static void DontDestroyOnLoad (Object obj)

@@ -96,8 +96,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
-
 		private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ();
 
 		private static List<Collider> Colliders (int layerMask)

@@ -117,11 +117,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler (value); }
 		}
 
-		public Vector3 localEulerAngles {
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler (value); }
-		}
-
 		public Vector3 forward {
 			get { return rotation * Vector3.forward; }
 			set { rotation = Quaternion.LookRotation (value); }
@@ -155,27 +150,7 @@ namespace UnityEngine
 
 		public void Translate (Vector3 translation)
 		{
-			Translate (translation, Space.Self);
-		}
-
-		public void Translate (Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection (translation);
-		}
-
-		public void Translate (float x, float y, float z)
-		{
-			Translate (new Vector3 (x, y, z), Space.Self);
-		}
-
-		public void Translate (float x, float y, float z, Space relativeTo)
-		{
-			Translate (new Vector3 (x, y, z), relativeTo);
-		}
-
-		public void Translate (Vector3 translation, Transform relativeTo)
-		{
-			position += relativeTo != null ? relativeTo.TransformDirection (translation) : translation;
+			position += TransformDirection (translation);
 		}
 
 		public void Rotate (Vector3 eulerAngles)
