@@ -74,13 +74,7 @@ public class iTween : MonoBehaviour
 		}
 		iTween tween = target.AddComponent<iTween> ();
 		tween.rotating = rotating;
-		if (args ["path"] is Transform[]) {
-			Transform[] nodes = (Transform[])args ["path"];
-			tween.points = new Vector3[nodes.Length];
-			for (int i = 0; i < nodes.Length; i++) {
-				tween.points [i] = nodes [i].position;
-			}
-		} else if (args ["path"] is Vector3[]) {
+		if (args ["path"] is Vector3[]) {
 			tween.points = (Vector3[])args ["path"];
 		} else if (args.ContainsKey ("position")) {
 			tween.points = new Vector3[] { (Vector3)args ["position"] };
@@ -93,8 +87,6 @@ public class iTween : MonoBehaviour
 		tween.delay = args.ContainsKey ("delay") ? Number (args ["delay"]) : 0f;
 		if (args ["easetype"] is EaseType) {
 			tween.easeType = (EaseType)args ["easetype"];
-		} else if (args ["easetype"] is string) {
-			tween.easeType = (EaseType)System.Enum.Parse (typeof(EaseType), (string)args ["easetype"]);
 		}
 		tween.onComplete = args ["oncomplete"] as string;
 		tween.orientToPath = args ["orienttopath"] is bool && (bool)args ["orienttopath"];
