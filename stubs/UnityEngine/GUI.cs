@@ -68,7 +68,6 @@ namespace UnityEngine
 
 		public static List<Drawn> lastFrame = new List<Drawn> ();
 		public static Matrix4x4 matrix = Matrix4x4.identity;
-		public static bool enabled = true;
 
 		public static GUISkin skin {
 			get { return currentSkin ? currentSkin : defaultSkin; }
@@ -86,7 +85,6 @@ namespace UnityEngine
 		{
 			matrix = Matrix4x4.identity;
 			currentSkin = null;
-			enabled = true;
 			groups.Clear ();
 		}
 
@@ -128,9 +126,6 @@ namespace UnityEngine
 		// press to release): the point in the rect's own coordinates.
 		private static Vector2? Touched (Rect rect, bool ended)
 		{
-			if (!enabled) {
-				return null;
-			}
 			Matrix4x4 inverse = matrix.inverse;
 			Vector2 o = Offset ();
 			Rect placed = new Rect (rect.x + o.x, rect.y + o.y, rect.width, rect.height);
