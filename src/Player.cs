@@ -1499,7 +1499,7 @@ public class Player : MonoBehaviour {
 		if (Game.IsChallengeMode) {
 			Scene.SetNextState(Scene.ST_STATISTICS);
 		} else {
-			Scene.SetNextState(Scene.ST_STATISTICS);
+			Scene.SetNextState(Scene.ST_TREASURE);
 		}
 	}
 

@@ -70,15 +70,20 @@ public class ChallengeTests
 
 		// Pay point 0 bought before: the parts go on breaking, and at phase 5, with one skill left,
 		// skills are offered. Closed, the chain goes on: a phase for each part broken, the boss
-		// (3 parts) and then one enemy a part.
+		// (3 parts) and then one enemy a part, to its end (the later offers closed too), which goes
+		// straight to the statistics, with no treasure.
 		run = Start.Run (Folder (Opened, "s	OpenBossModeTip	True", "i	paypoint0	1", "i	SkillNum	1"), Script (ToMenu, ToStage8,
-			new string[] { "wait 30" }, Repeat (46, Fire), new string[] { "screen", "tap 557 335", "wait 1" }, Repeat (10, Fire)));
+			new string[] { "wait 30" }, Repeat (46, Fire), new string[] { "screen", "tap 557 335", "wait 1" }, Repeat (10, Fire),
+			Repeat (14, Fire, "tap 557 335"), new string[] { "screen" }));
 		Assert.InRange (run.log.IndexOf ("Phase = 5"), 0, run.log.IndexOf ("> screen"));
 		Assert.Contains ("<Title_BuySkill>", Screens (run) [0]);
 		object engine = run.Static ("ChallengeEngine", "me");
 		int chained = (int)Member (engine, "BossIndex");
 		Assert.True (chained >= 3, chained + " enemies of the chain gone");
 		Assert.InRange ((int)Member (engine, "ChallengePhase") - chained, 3, 4);
+		Assert.StartsWith ("state 5 (play)", Screens (run) [1]);
+		Assert.Contains ("Box [Phase]", Screens (run) [1]);
+		Assert.DoesNotContain ("state 15", run.log);
 
 		// Not firing: the clock warns at 30, 10, 3, 2 and 1 s left; out of time with the chain alive,
 		// the plane is pulled off and the relive tip shown; its pay point answered unpaid ends the stage.

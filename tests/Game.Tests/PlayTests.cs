@@ -23,6 +23,10 @@ public class PlayTests
 	private const string Skill = "tap 77 1067";
 	private const string Shield = "tap 77 1204";
 	private const string WeaponButton = "tap 643 1204";
+	// The treasure's first and last chests, and its button to the statistics.
+	private const string FirstChest = "tap 157 503";
+	private const string LastChest = "tap 561 702";
+	private const string TreasureButton = "tap 361 850";
 
 	// Saved progress of a later run: the courses done, this plane upgrade, 1000 gold, 3 skills and
 	// shields, and pay point 0 bought (so the results are not replaced by its offer).
@@ -117,6 +121,21 @@ public class PlayTests
 	{
 		return unityObject == null || unityObject.Equals (null);
 	}
+
+	// The gold that the treasure's first chest shows: Element.DrawDigit draws each digit as a box
+	// on the strip of ten, shifted left by its value in tenths of the strip from the digit's place.
+	private static int ChestGold (string screen)
+	{
+		int gold = 0, place = 137;
+		foreach (string line in screen.Split ('\n')) {
+			if (line.Contains ("Box [GoldNum]")) {
+				int x = int.Parse (line.Substring (line.IndexOf ("(x:") + 3).Split (',') [0]);
+				gold = gold * 10 + (place - x) / 28;
+				place += 28;
+			}
+		}
+		return gold;
+	}
 	#endregion
 
 	#region the shared runs
@@ -128,9 +147,11 @@ public class PlayTests
 		"drag 360 900 200 900 1", Shield, WeaponButton, WeaponButton, "drag 200 900 300 900 1.5")));
 
 	// The shield at once, then sweeps through the waves, the boss's warning (a screen on its name)
-	// and fight (a screen on its life bar) to the statistics.
+	// and fight (a screen on its life bar) to the treasure (a screen before its first chest and after
+	// each of two) and the statistics.
 	private static readonly Lazy<Start> Whole = new Lazy<Start> (() => Start.Run (WholeFolder, Script (ToPlay, Shield,
-		Sweeps (51), "screen", Sweeps (7), "screen", Sweeps (20), "wait 3", "screen")));
+		Sweeps (51), "screen", Sweeps (7), "screen", Sweeps (20), "wait 3", "screen", FirstChest, "wait 1", "screen",
+		LastChest, "wait 1", "screen", TreasureButton, "wait 3", "screen")));
 
 	// Sweeps until the waves are done, idle through the boss's arrival, then a short hold (the
 	// plane under control) while a second finger taps the skill; the plane then stays idle.
@@ -226,7 +247,7 @@ public class PlayTests
 		Assert.True (gold > 0);
 		// The dead drop their coins.
 		Assert.NotEmpty (Children (((IDictionary)run.Static ("Item", "fathers")) ["money"]));
-		string results = Screens (run) [2];
+		string results = Screens (run) [5];
 		Assert.Contains ("TextArea [textarea] \"" + score + "\" (x:387, y:319", results);
 		Assert.Contains ("TextArea [textarea] \"" + gold + "\" (x:387, y:438", results);
 	}
@@ -236,8 +257,8 @@ public class PlayTests
 	{
 		Start run = Whole.Value;
 		object rank = ((Array)run.Static ("MainScript", "ranks")).GetValue (0);
-		// The stage's gold comes only from coins picked up, 25 each.
-		int gold = (int)Get (rank, "GoldCount");
+		// The stage's gold is the treasure chest's and that of the coins picked up, 25 each.
+		int gold = (int)Get (rank, "GoldCount") - ChestGold (Screens (run) [3]);
 		Assert.True (gold > 0);
 		Assert.Equal (0, gold % 25);
 		// Upgraders dropped by the teams that carry one raised the weapon's level.
@@ -283,7 +304,14 @@ public class PlayTests
 		Assert.StartsWith ("state 3 (play)", screens [0]);
 		Assert.Contains ("Texture [] \"<name0>\" (x:139, y:538, width:442, height:204)", screens [0]);
 		Assert.Contains ("Box [BossHpBarBg]", screens [1]);
-		Assert.StartsWith ("state 5 (play)", screens [2]);
+		// Cleared, the stage opens the treasure: the first chest tapped shows its gold, a tap on
+		// another then changes nothing, and the button goes on to the statistics.
+		Assert.StartsWith ("state 15 (play)", screens [2]);
+		Assert.DoesNotContain ("Box [GoldIcon]", screens [2]);
+		Assert.Contains ("Box [Halo] \"\" (x:23, y:368,", screens [3]);
+		Assert.Contains (ChestGold (screens [3]), new int[] { 3000, 500, 1000, 5000, 2000, 1500 });
+		Assert.Equal (screens [3], screens [4]);
+		Assert.StartsWith ("state 5 (play)", screens [5]);
 		object main = run.Static ("MainScript", "me");
 		Assert.False ((bool)Get (main, "isBossWar"));
 		Assert.Empty ((IList)Get (main, "boss"));
@@ -349,7 +377,7 @@ public class PlayTests
 	public void TheStatisticsSaveTheHighScoreUnlockTheNextStageAndAddTheGoldToTheMoney ()
 	{
 		Start run = Whole.Value;
-		string results = Screens (run) [2];
+		string results = Screens (run) [5];
 		Assert.Contains ("Box [Success]", results);
 		Assert.Contains ("Box [NextRank]", results);
 		object rank = ((Array)run.Static ("MainScript", "ranks")).GetValue (0);
@@ -367,7 +395,8 @@ public class PlayTests
 	public void WithPayPointZeroNotBoughtAClearedStagesResultsGiveWayToItsOfferWhichUnpaidShowsTheFailTip ()
 	{
 		string folder = Folder (5, 0);
-		Start run = Start.Run (folder, Script (ToPlay, Shield, Sweeps (78), "wait 3", "screen", "tap 550 1190", "wait 1", "screen"));
+		Start run = Start.Run (folder, Script (ToPlay, Shield, Sweeps (78), "wait 3", FirstChest, "wait 1", TreasureButton,
+			"wait 3", "screen", "tap 550 1190", "wait 1", "screen"));
 		string[] screens = Screens (run);
 		Assert.StartsWith ("state 10 (play)", screens [0]);
 		Assert.Contains ("Texture [] \"<pay0>\"", screens [0]);

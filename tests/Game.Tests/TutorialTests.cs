@@ -44,8 +44,9 @@ public class TutorialTests
 			Repeat (2, LeftGuide, "wait 1"), new string[] { "screen" }, Repeat (16, Fire),
 			Repeat (3, LeftGuide, "wait 1"), new string[] { "screen" }, Repeat (28, "drag 360 862 362 862 2"),
 			new string[] { "wait 6" }, Repeat (4, "tap 360 640", "wait 1"), new string[] {
-				// statistics, with pay point 0 offered first: declined
-				"wait 4", "tap 184 1190", "wait 5", "tap 187 821", "wait 8", "screen",
+				// a chest and the treasure's button, then the statistics, with pay point 0 offered
+				// first: declined
+				"wait 4", "tap 360 640", "wait 1", "tap 361 850", "wait 4", "tap 184 1190", "wait 5", "tap 187 821", "wait 8", "screen",
 				"tap 360 640", "wait 2", "tap 515 1116", "wait 5", "screen",
 				"tap 360 640", "wait 2", "screen", "tap 632 845", "wait 6", "screen", "tap 515 1116", "wait 5", "screen"
 			}));
