@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode
-	{
-		Default = 0,
-		Once = 1
-	}
-
 	public sealed class AnimationEvent
 	{
 		public string functionName;
@@ -26,7 +20,6 @@ namespace UnityEngine
 
 		// A blank clip (the art is not here) lasts as long as the start says.
 		public float length;
-		public WrapMode wrapMode;
 
 		public void AddEvent (AnimationEvent evt)
 		{
@@ -43,7 +36,6 @@ namespace UnityEngine
 		public float speed = 1f;
 		public bool enabled;
 		public float weight;
-		public WrapMode wrapMode;
 
 		public float length {
 			get { return clip.length; }
@@ -66,7 +58,6 @@ namespace UnityEngine
 		private List<string> queued = new List<string> ();
 
 		public AnimationClip clip;
-		public WrapMode wrapMode;
 
 		public AnimationState this [string name] {
 			get { return states.Find (s => s.name == name); }
@@ -75,7 +66,7 @@ namespace UnityEngine
 		public void AddClip (AnimationClip clip, string newName)
 		{
 			states.RemoveAll (s => s.name == newName);
-			states.Add (new AnimationState { owner = this, clip = clip, name = newName, wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode });
+			states.Add (new AnimationState { owner = this, clip = clip, name = newName });
 			if (this.clip == null) {
 				this.clip = clip;
 			}
@@ -136,7 +127,7 @@ namespace UnityEngine
 			states = new List<AnimationState> ();
 			queued = new List<string> ();
 			foreach (AnimationState s in source) {
-				states.Add (new AnimationState { owner = this, clip = s.clip, name = s.name, speed = s.speed, wrapMode = s.wrapMode });
+				states.Add (new AnimationState { owner = this, clip = s.clip, name = s.name, speed = s.speed });
 			}
 		}
 
