@@ -13,7 +13,7 @@ public class AnimationBooth : MonoBehaviour
     public enum PlayType
     { Loop, Pingpong }
 
-    private int playIndex;
+    private int playIndex = -1;
     private float delayClock;
     private bool direction = true;
 

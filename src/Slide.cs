@@ -52,7 +52,7 @@ public class Slide : MonoBehaviour
 	{
 		// Resets the frame while disabled, so the next enable starts from frame 0 or a random
 		// frame.
-		index = randomStart ? Random.seed % frameCount : 0;
+		index = randomStart ? Mathf.Abs(Random.seed % frameCount) : 0;
 		UpdateFrame();
 	}
 	

@@ -992,9 +992,9 @@ public class UI : GameContraler {
 					Player.Instance.plane.Atk * 10 + Player.Instance.plane.Hp
 				};
 				tipNumRect = new Rect[] {
-					Element.GetRect(435 - (tipNum + "").Length * 28 / 2 + 120, 470, 280, 37),
-					Element.GetRect(435 - (tipNum + "").Length * 28 / 2 + 200, 532, 280, 37),
-					Element.GetRect(435 - (tipNum + "").Length * 28 / 2 + 200, 532 + 62, 280, 37)
+					Element.GetRect(435 - (tipNum[0] + "").Length * 28 / 2 + 120, 470, 280, 37),
+					Element.GetRect(435 - (tipNum[1] + "").Length * 28 / 2 + 200, 532, 280, 37),
+					Element.GetRect(435 - (tipNum[2] + "").Length * 28 / 2 + 200, 532 + 62, 280, 37)
 				};
 				break;
 			case TIP_ITEMFULL:
@@ -3532,7 +3532,7 @@ public class UI : GameContraler {
 		Time.timeScale = 1;
 	}
 	private int st_cur_num = 0;
-	private float st_cur_time = 0f;
+	private float st_cur_time = 3f;
 	void DrawStatistics() {
 		bool challengeMode = Game.IsChallengeMode;
 
@@ -3641,7 +3641,7 @@ public class UI : GameContraler {
 		}
 
 		if (MainScript.ThisRank.IsFinished) {
-			if (challengeMode || MainScript.gameRank == 6) {
+			if (challengeMode || MainScript.gameRank >= 6) {
 				GUI.Box(Element.GetRect(211, 68, 68 + 346, 765, 239, 112), "", "Back");
 			} else {
 				GUI.Box(Element.GetRect(211, 68, 68 + 346, 765, 239, 112), "", "NextRank");

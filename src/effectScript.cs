@@ -8,9 +8,12 @@ public class effectScript : MonoBehaviour {
 	private float time;
 	public float deathTime;
 	
+	void OnEnable () {
+		// A pooled effect hidden early by other code lasts deathTime again when shown.
+		time = 0;
+	}
+	
 	void Update () {
-		// Update does not run while the object is inactive, so the timer pauses while it is
-		// hidden.
 		time += Time.deltaTime;
 		if(time>=deathTime)
 		{

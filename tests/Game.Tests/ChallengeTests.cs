@@ -74,7 +74,7 @@ public class ChallengeTests
 		// straight to the statistics, with no treasure.
 		run = Start.Run (Folder (Opened, "s	OpenBossModeTip	True", "i	paypoint0	1", "i	SkillNum	1"), Script (ToMenu, ToStage8,
 			new string[] { "wait 30" }, Repeat (46, Fire), new string[] { "screen", "tap 557 335", "wait 1" }, Repeat (10, Fire),
-			Repeat (14, Fire, "tap 557 335"), new string[] { "screen" }));
+			Repeat (14, Fire, "tap 557 335"), new string[] { "wait 8", "screen" }));
 		Assert.InRange (run.log.IndexOf ("Phase = 5"), 0, run.log.IndexOf ("> screen"));
 		Assert.Contains ("<Title_BuySkill>", Screens (run) [0]);
 		object engine = run.Static ("ChallengeEngine", "me");
@@ -88,7 +88,7 @@ public class ChallengeTests
 		// Not firing: the clock warns at 30, 10, 3, 2 and 1 s left; out of time with the chain alive,
 		// the plane is pulled off and the relive tip shown; its pay point answered unpaid ends the stage.
 		run = Start.Run (Folder (Opened, "s	OpenBossModeTip	True"), Script (ToMenu, ToStage8,
-			Repeat (80, "wait 1", "screen"), new string[] { "tap 360 692", "wait 4", "screen" }));
+			Repeat (80, "wait 1", "screen"), new string[] { "tap 360 692", "wait 8", "screen" }));
 		screens = Screens (run);
 		int[] warnings = new int[5];
 		string[] seconds = { "30", "10", "3", "2", "1" };

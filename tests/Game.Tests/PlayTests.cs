@@ -151,7 +151,7 @@ public class PlayTests
 	// each of two) and the statistics.
 	private static readonly Lazy<Start> Whole = new Lazy<Start> (() => Start.Run (WholeFolder, Script (ToPlay, Shield,
 		Sweeps (51), "screen", Sweeps (7), "screen", Sweeps (20), "wait 3", "screen", FirstChest, "wait 1", "screen",
-		LastChest, "wait 1", "screen", TreasureButton, "wait 3", "screen")));
+		LastChest, "wait 1", "screen", TreasureButton, "wait 6", "screen")));
 
 	// Sweeps until the waves are done, idle through the boss's arrival, then a short hold (the
 	// plane under control) while a second finger taps the skill; the plane then stays idle.
@@ -333,7 +333,7 @@ public class PlayTests
 	{
 		// Left alone, the plane is rammed out of its first phase, flies back in, and dies in the
 		// second; the relive tip comes when the death clock runs out. Its X declines at once.
-		Start run = Start.Run (Folder (1), Script (ToPlay, "wait 42", "screen", "tap 557 335", "wait 2", "screen"));
+		Start run = Start.Run (Folder (1), Script (ToPlay, "wait 42", "screen", "tap 557 335", "wait 4", "screen"));
 		string[] screens = Screens (run);
 		Assert.StartsWith ("state 3 (play)", screens [0]);
 		Assert.Contains ("Texture [] \"<Title_BuyLife>\"", screens [0]);
