@@ -26,6 +26,7 @@ public class DB {
 			string oriDBPath = "jar:file://" + Application.dataPath + "!/assets/" + appDBPathName;
 			//then save to Application.persistentDataPath	        
 			WWW loadDB = new WWW(oriDBPath);
+			while (!loadDB.isDone) { }
 			// The log line reads loadDB.size before the bytes are written out.
 			Debug.Log("WriteAllBytes | " + loadDB.size + " | " + Application.dataPath);//不知道为啥，这个LOG调用了,最后面两行mdb才能实例化出来
 			System.IO.File.WriteAllBytes(appDBPath + appDBPathName, loadDB.bytes);

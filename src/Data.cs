@@ -480,6 +480,7 @@ public class Data : MonoBehaviour {
 	/// does not re-read the pack and replace tables already in use.
 	/// </summary>
 	void Awake() {
+		me = this;
 		if (isLoad) return;
 		
 		LoadDBPacks();
@@ -529,7 +530,7 @@ public class Data : MonoBehaviour {
 				console += "|enemy"+go.name+";weapon:";
 			}
 			foreach (Weapon w in ws) {
-				if (w) break;
+				if (!w) continue;
 				if (!wids.Contains(w.weaponId)) {
 					wids.Add(w.weaponId);
 					weaponIds += "|"+w.weaponId;
@@ -1077,13 +1078,14 @@ public class Data : MonoBehaviour {
 	
 	/// <summary>
 	/// Loads the prefabs first, then counts how many teams in the list share each life id. It
-	/// indexes enemys by team type, so each type needs a prefab.
+	/// indexes enemys by team type; a type with no prefab there is not counted.
 	/// </summary>
 	public static void PrintEnemysLifeId(System.Collections.Generic.List<EnemyTeam> etList) {
 		me.LoadEnemy();
 		
 		System.Collections.Generic.Dictionary<int, int> lifeIdDic = new System.Collections.Generic.Dictionary<int, int>();
 		foreach (EnemyTeam et in etList) {
+			if (et.type >= enemys.Length || !enemys[et.type]) continue;
 			Enemy enemy = enemys[et.type].GetComponent<Enemy>();
 			int lifeId = enemy.lifeId;
 			

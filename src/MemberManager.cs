@@ -130,7 +130,6 @@ public class MemberManager
     public GameObject AddMember(GameObject source, string name, string branchName, Vector3 position, Quaternion rotation)
     {
         Transform branch = GetBranch(branchName);
-        GameObject gameObject = ShowMember(name, branch);
         return AddMember(source, name, branch, position, rotation);
     }
 
@@ -315,9 +314,12 @@ public class MemberManager
 
     public GameObject AddKeeper(byte nameKey, string key, string branchName, Vector3 position)
     {
-        // No null check here: an unknown key leaves tempName null and the prefab lookup is done
-        // with the path alone.
+        // An unknown key leaves tempName null and nothing is added, as in AddMember.
         memberNames.TryGetValue(nameKey, out tempName);
+        if (tempName == null)
+        {
+            return null;
+        }
         Transform branch = GetBranch(branchName);
         GameObject memberKeep = AddKeeper(tempName, key, branch);
         memberKeep.transform.position = position;
@@ -547,6 +549,10 @@ public class MemberManager
     #region 【核心接口:MonoBehaiver复制、常见的构造器】
     private GameObject CreateMember(GameObject source, Transform father)
     {
+        if (source == null)
+        {
+            return CreateMember(source, father, Vector3.zero, Quaternion.identity);
+        }
         return CreateMember(source, father, source.transform.position, source.transform.rotation);
     }
 

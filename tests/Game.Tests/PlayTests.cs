@@ -150,7 +150,7 @@ public class PlayTests
 	// and fight (a screen on its life bar) to the treasure (a screen before its first chest and after
 	// each of two) and the statistics.
 	private static readonly Lazy<Start> Whole = new Lazy<Start> (() => Start.Run (WholeFolder, Script (ToPlay, Shield,
-		Sweeps (51), "screen", Sweeps (7), "screen", Sweeps (20), "wait 3", "screen", FirstChest, "wait 1", "screen",
+		Sweeps (51), "screen", Sweeps (7), "screen", Sweeps (22), "wait 3", "screen", FirstChest, "wait 1", "screen",
 		LastChest, "wait 1", "screen", TreasureButton, "wait 6", "screen")));
 
 	// Sweeps until the waves are done, idle through the boss's arrival, then a short hold (the
@@ -216,6 +216,15 @@ public class PlayTests
 		List<object> trails = Children (bullets ["Bullet2"]).FindAll (Active);
 		Assert.NotEmpty (trails);
 		Assert.Contains (trails, t => Math.Abs (F (Get (t, "forward"), "x")) > 0.05f);
+
+		// A shot takes one bullet from the pool and wakes no other where it was left.
+		object shots = bullets ["Bullet0"];
+		foreach (object shot in Children (shots)) {
+			Call (Get (shot, "gameObject"), "SetActiveRecursively", false);
+		}
+		object transform = Get (player, "transform");
+		Call (player, "AddBullet", "0", Get (transform, "localScale"), Get (transform, "position"), Get (transform, "rotation"));
+		Assert.Single (Children (shots).FindAll (Active));
 	}
 
 	[Fact]
@@ -395,7 +404,7 @@ public class PlayTests
 	public void WithPayPointZeroNotBoughtAClearedStagesResultsGiveWayToItsOfferWhichUnpaidShowsTheFailTip ()
 	{
 		string folder = Folder (5, 0);
-		Start run = Start.Run (folder, Script (ToPlay, Shield, Sweeps (78), "wait 3", FirstChest, "wait 1", TreasureButton,
+		Start run = Start.Run (folder, Script (ToPlay, Shield, Sweeps (80), "wait 3", FirstChest, "wait 1", TreasureButton,
 			"wait 3", "screen", "tap 550 1190", "wait 1", "screen"));
 		string[] screens = Screens (run);
 		Assert.StartsWith ("state 10 (play)", screens [0]);

@@ -13,6 +13,8 @@ public class TutorialTests
 	// Fire: the finger on the plane, moved a little so the plane flies and shoots. A lesson coming up
 	// meanwhile stops the time, and the releases of the drags left tap its dialogue on.
 	private const string Fire = "drag 360 862 362 862 8";
+	// The boss's parts side by side: the finger sweeps the plane across them, firing.
+	private const string Sweep = "drag 240 862 480 862", SweepBack = "drag 480 862 240 862";
 	// The guide buttons: ChangeWeapon's on the right, Skill's and Shield's on the left.
 	private const string RightGuide = "tap 645 805";
 	private const string LeftGuide = "tap 75 805";
@@ -41,8 +43,8 @@ public class TutorialTests
 		folder = Start.NewDataFolder ();
 		run = Start.Run (folder, Script (ToPlay, new string[] {
 			"wait 30", "tap 360 640", "wait 1", RightGuide, "wait 1", "screen" }, Repeat (3, Fire),
-			Repeat (2, LeftGuide, "wait 1"), new string[] { "screen" }, Repeat (16, Fire),
-			Repeat (3, LeftGuide, "wait 1"), new string[] { "screen" }, Repeat (28, "drag 360 862 362 862 2"),
+			Repeat (2, LeftGuide, "wait 1"), new string[] { "screen" }, Repeat (10, Sweep + " 8", SweepBack + " 8"),
+			Repeat (3, LeftGuide, "wait 1"), new string[] { "screen" }, Repeat (28, Sweep + " 2", SweepBack + " 2"),
 			new string[] { "wait 6" }, Repeat (4, "tap 360 640", "wait 1"), new string[] {
 				// a chest and the treasure's button, then the statistics, with pay point 0 offered
 				// first: declined
