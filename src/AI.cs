@@ -133,6 +133,8 @@ public class AI : MonoBehaviour
     private void StartAI()
     {
         aiObjs = startObjs;
+        if (startTarget)
+            target = startTarget;
         Continue();
         if (startObjs.Length == 0)
             Destroy(gameObject);

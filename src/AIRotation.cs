@@ -33,6 +33,7 @@ public class AIRotation
         // Starts above the 0.1 degree threshold so a fresh rotation does not count as already on
         // target.
         offsetAngle = 1;
+        angleAlready = 0;
         axis = Vector3.up;
     }
 
@@ -50,8 +51,8 @@ public class AIRotation
 
     private bool RotatedOver()
     {
-        // angle -1 means spin without limit.
-        return (angle != -1 && angleAlready >= angle);
+        // angle -1 means spin without limit. A backward spin counts its turn as well.
+        return (angle != -1 && Mathf.Abs(angleAlready) >= angle);
     }
 
     public void Rotate(AI ai)

@@ -292,7 +292,7 @@ public class ChallengeEngine : MonoBehaviour
 		return Mathf.Min (convertTime, 40) * Mathf.Min (convertTime, 40);
 	}
 
-	void OnDestory ()
+	void OnDestroy ()
 	{
 		me = null;
 	}

@@ -99,9 +99,13 @@ public class Laser : ResourceObject {
         time = delay;
         if(castAll) {
             rayhits = Physics.RaycastAll(transform.position, transform.forward, distance, targetLayer.value);
-            // RaycastAll returns an empty array, not null, when nothing is hit, so this is true
-            // whenever a cast ran.
-            return rayhits != null;
+            // RaycastAll returns an empty array when nothing is hit. The nearest hit is kept in
+            // rayhit, which AutoScale and the bullet read.
+            for (int i = 0; i < rayhits.Length; i++) {
+                if (i == 0 || rayhits[i].distance < rayhit.distance)
+                    rayhit = rayhits[i];
+            }
+            return rayhits.Length > 0;
         } else {
             if (Physics.Raycast(transform.position, transform.forward, out rayhit, distance, targetLayer.value)) {
                 return true;

@@ -90,8 +90,9 @@ public class Life
 
 	internal void Revive ()
 	{
-		hp = GetHpMax ();
-		mp = mpMax;
+		// Full hp and mp with the level's growth, as UpdateProperty gives them.
+		hp = HpMax;
+		mp = Formula (formula, mpMax, mpGrow);
 	}
 
 	internal void LevelUp (int offset)

@@ -289,7 +289,8 @@ public class Limb : MonoBehaviour {
 		}
 
 		// Destroy takes effect at the end of the frame, so the death handlers below still run on a
-		// live object.
+		// live object; disabled, the part takes no more hits meanwhile.
+		enabled = false;
 		Destroy (gameObject);
 
 		OnDeathEvent ();

@@ -31,7 +31,7 @@ public class Map : MonoBehaviour
 		originalMap 				= Instantiate(prefabMap) as GameObject;
 		Transform	gnd				= originalMap.transform.FindChild("Floor");
 		if(gnd){floor				= gnd.gameObject;}
-		else	{floor				= prefabMap;}
+		else	{floor				= originalMap;}
 		originalMap .transform.parent = transform;
 		// Two copies of the floor sit end to end, one floor length apart, so scrolling never shows
 		// a gap.
@@ -44,9 +44,12 @@ public class Map : MonoBehaviour
 	public void ChangeMap(string name)
 	{
 		Texture t = Resources.Load("Prefabs/Map/" + name) as Texture;
+		// A map without a Floor child is its own floor, as in CreateMap.
 		Transform gnd = originalMap.transform.FindChild("Floor");
+		if(!gnd){gnd = originalMap.transform;}
 		gnd.renderer.material.SetTexture("_MainTex", t);
 		gnd = cloneMap.transform.FindChild("Floor");
+		if(!gnd){gnd = cloneMap.transform;}
 		gnd.renderer.material.SetTexture("_MainTex", t);
 	}
 	//2.overflash

@@ -338,8 +338,9 @@ public class Player : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The positioner key has the form "Id_&lt;weaponId&gt;|Lev_&lt;mainLevel&gt;", so a weapon id
-	/// and level pair with no member leaves weaponGroupsFather null and Attack does nothing.
+	/// The positioner key has the form "Id_&lt;weaponId&gt;|Lev_&lt;mainLevel&gt;"; the main level is
+	/// kept within 0..2, the levels the positioner holds. Until the first update weaponGroupsFather
+	/// is null and Attack does nothing.
 	/// </summary>
 	private void UpdateWeapon(bool isChangeWeapon) {
 		string wType = WPK_WT + plane.PlaneWeapon(weaponIndex).Id;
@@ -432,7 +433,8 @@ public class Player : MonoBehaviour {
 
 	public void UpdateWeaponLevel() {
 		weaponLevel = plane.Upgrade;
-		mainWeaponLevel = GetMainWeaponLevel(weaponLevel);
+		// Clamped as in WeaponLevelUp, so the "|Lev_" key stays within the positioner's 0..2.
+		mainWeaponLevel = Mathf.Clamp(GetMainWeaponLevel(weaponLevel), 0, WP_LEVEL_MAX - 1);
 		assistWeaponLevel = GetAssistWeaponLevel(weaponLevel);
 	}
 
@@ -659,12 +661,11 @@ public class Player : MonoBehaviour {
 	}
 
 	public void OnTouchMoved(GameTouch touch, float x, float y) {
-		// ox still holds the previous frame's delta at this point. It is cleared so that Moving
-		// recomputes it from lx.
+		// The bank follows this move's delta. ox is cleared so that Moving recomputes it from lx.
 		float tox = x - lx;
-		if (ox < 0) {
+		if (tox < 0) {
 			SetNextState(ST_LEFT);
-		} else if (ox > 0) {
+		} else if (tox > 0) {
 			SetNextState(ST_RIGHT);
 		} else {
 			SetNextState(ST_STOP);
@@ -1198,7 +1199,7 @@ public class Player : MonoBehaviour {
 	}
 
 	internal static float GetPower(int planeType, int wingType) {
-		if (!wingTransform) {
+		if (!wingTransform || wingTransform.name != "Wing_" + wingType) {
 			wingTransform = WingsPositioner.GetMember("Wing_" + wingType);
 		}
 		var plane = Plane.GetInstance(planeType);

@@ -34,8 +34,10 @@ public class UniformPlane : MonoBehaviour
         }
         else
         {
+            // Without a BoxCollider above, the object gets one of its mesh's size.
             MeshFilter mf = GetComponent<MeshFilter>();
             size = mf.mesh.bounds.size;
+            armyCollider = gameObject.AddComponent<BoxCollider>();
         }
     }
 

@@ -34,23 +34,23 @@ public class Upgrader : MonoBehaviour
 	void ChangeSpeed()
 	{
 		screenPosition = SecurityCamera.CurrentCamera.camera.WorldToScreenPoint(transform.position);
-		if(screenPosition.x <= 0)
+		if(screenPosition.x <= 0 && speed.x < 0)
 		{
 			speed.x = Mathf.Abs(speed.x);
 			// Each bounce cycles the colour, and the colour at pickup picks the upgrade kind.
 			ChangeMaterial();
 		}
-		else if(screenPosition.x >= Screen.width)
+		else if(screenPosition.x >= Screen.width && speed.x > 0)
 		{
 			speed.x = -Mathf.Abs(speed.x);
 			ChangeMaterial();
 		}
-		if(screenPosition.y <= 0)
+		if(screenPosition.y <= 0 && speed.z < 0)
 		{
 			speed.z = Mathf.Abs(speed.z);
 			ChangeMaterial();
 		}
-		else if(screenPosition.y >= Screen.height)
+		else if(screenPosition.y >= Screen.height && speed.z > 0)
 		{
 			speed.z = -Mathf.Abs(speed.z);
 			ChangeMaterial();

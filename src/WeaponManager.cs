@@ -81,8 +81,10 @@ public class WeaponManager : MonoBehaviour {
     /// <param name="waitTime">下一组武器等待时间</param>
     private void SetNextWeapon(int nextId, float waitTime)
     {
-        // The current group is hidden at once and the next one appears only after its waitTime.
+        // The current group is hidden at once and the next one appears only after its waitTime;
+        // meanwhile no group is current (-1), so the next one is shown even when it is the same.
         SetVisiableOfWeaponGroup(groupIndex, false);
+        groupIndex = -1;
         nextGroupIndex = nextId;
         waitChangeClock =waitTime;
     }
@@ -159,6 +161,8 @@ public class WeaponManager : MonoBehaviour {
         {
             weaponGroup.SetVisiable(false);
         }
+        // No group is current, so the next FixedUpdate after enabling shows nextGroupIndex again.
+        groupIndex = -1;
     }
 
 }

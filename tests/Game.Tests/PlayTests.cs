@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 using static Start;
@@ -259,6 +260,26 @@ public class PlayTests
 		string results = Screens (run) [5];
 		Assert.Contains ("TextArea [textarea] \"" + score + "\" (x:387, y:319", results);
 		Assert.Contains ("TextArea [textarea] \"" + gold + "\" (x:387, y:438", results);
+
+		// A part whose hp is gone takes no second hit before it goes: two hits in one frame on an
+		// elite's last part (once the first is gone and the next is on) count one kill.
+		run = Start.Run (Folder (1), Script (ToPlay, "wait 30"));
+		object elite = Members (run.Static ("MainScript", "enemys")).Find (e => (string)Get (Get (e, "gameObject"), "tag") == "Elite");
+		object enemy = Component (elite, "Enemy");
+		rank = ((Array)run.Static ("MainScript", "ranks")).GetValue (0);
+		for (int hits = 1; hits <= 2; hits++) {
+			if (hits == 2) {
+				elite.GetType ().Assembly.GetType ("UnityEngine.EngineHost").GetMethod ("Run").Invoke (null, new object[] { 1f });
+			}
+			object limb = ((IList)Get (enemy, "Limbs")).Cast<object> ().First (l => (bool)Get (l, "enabled"));
+			object life = Get (limb, "life");
+			life.GetType ().GetField ("hp", Any).SetValue (life, 1f);
+			kills = (int)Get (rank, "KillCount");
+			for (int i = 0; i < hits; i++) {
+				Call (limb, "Hurt", 5f);
+			}
+		}
+		Assert.Equal (kills + 1, (int)Get (rank, "KillCount"));
 	}
 
 	[Fact]
