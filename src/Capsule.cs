@@ -48,7 +48,7 @@ public class Capsule : MonoBehaviour
 			if(other.name == "Player")
 		{
 			Player.Instance.ChangeWings(4);
-			UI.ShowTip(20);
+			UI.ShowTip(UI.TIP_GETWING);
 			Destroy(gameObject);
 		}
 	}

@@ -112,9 +112,9 @@ public class Player : MonoBehaviour {
 	private static bool isControl;
 	public static bool IsControl {
 		get {
-			// Scene states 11, 12 and 13 count as controlled even without touch, so the player
-			// fires automatically in those scenes.
-			return isControl || Scene.IsState(11) || Scene.IsState(12) || Scene.IsState(13);
+			// The choose-plane, choose-wing and upgrade screens count as controlled even without
+			// touch, so the player fires automatically in those scenes.
+			return isControl || Scene.IsState(Scene.ST_CHOOSEPLANE) || Scene.IsState(Scene.ST_CHOOSEWING) || Scene.IsState(Scene.ST_UPGRADE);
 		}
 		set {
 			// Dropping control also hides the muzzle flash and any laser. Both are only refreshed
@@ -315,7 +315,7 @@ public class Player : MonoBehaviour {
 
 	void Start() {
 		ChangeBody(planeType);
-		if (Scene.IsState(13) || Scene.IsState(12)) {
+		if (Scene.IsState(Scene.ST_UPGRADE) || Scene.IsState(Scene.ST_CHOOSEWING)) {
 			ChangeWings(wingType);
 		}
 		InitWeapon();
@@ -461,9 +461,9 @@ public class Player : MonoBehaviour {
 			UpdateRefresh();
 			return;
 		}
-		if (Scene.IsState(3) && CanControl) {
+		if (Scene.IsState(Scene.ST_PLAY) && CanControl) {
 			// Firing pauses while the first wing runs skill 1.
-			if (wingPlanes == null || !wingPlanes[0].IsSkill(1)) {
+			if (wingPlanes == null || !wingPlanes[0].IsSkill(WingPlane.SKILL_1)) {
 				Attack(IsControl);
 			}
 		}
@@ -1350,7 +1350,7 @@ public class Player : MonoBehaviour {
 		}
 		deathClock = float.NaN;
 		
-		UI.ShowTip(15);
+		UI.ShowTip(UI.TIP_BUYLIFE);
 		return true;
 	}
 
