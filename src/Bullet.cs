@@ -179,7 +179,7 @@ public class Bullet : MonoBehaviour {
                 break;
             case "Shield":
                 gameObject.SetActiveRecursively(false);
-                MainScript.effects.AddMember(1, other.transform, other.transform.position);
+                MainScript.effects.AddMember(Effect.MOUMENTINVINCIBLE, other.transform, other.transform.position);
                 break;
             default:
                 break;
@@ -194,7 +194,7 @@ public class Bullet : MonoBehaviour {
         {
             gameObject.SetActiveRecursively(false);
             Vector3 position = transform.position;
-            MainScript.effects.AddKeeper(0, other.name,
+            MainScript.effects.AddKeeper(Effect.BOUNCE, other.name,
                 "BounceFather", position);
         }
     }

@@ -700,11 +700,11 @@ public class Enemy : MonoBehaviour {
 
 			if(GetComponent<Bullet>())
 			{
-				explosionType = 7;
+				explosionType = Effect.BOMB_PTC_4;
 			}
 			else
 			{
-				explosionType = IsBoss(tag) ? (byte)5 : (byte)4;
+				explosionType = IsBoss(tag) ? Effect.BOMB_PTC_2 : Effect.BOMB_PTC_1;
 				DropGold();
 				DropItem();
 				MainScript.ThisRank.KillCount ++;
@@ -728,7 +728,7 @@ public class Enemy : MonoBehaviour {
 				}
 			}
 
-			Sound.PlaySound((byte)5);
+			Sound.PlaySound(Sound.BOMB);
 			MainScript.effects.AddMember(explosionType, "BombFather", pos, transform.rotation);
 		}
 	}

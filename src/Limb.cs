@@ -278,12 +278,12 @@ public class Limb : MonoBehaviour {
 
 		enemy.LossLimb (this);
 
-		Sound.PlaySound (5);
-		MainScript.effects.AddMember (6, "Bomb", 
+		Sound.PlaySound (Sound.BOMB);
+		MainScript.effects.AddMember (Effect.BOMB_PTC_3, "Bomb", 
 		transform.position + Vector3.up * 3, Quaternion.identity);
 
 		if (isBoss) {
-			MainScript.effects.AddMember (9, "ShockWave", 
+			MainScript.effects.AddMember (Effect.SHOCKWAVE_BOSS, "ShockWave", 
 			transform.position + Vector3.up * 3, Quaternion.identity);
 			DropGold ();
 		}
@@ -302,8 +302,8 @@ public class Limb : MonoBehaviour {
 	/// </summary>
 	public void SetDeadBeforeMoveToMiddle ()
 	{
-		Sound.PlaySound (5);
-		MainScript.effects.AddMember (6, "Bomb", 
+		Sound.PlaySound (Sound.BOMB);
+		MainScript.effects.AddMember (Effect.BOMB_PTC_3, "Bomb", 
 		transform.position + Vector3.up * 3, Quaternion.identity);
 		DropGold ();
 
@@ -361,9 +361,9 @@ public class Limb : MonoBehaviour {
 		// Example: with a delay of 0.8 an explosion plays about every 0.8 s as the timer runs down
 		// from 5 to 0.
 		if ((bombTime % bombDelay) < Time.deltaTime) {
-			Sound.PlaySound (5);
+			Sound.PlaySound (Sound.BOMB);
 			Vector3 offset = Vector3.up * 3 + GMath.RandomVector3 (4, 0, 5) + Vector3.back * 2;
-			MainScript.effects.AddMember (6, "Bomb", 
+			MainScript.effects.AddMember (Effect.BOMB_PTC_3, "Bomb", 
 			transform.position + offset, Quaternion.identity);
 		}
 
