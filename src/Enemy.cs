@@ -136,7 +136,7 @@ public class Enemy : MonoBehaviour {
 
 		state.Bring();
 
-		GameAnimation.Rewind(animation, "bring");
+		GameAnimation.Rewind(animation, GameAnimation.AT_BRING);
 	}
 
 	private void Start()
@@ -626,11 +626,11 @@ public class Enemy : MonoBehaviour {
 		{
 			anmtTime = -1f;
 
-			GameAnimation.Play(animation, "phase", life.phase);
+			GameAnimation.Play(animation, GameAnimation.AT_PHASE, life.phase);
 
-			if(animation && animation["stay" + life.phase] != null)
+			if(animation && animation[GameAnimation.AT_STAY + life.phase] != null)
 			{
-				animation.PlayQueued("stay" + life.phase);
+				animation.PlayQueued(GameAnimation.AT_STAY + life.phase);
 			}
 		}
 
@@ -1186,7 +1186,7 @@ public class Enemy : MonoBehaviour {
 			collider.enabled = true;
 		}
 
-		return PlayAnimationBeforeState(State.ATTACK, "attack");
+		return PlayAnimationBeforeState(State.ATTACK, GameAnimation.AT_ATTACK);
 	}
 
 	private void SetFlyState()
@@ -1196,7 +1196,7 @@ public class Enemy : MonoBehaviour {
 			collider.enabled = false;
 		}
 
-		RewindAnimation(State.FLY, "attack");
+		RewindAnimation(State.FLY, GameAnimation.AT_ATTACK);
 	}
 
 	private void RewindAnimation(byte stateValue, string anmName)

@@ -165,12 +165,12 @@ public class EnemyTeam {
 	{
 		if(IsDrop(dropUpgrader, wave))
 		{
-			return 1;
+			return Item.UPGRADER;
 		}
 
 		if(IsDrop(dropCapsule, wave))
 		{
-			return 0;
+			return Item.CAPSULE;
 		}
 
 		// 255 means no drop for this wave; upgrader waves are checked before capsule waves.

@@ -777,7 +777,7 @@ public class Player : MonoBehaviour {
 		Vector3 pos = transform.position + Vector3.forward * 5;
 		// The effect position is kept between the world's far edge and z = 15.
 		pos.z = Mathf.Clamp(pos.z, Path.worldLeftTop.z + Path.worldBounds.z, 15);
-		if (planeType == 0) {
+		if (planeType == PLANE_RED) {
 			MainScript.effects.AddMember("skill_fire", "Skill", pos);
 		} else {
 			MainScript.effects.AddMember("skill_lightning", "Skill", pos);
@@ -1050,7 +1050,7 @@ public class Player : MonoBehaviour {
 	/// </summary>
 	private float GetBulletScale() {
 		switch (weaponType) {
-		case 7:
+		case Plane.WT_SUPER:
 			return 1.3f;
 		case Plane.WT_LASER:
 			return 1f + 0.2f * mainWeaponLevel;
