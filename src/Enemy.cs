@@ -198,11 +198,11 @@ public class Enemy : MonoBehaviour {
 		// back so the element that shifts into slot i is still checked.
 		for(int i = 0;i < weapons.Count;i ++)
 		{
-			string[] lifeRives = weapons[i].name.Split('|');
+			string[] nameParts = weapons[i].name.Split('|');
 
-			int num = lifeRives.Length;
+			int partCount = nameParts.Length;
 
-			if(num <= 1)
+			if(partCount <= 1)
 			{
 				weapons.Remove(weapons[i]);
 				i --;
@@ -277,7 +277,7 @@ public class Enemy : MonoBehaviour {
 
 		showHpTime -= Time.deltaTime;
 
-		Vector3 catpos = Camera.main.WorldToScreenPoint(transform.position);
+		Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
 
 		if(!IsWeak(tag))
 		{
@@ -288,11 +288,11 @@ public class Enemy : MonoBehaviour {
 				return;
 			}
 
-			UI.me.DrawEnemyHp(catpos.x, catpos.y, limb.life.hp, limb.life.HpMax);
+			UI.me.DrawEnemyHp(screenPos.x, screenPos.y, limb.life.hp, limb.life.HpMax);
 		}
 		else
 		{
-			UI.me.DrawEnemyHp(catpos.x, catpos.y, life.hp, life.HpMax);
+			UI.me.DrawEnemyHp(screenPos.x, screenPos.y, life.hp, life.HpMax);
 		}
 	}
 
@@ -961,18 +961,18 @@ public class Enemy : MonoBehaviour {
 	/// </summary>
 	private bool IsEnabledComponent(int phase, string name)
 	{
-		string[] lifeRives = name.Split('|');
+		string[] nameParts = name.Split('|');
 
-		int num = lifeRives.Length;
+		int partCount = nameParts.Length;
 
-		if(num <= 1)
+		if(partCount <= 1)
 		{
 			return true;
 		}
 
-		int showPhase = System.Convert.ToInt32(lifeRives[1]);
+		int showPhase = System.Convert.ToInt32(nameParts[1]);
 		
-		int hidePhase = num > 2 ? System.Convert.ToInt32(lifeRives[2]) : -1;
+		int hidePhase = partCount > 2 ? System.Convert.ToInt32(nameParts[2]) : -1;
 		
 		return IsEnabledComponent(phase, showPhase, hidePhase);
 	}
