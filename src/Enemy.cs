@@ -718,7 +718,7 @@ public class Enemy : MonoBehaviour {
 
 				if(name == "31" && !MainScript.ThisRank.IsPlayed)
 				{
-					Player.Instance.AddEeliveEffect();
+					Player.Instance.AddReliveEffect();
 
 					Map.me.SetFastMove(20, 1, 10);
 

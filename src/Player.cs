@@ -1468,16 +1468,16 @@ public class Player : MonoBehaviour {
 		IsControl = false;
 		transform.position = path[0];
 		iTween.MoveTo(gameObject, iTween.Hash(new object[] { "path", path, "easetype", iTween.EaseType.easeInOutQuad, "time", 2f, "oncomplete", "ComeStageEnd" }));
-		AddEeliveEffect();
+		AddReliveEffect();
 		Disable(false, true, true);
 	}
 
-	internal void AddEeliveEffect() {
+	internal void AddReliveEffect() {
 		var effecter = MainScript.effects.AddMember("relive", transform, transform.position).GetComponent<Effecter>();
-		effecter.destroyHandler += AddEeliveFlashEffect;
+		effecter.destroyHandler += AddReliveFlashEffect;
 	}
 
-	private void AddEeliveFlashEffect() {
+	private void AddReliveFlashEffect() {
 		MainScript.effects.AddMember("relive_flash", transform, transform.position + Vector3.up * 0.15f);
 	}
 
