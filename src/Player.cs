@@ -1565,9 +1565,9 @@ public class Player : MonoBehaviour {
 			// index % 2 - 1 is 0 for odd and -1 for even, and Sign(0) is 1, so neighboring beams
 			// bend in opposite directions.
 			float move = f * Mathf.Sign(index % 2 - 1);
-			float mpt = Mathf.MoveTowards(cr.curve.keys[1].value, move, t);
+			float mpt = Mathf.MoveTowards(cr.curve.keys[Bullet.POINT_MIDDLE].value, move, t);
 			cr.MoveCurve(Bullet.POINT_MIDDLE, mpt);
-			float hpt = Mathf.MoveTowards(cr.curve.keys[2].value, 2 * move, t * 0.6f);
+			float hpt = Mathf.MoveTowards(cr.curve.keys[Bullet.POINT_TAIL].value, 2 * move, t * 0.6f);
 			cr.MoveCurve(Bullet.POINT_TAIL, hpt);
 			cr.curve.SmoothTangents(Bullet.POINT_MIDDLE, 10);
 		}
@@ -1586,9 +1586,9 @@ public class Player : MonoBehaviour {
 			index++;
 			// The small offset keeps the target from being exactly 0.
 			float move = f * Mathf.Sign(index % 2 - 1) + 0.0001f;
-			float mpt = Mathf.MoveTowards(cr.curve.keys[1].value, move, t);
+			float mpt = Mathf.MoveTowards(cr.curve.keys[Bullet.POINT_MIDDLE].value, move, t);
 			cr.MoveCurve(Bullet.POINT_MIDDLE, mpt);
-			float hpt = Mathf.MoveTowards(cr.curve.keys[2].value, move * 0.5f, t);
+			float hpt = Mathf.MoveTowards(cr.curve.keys[Bullet.POINT_TAIL].value, move * 0.5f, t);
 			cr.MoveCurve(Bullet.POINT_TAIL, hpt);
 		}
 	}
