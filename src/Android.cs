@@ -121,16 +121,16 @@ public class Android : AndroidLinker
 	internal override void GameResume()
 	{
 		Sound.Continue ();
-		if (Scene.IsState (3)) {
-			Scene.SetState (4);
+		if (Scene.IsState (Scene.ST_PLAY)) {
+			Scene.SetState (Scene.ST_MIDMENU);
 		}
 	}
 
 	internal override void GamePause()
 	{
 		Sound.Pause ();
-		if (Scene.IsState (3)) {
-			MainScript.SetGameSpeed (3);
+		if (Scene.IsState (Scene.ST_PLAY)) {
+			MainScript.SetGameSpeed (MainScript.GS_PAUSE);
 		}
 	}
 }
