@@ -811,9 +811,9 @@ public class Data : MonoBehaviour {
 				
 				// Weapon ids are not read from the file. Each plane gets three consecutive ids, so
 				// plane 2 gets weapons 6, 7 and 8.
-				p.WeaponIds = new int[ 3 ] ;
-				for (int j=0; j<3; j++) {
-					p.WeaponIds[ j ] = i * 3 + j ;
+				p.WeaponIds = new int[ Plane.WEAPON_MAX ] ;
+				for (int j=0; j<Plane.WEAPON_MAX; j++) {
+					p.WeaponIds[ j ] = i * Plane.WEAPON_MAX + j ;
 				}
 				
 				p.Print();
@@ -841,10 +841,10 @@ public class Data : MonoBehaviour {
 				Plane.pws[ i ].AtkRatio = ReadShort() / 100f ;
 				// Type 4 fires every 0.5 s; every other type fires every 0.08 s. This value is
 				// fixed in code, not read from the file.
-				if (Plane.pws[ i ].Type == 4) {
+				if (Plane.pws[ i ].Type == Plane.WT_TRAIL) {
 					Plane.pws[ i ].Delay = 0.5f ;
 				} else {
-					Plane.pws[ i ].Delay = 0.08f ;
+					Plane.pws[ i ].Delay = Plane.Weapon.DELAY ;
 				}
 			}
 			
@@ -1128,6 +1128,6 @@ public class Data : MonoBehaviour {
 	}
 	
 	bool GetValue(int v) {
-		return v == 1 ;
+		return v == TRUE ;
 	}
 }

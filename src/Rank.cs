@@ -46,8 +46,8 @@ public class Rank
   */
  public const		string  key			= "Rank";
  //奖励判定
- static		int[ ]	TARGET_SCORE = new int[9]{100, 100, 100, 100, 100, 100, 100, 100, 100};
- static		int[ ]	TARGET_KILL	 = new int[9]{100, 100, 100, 100, 100, 100, 100, 100, 100};
+ static		int[ ]	TARGET_SCORE = new int[RANKMAX]{100, 100, 100, 100, 100, 100, 100, 100, 100};
+ static		int[ ]	TARGET_KILL	 = new int[RANKMAX]{100, 100, 100, 100, 100, 100, 100, 100, 100};
  /// <summary>
  /// Minimum plane power per level; levels from 7 up have no entry and are not gated.
  /// </summary>
