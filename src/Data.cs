@@ -508,7 +508,7 @@ public class Data : MonoBehaviour {
 		// under Prefabs/Enemy stays null.
 		enemys = new GameObject[100];
 		for (int i=0; i<enemys.Length; i++) {
-			enemys[i] = Resources.Load("Prefabs/Enemy/"+i) as GameObject;
+			enemys[i] = Resources.Load(FilePath.enemy+i) as GameObject;
 		}
 	}
 	/// <summary>

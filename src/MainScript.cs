@@ -70,7 +70,7 @@ public class MainScript :GameContraler
 		bossFather	= GameObject.FindWithTag("BossFather");
 		
 		InitEffectFather();
-		enemyBullets	= new MemberManager("EnemyBullets", "Prefabs/Bullet/Enemy/");
+		enemyBullets	= new MemberManager("EnemyBullets", FilePath.enemyBullet);
 	}
 	
 	/// <summary>
@@ -79,10 +79,10 @@ public class MainScript :GameContraler
 	/// </summary>
 	public static void InitEffectFather()
 	{effects			= Effect.isFast ? 
-							new MemberManager("Effect", "Prefabs/Effect/"):
-							new MemberManager("Effect","Prefabs/Effect/",
+							new MemberManager("Effect", FilePath.effect):
+							new MemberManager("Effect",FilePath.effect,
 											Effect.keys, Effect.names);
-		enemys			= new MemberManager("Enemys", "Prefabs/Enemy/");
+		enemys			= new MemberManager("Enemys", FilePath.enemy);
 	}
 	
 	void Start()		 

@@ -71,7 +71,7 @@ public class Sound : MonoBehaviour
 	//初始化 //参数是音频相对路径
 	public static void Create()
 	{
-		Create("Prefabs/Sound/");
+		Create(FilePath.sound);
 	}
 	public static void Create(string path)
 	{
