@@ -512,7 +512,7 @@ public class MemberManager
         }
         // The branch name carries its child count, as "name|count", and is refreshed on every
         // call.
-        branch.name = name + "|" + branch.childCount;
+        branch.name = name + KEY + branch.childCount;
     }
 
     /// <summary>
@@ -535,7 +535,7 @@ public class MemberManager
         if (branch)
         {
             // Example: a branch "Enemy" that has 4 children is renamed "Enemy|4".
-            branch.name = name + "|" + branch.childCount;
+            branch.name = name + KEY + branch.childCount;
         }
         else
         {
