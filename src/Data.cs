@@ -990,11 +990,11 @@ public class Data : MonoBehaviour {
 		}
 		
 		string[] strArr = str.Split(new char[]{key});
-		float[] intArr = new float[strArr.Length];
+		float[] floatArr = new float[strArr.Length];
 		for(int i=0; i<strArr.Length; i++) {
-			intArr[i] = Convert.ToSingle(strArr[i]);
+			floatArr[i] = Convert.ToSingle(strArr[i]);
 		}
-		return intArr;
+		return floatArr;
 	}
 
 	/// <summary>

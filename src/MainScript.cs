@@ -136,8 +136,8 @@ public class MainScript :GameContraler
 			// Challenge mode has to start before the enemy teams are read and handed to
 			// EnemyRunner.
 			if(Game.IsChallengeMode){ChallengeEngine.StartChallengeMode();}
-			List<EnemyTeam> enemys = Data.GetEnemyTeam(gameRank);
-			EnemyRunner	.SetRunners(enemys);
+			List<EnemyTeam> teams = Data.GetEnemyTeam(gameRank);
+			EnemyRunner	.SetRunners(teams);
 			
 			// SetGameSpeed does nothing when the level already matches, so this call can leave a
 			// previous level's pause in place only if speedLevel was changed without going through
@@ -148,7 +148,7 @@ public class MainScript :GameContraler
 		 	Map		.me		.CreateMap(gameRank);
 		 	Player.giftNum	= Player.defGiftNum;
 		 	Sound.LoadRankSound();
-		 	PreheatEnemy(enemys);
+		 	PreheatEnemy(teams);
 		 	PreheatItem();
 		 	PreheatEffect();
 		}

@@ -63,8 +63,8 @@ public class MemberManager
     /// </summary>
     public GameObject AddMember(string name)
     {
-        GameObject overallMemberPrefabs = GetMemberPrefabs(name);
-        return AddMember(name, overallMemberPrefabs.transform.position, overallMemberPrefabs.transform.rotation);
+        GameObject memberPrefab = GetMemberPrefabs(name);
+        return AddMember(name, memberPrefab.transform.position, memberPrefab.transform.rotation);
     }
 
     /// <summary>

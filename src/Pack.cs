@@ -89,10 +89,10 @@ public class Pack
 	
 	static void FixedDB(string appDBPath, string appDBPathName) {
 		Debug.Log("!File.Exists");
-		WWW db_path = new WWW("jar:file://" + Application.dataPath+"!/assets/"+appDBPathName);
-		while (!db_path.isDone) { }
-		Debug.Log("WriteAllBytes | "+db_path.size+" | "+Application.dataPath);
-		File.WriteAllBytes(appDBPath + appDBPathName,db_path.bytes);//直接为文件路径赋值 
+		WWW loadDB = new WWW("jar:file://" + Application.dataPath+"!/assets/"+appDBPathName);
+		while (!loadDB.isDone) { }
+		Debug.Log("WriteAllBytes | "+loadDB.size+" | "+Application.dataPath);
+		File.WriteAllBytes(appDBPath + appDBPathName,loadDB.bytes);//直接为文件路径赋值 
 	}
 	
 	private static string GetPath()
