@@ -7,9 +7,7 @@ public class DB {
 	const string dbName = "GameDB.accdb";
 	
 	private static string GetPath(){
-        string path ="";
-        path = Application.persistentDataPath + "/";
-        return path;
+        return Application.persistentDataPath + "/";
     }
      
     private static OdbcConnection GetAccessConnection(string path){

@@ -21,8 +21,7 @@ public class GMath : MonoBehaviour
 	public static int OneOrNegativeone ()
 	{
 		// Sign returns 0 when the value is exactly 0.5, so the result can be 0 as well as 1 or -1.
-		int num = Math.Sign (UnityEngine.Random.value - .5F);
-		return num;
+		return Math.Sign (UnityEngine.Random.value - .5F);
 	}
 
 	/// <summary>

@@ -280,9 +280,8 @@ public class MainScript :GameContraler
 			me		.SetBossWar(true);
 			me		.boss.Add(enemy);
 			g		.transform.parent	= bossFather.transform;
-			float	time 				= 5F;
 			 		enemy		.SetChangeTime(3F, 5F);
-			 		enemy		.Wait(time);
+			 		enemy		.Wait(5F);
 		 }
 		 // Counts spawns per team; the value is copied to the enemy before it is incremented, so
 		 // the first enemy gets the starting index.

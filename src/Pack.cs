@@ -97,8 +97,7 @@ public class Pack
 	
 	private static string GetPath()
 	{
-		string path = Application.persistentDataPath + "/";
-		return path;
+		return Application.persistentDataPath + "/";
 	}
 	//读取short类型变量
 	private static Encoding encoding=new ASCIIEncoding();
