@@ -179,10 +179,10 @@ public class UI : GameContraler {
 		LoadGUITexure();
 		LoadUIObjects();
 
-		if (Scene.IsState(254) || Scene.IsLoad()) {
+		if (Scene.IsState(Scene.ST_SP) || Scene.IsLoad()) {
 			// 255 is the loading state; it is not saved as lastState, so returning to the previous
 			// state does not go back to loading.
-			if (Scene.state != 255) {
+			if (Scene.state != Scene.ST_LOAD) {
 				Scene.lastState = Scene.state;
 			}
 			Scene.state = Scene.GetState();
@@ -191,7 +191,7 @@ public class UI : GameContraler {
 		else {
 			Scene.ApplyState();
 		}
-		Scene.SetUtilState(2);
+		Scene.SetUtilState(Scene.ST_UTIL_OPENEYES);
 	}
 
 	void Start() {
@@ -207,10 +207,10 @@ public class UI : GameContraler {
 		WaitTip();
 
 		switch (Scene.state) {
-			case 3:
+			case Scene.ST_PLAY:
 				break;
-			case 12:
-			case 13:
+			case Scene.ST_CHOOSEWING:
+			case Scene.ST_UPGRADE:
 				UpdateChoosePlane();
 				break;
 		}
@@ -220,44 +220,44 @@ public class UI : GameContraler {
 
 	public void InitState(byte state) {
 		switch (state) {
-			case 255:
+			case Scene.ST_LOAD:
 				InitLoad();
 				Scene.LoadSceneAsync();
 				break;
-			case 14:
+			case Scene.ST_DAILY:
 				InitDaily();
 				break;
-			case 2:
-			case 11:
-			case 12:
-			case 13:
+			case Scene.ST_CHOOSERANK:
+			case Scene.ST_CHOOSEPLANE:
+			case Scene.ST_CHOOSEWING:
+			case Scene.ST_UPGRADE:
 				InitChoose();
 				break;
-			case 16:
+			case Scene.ST_SHOP:
 				InitShop();
 				break;
-			case 1:
+			case Scene.ST_MENU:
 				InitMenu();
 				break;
-			case 3:
+			case Scene.ST_PLAY:
 				InitPlay();
 				break;
-			case 4:
+			case Scene.ST_MIDMENU:
 				InitMidmenu();
 				break;
-			case 18:
+			case Scene.ST_321GO:
 				Init321Go();
 				break;
-			case 15:
+			case Scene.ST_TREASURE:
 				InitTreasure();
 				break;
-			case 17:
+			case Scene.ST_EVEMENTTIP:
 				InitEvementtip();
 				break;
-			case 5:
+			case Scene.ST_STATISTICS:
 				InitStatistics();
 				break;
-			case 10:
+			case Scene.ST_PAYPOINT:
 				InitPaypoint();
 				break;
 		}
@@ -273,12 +273,12 @@ public class UI : GameContraler {
 	/// </param>
 	private void InitTeach(byte state) {
 		// Tutorials are not restarted when coming back from the pause menu (state 4).
-		if (Scene.lastState == 4) {
+		if (Scene.lastState == Scene.ST_MIDMENU) {
 			return;
 		}
 
 		switch (state) {
-			case 3:
+			case Scene.ST_PLAY:
 				if (Teach.IsFirstTeaching()) {
 					Course winCourse = CreateCourse(Course.CourseName.Win);
 					if (winCourse != null) {
@@ -290,10 +290,10 @@ public class UI : GameContraler {
 					CreateCourse(Course.CourseName.Skill);
 				}
 				break;
-			case 11:
+			case Scene.ST_CHOOSEPLANE:
 				CreateCourse(Course.CourseName.ChoosePlane);
 				break;
-			case 12:
+			case Scene.ST_CHOOSEWING:
 				CreateCourse(Course.CourseName.ChooseWing);
 				CreateCourse(Course.CourseName.Wing2Rank);
 				break;
@@ -409,9 +409,9 @@ public class UI : GameContraler {
 					FreeChooseWing();
 					if (Game.IsChallengeMode) {
 						MainScript.gameRank = 8;
-						ClickChooseButton(3, false);
+						ClickChooseButton(Scene.ST_PLAY, false);
 					} else {
-						ClickChooseButton(2, false);
+						ClickChooseButton(Scene.ST_CHOOSERANK, false);
 					}
 				} else {
 					ShowTip(TIP_BUYWING);
@@ -518,13 +518,13 @@ public class UI : GameContraler {
 
 	public static void InitUtilState(byte state) {
 		switch (state) {
-			case 2:
+			case Scene.ST_UTIL_OPENEYES:
 				InitOpenEyes();
 				break;
-			case 3:
+			case Scene.ST_UTIL_CLOSEEYES:
 				InitCloseEyes();
 				break;
-			case 5:
+			case Scene.ST_UTIL_CLOSE_ANIMATION:
 				InitAnmtCloseEyes();
 				break;
 		}
@@ -562,58 +562,58 @@ public class UI : GameContraler {
 		if (skin.Length > 0) {
 			GUI.skin = skin[0];
 			switch (Scene.state) {
-				case 254:
+				case Scene.ST_SP:
 					DrawSP();
 					break;
-				case 253:
+				case Scene.ST_CP:
 					DrawCP();
 					break;
-				case 255:
+				case Scene.ST_LOAD:
 					DrawLoad();
 					break;
-				case 2:
+				case Scene.ST_CHOOSERANK:
 					DrawChoose();
 					break;
-				case 14:
+				case Scene.ST_DAILY:
 					DrawDaily();
 					break;
-				case 1:
-				case 11:
-				case 12:
-				case 13:
+				case Scene.ST_MENU:
+				case Scene.ST_CHOOSEPLANE:
+				case Scene.ST_CHOOSEWING:
+				case Scene.ST_UPGRADE:
 					DrawMenuAndChoose();
 					break;
-				case 16:
+				case Scene.ST_SHOP:
 					DrawShop();
 					break;
-				case 3:
+				case Scene.ST_PLAY:
 					DrawPlay();
 					break;
-				case 4:
+				case Scene.ST_MIDMENU:
 					DrawMidmenu();
 					break;
-				case 18:
+				case Scene.ST_321GO:
 					Draw321Go();
 					break;
-				case 15:
+				case Scene.ST_TREASURE:
 					DrawTreasure();
 					break;
-				case 17:
+				case Scene.ST_EVEMENTTIP:
 					DrawEvementtip();
 					break;
-				case 5:
+				case Scene.ST_STATISTICS:
 					DrawStatistics();
 					break;
-				case 8:
+				case Scene.ST_ABOUT:
 					DrawAbout();
 					break;
-				case 9:
+				case Scene.ST_HELP:
 					DrawHelp();
 					break;
-				case 6:
+				case Scene.ST_SETUP:
 					DrawSetup();
 					break;
-				case 10:
+				case Scene.ST_PAYPOINT:
 					DrawPaypoint();
 					break;
 			}
@@ -621,10 +621,10 @@ public class UI : GameContraler {
 		ShockEnd();
 
 		switch (Scene.utilState) {
-			case 2:
+			case Scene.ST_UTIL_OPENEYES:
 				DrawOpenEyes();
 				break;
-			case 3:
+			case Scene.ST_UTIL_CLOSEEYES:
 				DrawCloseEyes();
 				break;
 		}
@@ -677,7 +677,7 @@ public class UI : GameContraler {
 		}
 		DrawColor(Color.black);
 
-		Scene.SetNextState(253);
+		Scene.SetNextState(Scene.ST_CP);
 		indexs = null;
 	}
 	//-------------------------------------------
@@ -695,7 +695,7 @@ public class UI : GameContraler {
 		DrawColor(Color.white);
 		GUI.Box(Element.GetRect(470, 470, Element.fullRect), "", "CP");
 		if (index.IsEnd()) {
-			Scene.SetNextStateAfterLoading(14);
+			Scene.SetNextStateAfterLoading(Scene.ST_DAILY);
 			index.End();
 		} else {
 			index.ToMax(Time.deltaTime);
@@ -804,7 +804,7 @@ public class UI : GameContraler {
 		tempRect = Element.GetRect(461, 1148, 239, 112);
 		if (GUI.Button(tempRect, "", "Button")) {
 			Sound.PlaySound(0);
-			Scene.SetNextState(1);
+			Scene.SetNextState(Scene.ST_MENU);
 		}
 		tempRect = Element.GetRect(211, 68, tempRect);
 		GUI.Box(tempRect, "", "Back");
@@ -814,7 +814,7 @@ public class UI : GameContraler {
 	private void DrawAbout() {
 		if (GUI.Button(new Rect(0, 1200, 187, 74), "", "Back")) {
 			Sound.PlaySound("button");
-			Scene.SetNextState(1);
+			Scene.SetNextState(Scene.ST_MENU);
 		}
 	}
 	//-------------------------------------------
@@ -895,7 +895,7 @@ public class UI : GameContraler {
 	private void DrawOpenEyes() {
 		DrawColor(new Color(0, 0, 0, eyesIndex.LackTime()));
 		if (eyesIndex.IsEnd()) {
-			Scene.SetUtilState(0);
+			Scene.SetUtilState(Scene.ST_UTIL_NULL);
 			eyesIndex.End();
 		}
 		eyesIndex.ToMin(Time.deltaTime);
@@ -1128,8 +1128,8 @@ public class UI : GameContraler {
 	/// </summary>
 	internal static void FreeTip() {
 		if (MainScript.speedLevel == 3
-			&& !Scene.IsState(4)
-			&& !Scene.IsState(18))
+			&& !Scene.IsState(Scene.ST_MIDMENU)
+			&& !Scene.IsState(Scene.ST_321GO))
 			MainScript.SetGameSpeed(1);
 		tipType = TIP_NULL;
 		resourceLoader.Free("Prefabs/UI/Tip/");
@@ -1141,7 +1141,7 @@ public class UI : GameContraler {
 		tipButtonX = null;
 		tipNum = null;
 		// During the countdown, control stays off until Free321Go turns it back on.
-		if (!Scene.IsState(18))
+		if (!Scene.IsState(Scene.ST_321GO))
 			Player.CanControl = true;
 	}
 
@@ -1300,18 +1300,18 @@ public class UI : GameContraler {
 						ShowTip(TIP_BUYPLANE, 0.5f);
 						break;
 					case TIP_LESSPOWER:
-						if (Scene.IsState(2))
+						if (Scene.IsState(Scene.ST_CHOOSERANK))
 							FreeChooseRank();
 						if (Player.Instance.plane.Upgrade < 5) {
-							Scene.SetNextStateAfterLoading(12);
+							Scene.SetNextStateAfterLoading(Scene.ST_CHOOSEWING);
 						} else {
 							// When the plane is fully upgraded, the player is sent to the next
 							// plane (types 0..2); after the last plane, to the next wing instead.
 							if (Player.planeType < 2) {
-								Scene.SetNextStateAfterLoading(11);
+								Scene.SetNextStateAfterLoading(Scene.ST_CHOOSEPLANE);
 								Player.planeType++;
 							} else {
-								Scene.SetNextStateAfterLoading(12);
+								Scene.SetNextStateAfterLoading(Scene.ST_CHOOSEWING);
 								Player.wingType++;
 							}
 						}
@@ -1320,7 +1320,7 @@ public class UI : GameContraler {
 						break;
 					case TIP_UPGRADE:
 						if (MainScript.HasMoney(Player.Instance.plane.NextUpgradePrice)) {
-							if (Scene.IsState(3)) {
+							if (Scene.IsState(Scene.ST_PLAY)) {
 								Player.Instance.UpgradePlane();
 							} else {
 								indexs[(int)Wing_Animation_Bar].SetLastDirection(true);
@@ -1375,9 +1375,9 @@ public class UI : GameContraler {
 						InitMenu();
 						break;
 					case TIP_LESSPOWER:
-						if (Scene.IsState(2)) {
+						if (Scene.IsState(Scene.ST_CHOOSERANK)) {
 							FreeChooseRank();
-							ClickChooseButton(3, false);
+							ClickChooseButton(Scene.ST_PLAY, false);
 						}
 						break;
 					case TIP_BUYLIFE:
@@ -1440,7 +1440,7 @@ public class UI : GameContraler {
 
 		DateTime today = DateTime.Today;
 		if (IsReceive(today)) {
-			Scene.SetNextState(1);
+			Scene.SetNextState(Scene.ST_MENU);
 			return;
 		}
 		int comboDay = GetReceiveComboDay(today);
@@ -1469,7 +1469,7 @@ public class UI : GameContraler {
 		stage.ToChange(Time.deltaTime);	// animate
 		if (stage.IsEnd()) {
 			stage.End();
-			Scene.SetNextState(1);
+			Scene.SetNextState(Scene.ST_MENU);
 		}
 		if (!stage.IsBusy()) {
 			return;
@@ -1619,13 +1619,13 @@ public class UI : GameContraler {
 
 	private void DrawMenuAndChoose() {
 		switch (Scene.state) {
-			case 1:
+			case Scene.ST_MENU:
 				DrawMenu();
 				break;
-			case 11:
-			case 12:
-			case 13:
-			case 16:
+			case Scene.ST_CHOOSEPLANE:
+			case Scene.ST_CHOOSEWING:
+			case Scene.ST_UPGRADE:
+			case Scene.ST_SHOP:
 				DrawChoose();
 				break;
 		}
@@ -1636,7 +1636,7 @@ public class UI : GameContraler {
 	private AnimationCurve tempCurve;
 	private Rect tempRect;
 	private void DrawMenu() {
-		if (!Scene.IsState(1) || menuMotion == null) {
+		if (!Scene.IsState(Scene.ST_MENU) || menuMotion == null) {
 			return;
 		}
 
@@ -1759,7 +1759,7 @@ public class UI : GameContraler {
 			Sound.SetSound(!Sound.openSound);
 		}
 		if (GUI.Button(new Rect(-offXFirstGift * 155, 925, 155, 155), "", "Help")) {
-			Scene.SetNextState(9);
+			Scene.SetNextState(Scene.ST_HELP);
 		}
 		if (GUI.Button(new Rect(565 + offXFirstGift * 155, 1125, 155, 155), "", "Quit")) {
 			ShowTip(TIP_QUIT);
@@ -1792,9 +1792,9 @@ public class UI : GameContraler {
 				if (Teach.IsFirstTeaching()) {
 					MainScript.gameRank = 0;
 					Player.planeType = 0;
-					Scene.SetNextState(3);
+					Scene.SetNextState(Scene.ST_PLAY);
 				} else {
-					Scene.SetNextState(11);
+					Scene.SetNextState(Scene.ST_CHOOSEPLANE);
 				}
 				FreeMenu();
 				break;
@@ -1807,19 +1807,19 @@ public class UI : GameContraler {
 					Record.Load();
 					guiTxs["Title"].gameObject.active = false;
 					Game.GameMode = Game.GameModeEnum.ChallengeMode;
-					Scene.SetNextState(11);
+					Scene.SetNextState(Scene.ST_CHOOSEPLANE);
 					FreeMenu();
 				}
 				break;
 			case 1:
-				Scene.SetNextState(6);
+				Scene.SetNextState(Scene.ST_SETUP);
 				FreeMenu();
 				break;
 			case 2:
 				InitMenu();
 				break;
 			case 3:
-				Scene.SetNextState(9);
+				Scene.SetNextState(Scene.ST_HELP);
 				FreeMenu();
 				break;
 			case 5:
@@ -1843,7 +1843,7 @@ public class UI : GameContraler {
 		Sound.volumeSound = GUI.HorizontalSlider(new Rect(106, 450, 520, 59), Sound.volumeSound, 0, 100, "SliderBG", "Thumb");
 
 		if (GUI.Button(new Rect(185, 675, 271, 82), "", "Confirm")) {
-			Scene.SetNextState(1);
+			Scene.SetNextState(Scene.ST_MENU);
 		}
 		GUI.EndGroup();
 	}
@@ -1871,7 +1871,7 @@ public class UI : GameContraler {
 
 		Sound.Pause();
 		switch (Scene.state) {
-			case 1:
+			case Scene.ST_MENU:
 				indexs[Menu_Title] = new Index(0, 2f);
 
 				indexs[Menu_Plane2Right] = new Index(0, 1, 2f);
@@ -1885,7 +1885,7 @@ public class UI : GameContraler {
 
 				indexs[Menu_Line] = new Index(0, 2, 5.5f);
 				break;
-			case 11:
+			case Scene.ST_CHOOSEPLANE:
 				indexs[Plane_Halo] = new Index(0, 5f);
 				indexs[Choose_PlaneWindow] = new Index(0, 0, 2, 0, 0.3f, true);
 				indexs[Choose_PlaneWindow].focus = Player.planeType;
@@ -1895,11 +1895,11 @@ public class UI : GameContraler {
 				dragWindow = new Window(indexs[Choose_PlaneWindow], range, range, 740, 600, null);
 				InitChoosePlane();
 				break;
-			case 12:
+			case Scene.ST_CHOOSEWING:
 				InitChooseWing();
 				indexs[UI_Stage_2] = new Index(0, .5f, 3f);
 				break;
-			case 2:
+			case Scene.ST_CHOOSERANK:
 				InitChooseRank();
 				break;
 		}
@@ -1946,7 +1946,7 @@ public class UI : GameContraler {
 		Rect rect = Element.GetRect(0, -1280 * sxx, planWidth, planHeight);
 		GUI.BeginGroup(rect);
 
-		if (Scene.IsState(12)) {
+		if (Scene.IsState(Scene.ST_CHOOSEWING)) {
 			tempRect = Element.GetRect(0, 29, planWidth, 904);
 			GUI.Box(tempRect, "", "CW_Frame");
 		} else {
@@ -1972,17 +1972,17 @@ public class UI : GameContraler {
 		tempRect = Element.GetRect(155, 1158, 406, 198);
 		if (Button(rect2, tempRect, "", "Shop", !Teach.IsTeaching)) {
 			switch (Scene.state) {
-				case 11:
+				case Scene.ST_CHOOSEPLANE:
 					FreeChoosePlane();
 					break;
-				case 2:
+				case Scene.ST_CHOOSERANK:
 					FreeChooseRank();
 					break;
-				case 12:
+				case Scene.ST_CHOOSEWING:
 					FreeChooseWing();
 					break;
 			}
-			ClickChooseButton(16, false);
+			ClickChooseButton(Scene.ST_SHOP, false);
 		}
 		GUI.EndGroup();
 		#endregion
@@ -1994,15 +1994,15 @@ public class UI : GameContraler {
 
 		if (!isTempFeel2) {
 			switch (Scene.state) {
-				case 11:
+				case Scene.ST_CHOOSEPLANE:
 					DrawChoosePlane(windowIndex, stageInStage);
 					DrawGem();
 					break;
-				case 12:
+				case Scene.ST_CHOOSEWING:
 					DrawChooseWing(wingWindowIndex, stageInIndex);
 					DrawGem();
 					break;
-				case 2:
+				case Scene.ST_CHOOSERANK:
 					DrawChooseRank();
 					DrawGem();
 					break;
@@ -2010,10 +2010,10 @@ public class UI : GameContraler {
 		}
 
 		if (stageInIndex.IsEnd()) {
-			if (stageInIndex.focus == 3) {
+			if (stageInIndex.focus == Scene.ST_PLAY) {
 				// Going to play (3) waits for the eye-closing utility state 5 so the loader can
 				// show first.
-				Scene.SetStateAfterUtil(Convert.ToByte(stageInIndex.focus), 5);
+				Scene.SetStateAfterUtil(Convert.ToByte(stageInIndex.focus), Scene.ST_UTIL_CLOSE_ANIMATION);
 			} else {
 				Scene.SetNextState(Convert.ToByte(stageInIndex.focus));
 			}
@@ -2153,7 +2153,7 @@ public class UI : GameContraler {
 		if (Button(tempRect, "", "Button", !Teach.IsTeaching) && isTempFeel) {
 			FreeChooseWing();
 			Player.BulletMng.HideBranchs();
-			ClickChooseButton(11, false);
+			ClickChooseButton(Scene.ST_CHOOSEPLANE, false);
 		}
 		tempRect = Element.GetRect(211, 68, tempRect);
 		GUI.Box(tempRect, "", "Back");
@@ -2167,9 +2167,9 @@ public class UI : GameContraler {
 				FreeChooseWing();
 				if (Game.IsChallengeMode) {
 					MainScript.gameRank = 8;
-					ClickChooseButton(3, false);
+					ClickChooseButton(Scene.ST_PLAY, false);
 				} else {
-					ClickChooseButton(2, false);
+					ClickChooseButton(Scene.ST_CHOOSERANK, false);
 				}
 			} else {
 				ShowTip(TIP_BUYWING);
@@ -2328,7 +2328,7 @@ public class UI : GameContraler {
 		tempRect = Element.GetRect(85 - sxx * 360, 1008 + 52, 239, 112);
 		if (Button(tempRect, "", "Button", !Teach.IsTeaching)) {
 			FreeChoosePlane();
-			ClickChooseButton(1, false);
+			ClickChooseButton(Scene.ST_MENU, false);
 		}
 		tempRect = Element.GetRect(211, 68, tempRect);
 		GUI.Box(tempRect, "", "Back");
@@ -2338,7 +2338,7 @@ public class UI : GameContraler {
 			if (MainScript.IsUnlockPlane(windowIndex.focus)) {
 				FreeChoosePlane();
 				Player.planeType = windowIndex.focus;
-				ClickChooseButton(12, false);
+				ClickChooseButton(Scene.ST_CHOOSEWING, false);
 			} else {
 				ShowTip(TIP_BUYPLANE);
 			}
@@ -2440,7 +2440,7 @@ public class UI : GameContraler {
 	}
 
 	private void DrawChooseRank() {
-		if (!Scene.IsState(2)) {
+		if (!Scene.IsState(Scene.ST_CHOOSERANK)) {
 			return;
 		}
 		Index x = indexs[Rank_Halo];
@@ -2496,7 +2496,7 @@ public class UI : GameContraler {
 		tempRect = Element.GetRect(85 - stageInIndex.SurplusTime() * 360, 1008 + 52, 239, 112);
 		if (Button(tempRect, "", "Button", !Teach.IsTeaching)) {
 			FreeChooseRank();
-			ClickChooseButton(11, false);
+			ClickChooseButton(Scene.ST_CHOOSEPLANE, false);
 		}
 		tempRect = Element.GetRect(211, 68, tempRect);
 		GUI.Box(tempRect, "", "CR_Plane");
@@ -2506,7 +2506,7 @@ public class UI : GameContraler {
 			MainScript.gameRank = windowIndex.focus;
 			if (CanPlayRank(windowIndex.focus) && MainScript.CheckPower()) {
 				FreeChooseRank();
-				ClickChooseButton(3, false); // choose boss
+				ClickChooseButton(Scene.ST_PLAY, false); // choose boss
 			}
 		}
 		tempRect = Element.GetRect(211, 68, tempRect);
@@ -2540,7 +2540,7 @@ public class UI : GameContraler {
 		indexs[(int)UI_Stage] = new Index(0f, 0.5f);
 		// Returning from a payment (10) keeps the state that opened the shop, so Back still goes
 		// to the right screen.
-		if (Scene.lastState != 10) {
+		if (Scene.lastState != Scene.ST_PAYPOINT) {
 			shopBeforeState = Scene.lastState;
 		}
 	}
@@ -2677,7 +2677,7 @@ public class UI : GameContraler {
 
 	private void DrawPlay() {
 		Player player = Player.Instance;
-		if (!Scene.IsState(3) || !player || player.life == null) {
+		if (!Scene.IsState(Scene.ST_PLAY) || !player || player.life == null) {
 			return;
 		}
 		Index x = indexs[(int)Play_ButtonWave];
@@ -2702,7 +2702,7 @@ public class UI : GameContraler {
 
 			if (Button(Element.GetRect(525, 0, 195, 80), "", "None", !Teach.IsTeaching)) {
 				Sound.PlaySound(0);
-				Scene.SetNextState(4);
+				Scene.SetNextState(Scene.ST_MIDMENU);
 				return;
 			}
 
@@ -3329,11 +3329,11 @@ public class UI : GameContraler {
 		if (x.IsEnd()) {
 			switch (x.focus) {
 				case 0:
-					Scene.SetNextState(18);
+					Scene.SetNextState(Scene.ST_321GO);
 					Sound.Continue();
 					break;
 				case 1:
-					Scene.SetNextStateWithCloseEyes(3);
+					Scene.SetNextStateWithCloseEyes(Scene.ST_PLAY);
 					MainScript.me.Restart();
 					FreeMidmenu();
 					Sound.Continue();
@@ -3343,7 +3343,7 @@ public class UI : GameContraler {
 					teach.DestroyHandler();
 					x.focus = -1;
 					Record.Save();
-					Scene.SetNextStateAfterLoading(1);
+					Scene.SetNextStateAfterLoading(Scene.ST_MENU);
 					MainScript.me.Free(true);
 					FreeMidmenu();
 					break;
@@ -3389,8 +3389,8 @@ public class UI : GameContraler {
 		// so no transition step runs.
 		if (x.IsEnd()) {
 			if (x.focus == 0) {
-				Scene.nextState = 3;
-				Scene.state = 3;
+				Scene.nextState = Scene.ST_PLAY;
+				Scene.state = Scene.ST_PLAY;
 				Free321Go();
 			} else {
 				x.focus--;
@@ -3435,7 +3435,7 @@ public class UI : GameContraler {
 		if (xx.IsLast) {
 			GUI.Box(Element.GetRect(173, 896, 376, -125), "", "Frame");
 			if (GUI.Button(Element.GetRect(173, 771, 376, 125), "", "None")) {
-				Scene.SetNextState(5);
+				Scene.SetNextState(Scene.ST_STATISTICS);
 			}
 			GUI.Box(Element.GetRect(254, 816, 203, 60), "", "Button");
 		}
@@ -3705,7 +3705,7 @@ public class UI : GameContraler {
 			// and the results page opens.
 			if ((++x.focus) >= styles.Length) {
 				indexs[(int)Play_Unlock] = null;
-				Scene.SetNextState(5);
+				Scene.SetNextState(Scene.ST_STATISTICS);
 			} else {
 				x.SetDirection(true);
 			}
@@ -3722,24 +3722,24 @@ public class UI : GameContraler {
 			case 1:
 				// The next rank is capped at 6.
 				MainScript.gameRank = Mathf.Clamp(MainScript.gameRank + 1, 0, 6);
-				Scene.SetNextStateWithCloseEyes(3);
+				Scene.SetNextStateWithCloseEyes(Scene.ST_PLAY);
 				MainScript.me.Restart();
 				FreeStatistics();
 				break;
 			case 2:
-				Scene.SetNextStateWithCloseEyes(3);
+				Scene.SetNextStateWithCloseEyes(Scene.ST_PLAY);
 				MainScript.me.Restart();
 				FreeStatistics();
 				Sound.Continue();
 				break;
 			case 3:
-				StatisticsToOther(2);
+				StatisticsToOther(Scene.ST_CHOOSERANK);
 				break;
 			case 4:
-				StatisticsToOther(11);
+				StatisticsToOther(Scene.ST_CHOOSEPLANE);
 				break;
 			case 5:
-				StatisticsToOther(1);
+				StatisticsToOther(Scene.ST_MENU);
 				break;
 		}
 	}
