@@ -803,7 +803,7 @@ public class UI : GameContraler {
 		GUI.Box(Element.fullRect, "", "HelpInfo");
 		tempRect = Element.GetRect(461, 1148, 239, 112);
 		if (GUI.Button(tempRect, "", "Button")) {
-			Sound.PlaySound(0);
+			Sound.PlaySound(Sound.BUTTON);
 			Scene.SetNextState(Scene.ST_MENU);
 		}
 		tempRect = Element.GetRect(211, 68, tempRect);
@@ -1281,7 +1281,7 @@ public class UI : GameContraler {
 	private void TouchTip(Index index, char key) {
 		switch (key) {
 			case 'O':
-				Sound.PlaySound(0);
+				Sound.PlaySound(Sound.BUTTON);
 				switch (tipType) {
 					case TIP_BUYWING:
 						MainScript.BuyWing(indexs[(int)Choose_WingWindow].focus);
@@ -1368,7 +1368,7 @@ public class UI : GameContraler {
 				index.SetLastDirection(!index.direction);
 				break;
 			case 'C':
-				Sound.PlaySound(0);
+				Sound.PlaySound(Sound.BUTTON);
 				switch (tipType) {
 					case TIP_MUSIC:
 					case TIP_QUIT:
@@ -1387,7 +1387,7 @@ public class UI : GameContraler {
 				index.SetLastDirection(!index.direction);
 				break;
 			case 'b':
-				Sound.PlaySound(0);
+				Sound.PlaySound(Sound.BUTTON);
 				switch (tipType) {
 					case TIP_BUYGOLD:
 						AndroidLinker.SendMessage(6);
@@ -1395,7 +1395,7 @@ public class UI : GameContraler {
 				}
 				break;
 			case 'c':
-				Sound.PlaySound(0);
+				Sound.PlaySound(Sound.BUTTON);
 				switch (tipType) {
 					case TIP_MUSIC:
 						Sound.SetMusic(!Sound.openMusic);
@@ -1416,10 +1416,10 @@ public class UI : GameContraler {
 						AndroidLinker.SendMessage(8);
 						break;
 				}
-				Sound.PlaySound(0);
+				Sound.PlaySound(Sound.BUTTON);
 				break;
 			case 'e':
-				Sound.PlaySound(0);
+				Sound.PlaySound(Sound.BUTTON);
 				switch (tipType) {
 					case TIP_BUYGOLD:
 						AndroidLinker.SendMessage(9);
@@ -1711,8 +1711,8 @@ public class UI : GameContraler {
 			} else if (GUI.Button(Element.GetRect(offX2 * rate2, offY2 * rate2, (planWidth - offX2) / 2 + offX, offY, offX2, offY2), "", menuTitles[menuMotion[ii]])) {
 				indexOptions.focus = ii;
 				indexOptions.SetLastDirection(!indexOptions.direction);
-				Sound.PlaySound(7);
-				Sound.PlaySound(0);
+				Sound.PlaySound(Sound.SWISHOUT);
+				Sound.PlaySound(Sound.BUTTON);
 				switch (menuMotion[indexOptions.focus]) {
 					case 0:
 					case 6:
@@ -1849,7 +1849,7 @@ public class UI : GameContraler {
 	}
 
 	internal void ClickChooseButton(byte nextState, bool lastDirection) {
-		Sound.PlaySound(0);
+		Sound.PlaySound(Sound.BUTTON);
 		Index stage = indexs[(int)UI_Stage];
 		stage.focus = nextState;
 		if (lastDirection) {
@@ -2701,21 +2701,21 @@ public class UI : GameContraler {
 			GUI.Box(Element.GetRect(637, 4, 39, 46), "", "Pause");
 
 			if (Button(Element.GetRect(525, 0, 195, 80), "", "None", !Teach.IsTeaching)) {
-				Sound.PlaySound(0);
+				Sound.PlaySound(Sound.BUTTON);
 				Scene.SetNextState(Scene.ST_MIDMENU);
 				return;
 			}
 
 			if (Course.IsCoursed(Course.CourseName.ChangeWeapon)
 				&& Button(Element.GetRect(585, 1146, 116, 116), "", "BulletButton")) {
-				Sound.PlaySound(0);
+				Sound.PlaySound(Sound.BUTTON);
 				Player.Instance.ChangeWeapon();
 			}
 
 			if (Course.IsCoursed(Course.CourseName.Skill)) {
 				tempRect = Element.GetRect(19, 1146 - 137, 116, 116);
 				if (Button(tempRect, "", "SkillButton")) {
-					Sound.PlaySound(0);
+					Sound.PlaySound(Sound.BUTTON);
 					if (Player.skillNum <= 0) {
 						MainScript.SetGameSpeed(3);
 						ShowTip(TIP_BUYSKILL);
@@ -2742,7 +2742,7 @@ public class UI : GameContraler {
 			if (plane != null && Player.Instance.plane.Upgrade != 5 && !Teach.IsFirstTeaching()) {
 				tempRect = Element.GetRect(585, 1146 - 137, 116, 116);
 				if (Button(tempRect, "", "UpgradeButton")) {
-					Sound.PlaySound(0);
+					Sound.PlaySound(Sound.BUTTON);
 					ShowTip(TIP_UPGRADE);
 				}
 			}
@@ -2750,7 +2750,7 @@ public class UI : GameContraler {
 			if (Course.IsCoursed(Course.CourseName.Shield)) {
 				tempRect = Element.GetRect(19, 1146, 116, 116);
 				if (Button(tempRect, "", "ShieldButton")) {
-					Sound.PlaySound(0);
+					Sound.PlaySound(Sound.BUTTON);
 					if (Player.shieldNum <= 0) {
 						MainScript.SetGameSpeed(3);
 						ShowTip(TIP_BUYSHIELD);
@@ -3065,7 +3065,7 @@ public class UI : GameContraler {
 		Player.IsControl = false;
 		me.isWarning = true;
 
-		Sound.PlaySound(9);
+		Sound.PlaySound(Sound.WARING);
 	}
 
 	public static bool IsWaringEnd() {
@@ -3300,7 +3300,7 @@ public class UI : GameContraler {
 		MainScript.SetGameSpeed(3);
 		Sound.Pause();
 		topindexs[(int)TOP_MIDMENU] = new Index(0, 0.5f);
-		Sound.PlaySound(6);
+		Sound.PlaySound(Sound.SWISHIN);
 	}
 
 	private void FreeMidmenu() {
@@ -3518,7 +3518,7 @@ public class UI : GameContraler {
 		} else if (Game.IsChallengeMode) {
 			MainScript.ThisRank.IsPlayed = true;
 		}
-		Sound.PlaySound(6);
+		Sound.PlaySound(Sound.SWISHIN);
 		MainScript.me.SetHighScore();
 		// Finishing a rank unlocks up to two ranks ahead, within 1..9, and never lowers the unlock
 		// already reached.
@@ -3616,16 +3616,16 @@ public class UI : GameContraler {
 		DrawBigGift(461, 0);
 
 		if (GUI.Button(Element.GetRect(68, 765, 239, 112), "", "Button")) {
-			Sound.PlaySound(0);
-			Sound.PlaySound(7);
+			Sound.PlaySound(Sound.BUTTON);
+			Sound.PlaySound(Sound.SWISHOUT);
 			x.SetLastDirection(!x.direction);
 			x.focus = 4;
 		}
 		GUI.Box(Element.GetRect(211, 68, 68, 765, 239, 112), "", "ChoosePlane");
 
 		if (GUI.Button(Element.GetRect(68 + 346, 765, 239, 112), "", "Button")) {
-			Sound.PlaySound(0);
-			Sound.PlaySound(7);
+			Sound.PlaySound(Sound.BUTTON);
+			Sound.PlaySound(Sound.SWISHOUT);
 			x.SetLastDirection(!x.direction);
 			if (MainScript.ThisRank.IsFinished) {
 				if (challengeMode || MainScript.gameRank >= 6) {
@@ -3760,7 +3760,7 @@ public class UI : GameContraler {
 
 	public override void OnTouchEnded(GameTouch touch, int touchIndex, float x, float y) {
 		if (dragWindow != null && dragWindow.Released()) {
-			Sound.PlaySound(7);
+			Sound.PlaySound(Sound.SWISHOUT);
 		}
 	}
 
