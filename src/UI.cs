@@ -3775,11 +3775,11 @@ public class UI : GameContraler {
 		GUI.Box(rect, con, style);
 		// Six touch slots are scanned. Positions are divided by the auto scale because rects are
 		// in the 720x1280 design space.
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < GameTouch.TOUCH_MAX; i++) {
 			position.x = GameTouch.convertPositions[i].x / UI.autoScaleWidth;
 			position.y = GameTouch.convertPositions[i].y / UI.autoScaleHeight;
-			if (rect.Contains(position) && GameTouch.touchStates[i] == 4) {
-				GameTouch.touchStates[i] = 0;
+			if (rect.Contains(position) && GameTouch.touchStates[i] == GameTouch.TS_ENDED) {
+				GameTouch.touchStates[i] = GameTouch.TS_NULL;
 				return true;
 			}
 		}
@@ -3798,11 +3798,11 @@ public class UI : GameContraler {
 		if (IsShowTip()) {
 			return false;
 		}
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < GameTouch.TOUCH_MAX; i++) {
 			position.x = GameTouch.convertPositions[i].x / UI.autoScaleWidth;
 			position.y = GameTouch.convertPositions[i].y / UI.autoScaleHeight;
-			if (rect.Contains(position) && GameTouch.touchStates[i] == 4) {
-				GameTouch.touchStates[i] = 0;
+			if (rect.Contains(position) && GameTouch.touchStates[i] == GameTouch.TS_ENDED) {
+				GameTouch.touchStates[i] = GameTouch.TS_NULL;
 				return true;
 			}
 		}
@@ -3818,11 +3818,11 @@ public class UI : GameContraler {
 		// drawn with the rect relative to the enclosing group.
 		Rect newRect = new Rect(rect.x + beginGroup.x, rect.y + beginGroup.y, rect.width, rect.height);
 		GUI.Box(rect, con, style);
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < GameTouch.TOUCH_MAX; i++) {
 			position.x = GameTouch.convertPositions[i].x / UI.autoScaleWidth;
 			position.y = GameTouch.convertPositions[i].y / UI.autoScaleHeight;
-			if (newRect.Contains(position) && GameTouch.touchStates[i] == 4) {
-				GameTouch.touchStates[i] = 0;
+			if (newRect.Contains(position) && GameTouch.touchStates[i] == GameTouch.TS_ENDED) {
+				GameTouch.touchStates[i] = GameTouch.TS_NULL;
 				return true;
 			}
 		}
@@ -3838,11 +3838,11 @@ public class UI : GameContraler {
 		if (!enable) {
 			return false;
 		}
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < GameTouch.TOUCH_MAX; i++) {
 			position.x = GameTouch.convertPositions[i].x / UI.autoScaleWidth;
 			position.y = GameTouch.convertPositions[i].y / UI.autoScaleHeight;
-			if (newRect.Contains(position) && GameTouch.touchStates[i] == 4) {
-				GameTouch.touchStates[i] = 0;
+			if (newRect.Contains(position) && GameTouch.touchStates[i] == GameTouch.TS_ENDED) {
+				GameTouch.touchStates[i] = GameTouch.TS_NULL;
 				return true;
 			}
 		}
