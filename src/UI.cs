@@ -935,7 +935,7 @@ public class UI : GameContraler {
 			return;
 		}
 		Player.CanControl = false;
-		MainScript.SetGameSpeed(3);
+		MainScript.SetGameSpeed(MainScript.GS_PAUSE);
 		topindexs[0] = new Index(1, 1f);
 		Rect rect = Element.GetRect(69, 430, 574, 267);
 		const float tipScale = 1.176f;
@@ -1127,10 +1127,10 @@ public class UI : GameContraler {
 	/// the countdown (18), which manage their own speed.
 	/// </summary>
 	internal static void FreeTip() {
-		if (MainScript.speedLevel == 3
+		if (MainScript.speedLevel == MainScript.GS_PAUSE
 			&& !Scene.IsState(Scene.ST_MIDMENU)
 			&& !Scene.IsState(Scene.ST_321GO))
-			MainScript.SetGameSpeed(1);
+			MainScript.SetGameSpeed(MainScript.GS_NORMAL);
 		tipType = TIP_NULL;
 		resourceLoader.Free("Prefabs/UI/Tip/");
 		tipBgRect = new Rect(-1, -1, 1, 1);
@@ -2717,7 +2717,7 @@ public class UI : GameContraler {
 				if (Button(tempRect, "", "SkillButton")) {
 					Sound.PlaySound(Sound.BUTTON);
 					if (Player.skillNum <= 0) {
-						MainScript.SetGameSpeed(3);
+						MainScript.SetGameSpeed(MainScript.GS_PAUSE);
 						ShowTip(TIP_BUYSKILL);
 					} else {
 						MainScript.me.role.SetSkill(true);
@@ -2752,7 +2752,7 @@ public class UI : GameContraler {
 				if (Button(tempRect, "", "ShieldButton")) {
 					Sound.PlaySound(Sound.BUTTON);
 					if (Player.shieldNum <= 0) {
-						MainScript.SetGameSpeed(3);
+						MainScript.SetGameSpeed(MainScript.GS_PAUSE);
 						ShowTip(TIP_BUYSHIELD);
 					} else {
 						MainScript.me.role.SetShield(true);
@@ -3126,7 +3126,7 @@ public class UI : GameContraler {
 				continue;
 			}
 			if (Player.skillNum <= minSkillNums[i]) {
-				MainScript.SetGameSpeed(3);
+				MainScript.SetGameSpeed(MainScript.GS_PAUSE);
 				ShowTip(TIP_BUYSKILL);
 				break;
 			}
@@ -3297,14 +3297,14 @@ public class UI : GameContraler {
 
 	#region Sence-Midmenu
 	private static void InitMidmenu() {
-		MainScript.SetGameSpeed(3);
+		MainScript.SetGameSpeed(MainScript.GS_PAUSE);
 		Sound.Pause();
 		topindexs[(int)TOP_MIDMENU] = new Index(0, 0.5f);
 		Sound.PlaySound(Sound.SWISHIN);
 	}
 
 	private void FreeMidmenu() {
-		MainScript.SetGameSpeed(1);
+		MainScript.SetGameSpeed(MainScript.GS_NORMAL);
 	}
 
 	private void DrawMidmenu() {
@@ -3358,14 +3358,14 @@ public class UI : GameContraler {
 
 	#region Sence-321
 	void Init321Go() {
-		MainScript.SetGameSpeed(3);
+		MainScript.SetGameSpeed(MainScript.GS_PAUSE);
 		topindexs[(int)TOP_321GO] = new Index(3, 0, 3, 0, 0.5f);
 		Player.CanControl = false;
 	}
 
 	void Free321Go() {
 		Player.CanControl = true;
-		MainScript.SetGameSpeed(1);
+		MainScript.SetGameSpeed(MainScript.GS_NORMAL);
 	}
 
 	void Draw321Go() {
