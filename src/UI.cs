@@ -903,7 +903,7 @@ public class UI : GameContraler {
 	//-------------------------------------------
 	// FreeTip
 	internal static void ShowTip(byte tipType, float waitTime) {
-		topindexs[1] = new Index(0, waitTime, true);
+		topindexs[TOP_TIPWAIT] = new Index(0, waitTime, true);
 		nextTipType = tipType;
 	}
 
@@ -936,7 +936,7 @@ public class UI : GameContraler {
 		}
 		Player.CanControl = false;
 		MainScript.SetGameSpeed(MainScript.GS_PAUSE);
-		topindexs[0] = new Index(1, 1f);
+		topindexs[TOP_TIP] = new Index(1, 1f);
 		Rect rect = Element.GetRect(69, 430, 574, 267);
 		const float tipScale = 1.176f;
 		tipRect = Element.GetScaleRect(tipScale, 69, 430, 574, 267);
@@ -1153,16 +1153,16 @@ public class UI : GameContraler {
 	/// Runs in FixedUpdate, so a queued prompt opens on a physics step rather than a GUI pass.
 	/// </summary>
 	private void WaitTip() {
-		if (topindexs[1] != null) {
-			if (topindexs[1].IsEnd()) {
+		if (topindexs[TOP_TIPWAIT] != null) {
+			if (topindexs[TOP_TIPWAIT].IsEnd()) {
 				FreeTip();
 				// FreeTip has to run before ShowTip, because ShowTip returns early while tipType
 				// is not TIP_NULL.
 				ShowTip(nextTipType);
-				topindexs[1] = null;
+				topindexs[TOP_TIPWAIT] = null;
 				return;
 			}
-			topindexs[1].ToChange(Time.deltaTime, Time.deltaTime);
+			topindexs[TOP_TIPWAIT].ToChange(Time.deltaTime, Time.deltaTime);
 		}
 	}
 
@@ -1170,7 +1170,7 @@ public class UI : GameContraler {
 		if (!IsShowTip()) {
 			return;
 		}
-		Index tipIndex = topindexs[0];
+		Index tipIndex = topindexs[TOP_TIP];
 		Texture tx;
 		// LackTime goes from 1 down to 0 as the prompt opens, so the group slides in from one
 		// screen height below.
