@@ -1302,7 +1302,7 @@ public class UI : GameContraler {
 					case TIP_LESSPOWER:
 						if (Scene.IsState(Scene.ST_CHOOSERANK))
 							FreeChooseRank();
-						if (Player.Instance.plane.Upgrade < 5) {
+						if (Player.Instance.plane.Upgrade < Plane.UPGRADE_MAX) {
 							Scene.SetNextStateAfterLoading(Scene.ST_CHOOSEWING);
 						} else {
 							// When the plane is fully upgraded, the player is sent to the next
@@ -2100,7 +2100,7 @@ public class UI : GameContraler {
 		if (Button(tempRect, "", "CW_Button_Upgrade", !Teach.IsTeaching)) {
 			// Upgrades are refused while the bar or the halo is still animating, and at the level
 			// 5 cap.
-			if (c.LackTime() <= 0 && x.LackTime() <= 0 && Player.Instance.plane.Upgrade < 5) {
+			if (c.LackTime() <= 0 && x.LackTime() <= 0 && Player.Instance.plane.Upgrade < Plane.UPGRADE_MAX) {
 				ShowTip(TIP_UPGRADE);
 			}
 		}
@@ -2200,7 +2200,7 @@ public class UI : GameContraler {
 	}
 
 	private void InitChoosePlane() {
-		int angle = GetIndexWithMiddle(Player.planeType, 3) * planeOffAngle;
+		int angle = GetIndexWithMiddle(Player.planeType, Plane.MAX) * planeOffAngle;
 		const string resName = "Prefabs/UI/Choose/Plane Groups";
 		UnityEngine.Object obj = Resources.Load(resName);
 		planeGroups = Instantiate(obj) as GameObject;
@@ -2222,7 +2222,7 @@ public class UI : GameContraler {
 
 	private void OnDragPlaneWindow(Window window) {
 		int focus = window.Index.focus;
-		int destAngle = GetIndexWithMiddle(focus, 3) * planeOffAngle;
+		int destAngle = GetIndexWithMiddle(focus, Plane.MAX) * planeOffAngle;
 		// dst is how far the dragged member has moved, in whole window widths; the group is turned
 		// by the same fraction of one step so it follows the finger.
 		float dst = (window.dragingMembers[focus].x - window.members[focus].x) / window.WindowSpace;
@@ -2232,7 +2232,7 @@ public class UI : GameContraler {
 
 	private void OnChangePlaneWindow(Window window) {
 		int focus = window.Index.next;
-		int destAngle = GetIndexWithMiddle(focus, 3) * planeOffAngle;
+		int destAngle = GetIndexWithMiddle(focus, Plane.MAX) * planeOffAngle;
 		iTween.RotateTo(planeGroups, Vector3.forward * destAngle, 1);
 
 		Index x = indexs[(int)UI_Stage_2];
@@ -2278,10 +2278,10 @@ public class UI : GameContraler {
 		Plane plane = Plane.GetInstance(windowIndex.focus);
 		if (plane != null) {
 			float[] atks = {
-				(1f * plane.Atk / 140),
-				(1f * plane.Hp / 545),
-				(1f * plane.Dep / 60),
-				(1f * plane.Upgrade / 5),
+				(1f * plane.Atk / Plane.ATK_MAX),
+				(1f * plane.Hp / Plane.HP_MAX),
+				(1f * plane.Dep / Plane.DEP_MAX),
+				(1f * plane.Upgrade / Plane.UPGRADE_MAX),
 			};
 			int tempX = 0;
 			int tempY = 0;
@@ -2309,7 +2309,7 @@ public class UI : GameContraler {
 		tempRect = Element.GetRect(65, 455, 65, 107);
 		if (windowIndex.focus != 0 && Button(tempRect, "", "Arrow")) {
 			dragWindow.Next(-1);
-			float destAngle = GetIndexWithMiddle(dragWindow.Index.next, 3) * planeOffAngle;
+			float destAngle = GetIndexWithMiddle(dragWindow.Index.next, Plane.MAX) * planeOffAngle;
 			iTween.RotateTo(planeGroups, Vector3.forward * destAngle, 1F);
 		}
 		tempRect = Element.GetRect(655, 455, -65, 107);
@@ -2320,7 +2320,7 @@ public class UI : GameContraler {
 
 			if (Button(Element.GetRect(590, 455, 65, 107), "", "None")) {
 				dragWindow.Next(1);
-				float destAngle = GetIndexWithMiddle(dragWindow.Index.next, 3) * planeOffAngle;
+				float destAngle = GetIndexWithMiddle(dragWindow.Index.next, Plane.MAX) * planeOffAngle;
 				iTween.RotateTo(planeGroups, Vector3.forward * destAngle, 1F);
 			}
 		}
@@ -2739,7 +2739,7 @@ public class UI : GameContraler {
 			}
 
 			Plane plane = Player.Instance.plane;
-			if (plane != null && Player.Instance.plane.Upgrade != 5 && !Teach.IsFirstTeaching()) {
+			if (plane != null && Player.Instance.plane.Upgrade != Plane.UPGRADE_MAX && !Teach.IsFirstTeaching()) {
 				tempRect = Element.GetRect(585, 1146 - 137, 116, 116);
 				if (Button(tempRect, "", "UpgradeButton")) {
 					Sound.PlaySound(Sound.BUTTON);
@@ -3412,7 +3412,7 @@ public class UI : GameContraler {
 		indexs[(int)Trea_Click] = new Index(0, 0.5f);
 		indexs[(int)Trea_Click].SetDirection(false);
 
-		if (MainScript.gameRank == 7) {
+		if (MainScript.gameRank == Rank.TEACH_RANK) {
 			MainScript.ThisRank.GoldCount = 0;
 		}
 	}
@@ -3500,7 +3500,7 @@ public class UI : GameContraler {
 		indexs[2] = new Index(0, 1, 2f);
 
 		Sound.Pause();
-		if (MainScript.gameRank == 7) {
+		if (MainScript.gameRank == Rank.TEACH_RANK) {
 			MainScript.ThisRank.GoldCount += 4300;
 			InitStatisticsUnlocks();
 		} else if (MainScript.ThisRank.IsFinished) {
@@ -3654,7 +3654,7 @@ public class UI : GameContraler {
 			return;
 		} else if (!challengeMode) {
 			int resultLevel = MainScript.ThisRank.GetResult();
-			if (MainScript.gameRank == 7) {
+			if (MainScript.gameRank == Rank.TEACH_RANK) {
 				resultLevel = 4;
 			}
 			string[] resultStr = { "D", "C", "B", "A", "S" };
