@@ -311,8 +311,6 @@ public abstract class Course {
 
         //会在showview里面被调用
         protected void Draw() {
-            float lackTime = stage.LackTime();
-
             // An invisible full-screen button, so a tap anywhere advances the dialogue.
             if (GUI.Button(new Rect(0, 0, 720, 1280), string.Empty, STYLE_NULL))
             {
@@ -417,7 +415,6 @@ public abstract class Course {
 
         protected override void ShowView(Teach teach) {
             //主要分歧在这里
-            float lackTime = stage.LackTime();
 
             // A step with a guide button ignores screen taps. Only the button itself can move the
             // tutorial on.
@@ -493,8 +490,6 @@ public abstract class Course {
         protected override void ShowView(Teach teach) {
             Rect drawRect;
             Texture temp;
-
-            float lackTime = stage.LackTime();
 
             temp = textures["shouzhi"];
             // The finger swings horizontally by ±90 units around the screen centre, following the

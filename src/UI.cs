@@ -168,8 +168,8 @@ public class UI : GameContraler {
 		Scene.SetScenes();
 		// The scale factors convert design units to pixels; for example, a 1080-wide screen gives
 		// 1.5.
-		autoScaleWidth = (float)Screen.width / UI.planWidth;
-		autoScaleHeight = (float)Screen.height / UI.planHeight;
+		autoScaleWidth = Screen.width / UI.planWidth;
+		autoScaleHeight = Screen.height / UI.planHeight;
 		autoScale = new Vector3(autoScaleWidth, autoScaleHeight, 1f);
 
 		if (!globalSkin) {
@@ -457,7 +457,6 @@ public class UI : GameContraler {
 	}
 
 	private bool CheckTeachStart(Course.CourseName courseName) {
-		bool result = false;
 		switch (courseName) {
 			case Course.CourseName.Course1:
 				return (Launcher.state == Launcher.StateEnum.Emit);
@@ -500,7 +499,7 @@ public class UI : GameContraler {
 				}
 				return (dragWindow.Index.focus == 1);
 		}
-		return result;
+		return false;
 	}
 
 	private bool CheckTeachEnd(Course.CourseName courseName) {
@@ -1938,7 +1937,6 @@ public class UI : GameContraler {
 		Index stageInStage = indexs[(int)UI_Stage_2];
 		Index wingWindowIndex = indexs[(int)Choose_WingWindow];
 
-		float sx = stageInIndex.LackTime();
 		float sxx = stageInIndex.SurplusTime();
 
 		#region frame
@@ -2063,7 +2061,6 @@ public class UI : GameContraler {
 
 		Index x = indexs[Wing_Animation_Bar];
 		Index c = indexs[Wing_Animation_Halo];
-		float sx = stageInIndex.LackTime();
 		float sxx = stageInIndex.SurplusTime();
 
 		tempRect = Element.GetRect(160, 140, 400, 68);
@@ -2243,15 +2240,13 @@ public class UI : GameContraler {
 		if (windowIndex == null)
 			return;
 		Index x = indexs[Plane_Halo];
-		float sx = stageInStage.LackTime();
 		float sxx = stageInStage.SurplusTime();
 
-		Index xx = windowIndex;
-		tempRect = Element.GetRect((720 - xx.focusMax * 56) / 2, 208, planWidth, planHeight);
+		tempRect = Element.GetRect((720 - windowIndex.focusMax * 56) / 2, 208, planWidth, planHeight);
 		GUI.BeginGroup(tempRect);
-		for (int i = 0; i < xx.focusLen; i++) {
+		for (int i = 0; i < windowIndex.focusLen; i++) {
 			tempRect = Element.GetRect(i * 56, 0, 46, 52);
-			if (xx.IsFocus(i)) {
+			if (windowIndex.IsFocus(i)) {
 				GUI.Box(tempRect, "", "CR_Focus");
 			} else {
 				GUI.Box(tempRect, "", "CR_Point");
@@ -2283,8 +2278,6 @@ public class UI : GameContraler {
 				(1f * plane.Dep / Plane.DEP_MAX),
 				(1f * plane.Upgrade / Plane.UPGRADE_MAX),
 			};
-			int tempX = 0;
-			int tempY = 0;
 			for (int xxx = 0; xxx < 3; xxx++) {
 				tempRect = Element.GetRect(192, 774 + 46 * xxx, bar.width * atks[xxx], bar.height);
 				GUI.BeginGroup(tempRect);
@@ -2372,7 +2365,6 @@ public class UI : GameContraler {
 		if (ppTime >= 7) {
 			index.time = 0;
 			ppTime = 0;
-			int focus = player.WeaponLevel + 1;
 			player.ChangeWeapon();
 			player.MoveEnd(360 * autoScaleWidth, 740 * autoScaleHeight);
 			return;
@@ -3477,7 +3469,6 @@ public class UI : GameContraler {
 	}
 
 	int GetRewardIndex(int[] ratio) {
-		int max = 100;
 		// Range(1, 100) with int bounds excludes 100, so the roll is 1..99; the walk stops at the
 		// first running total that reaches the roll. With ratios {5,14,50,1,10,20} a roll of 20
 		// passes 5 and 19 and lands on index 2 (total 69). The ratios sum to exactly 100, so the
