@@ -343,7 +343,7 @@ public abstract class Course {
             Texture temp;
             Rect drawRect;
 
-            float itemWidth = 273;
+            float itemHeight = 273;
             float lackTime = stage.LackTime();
 
             GUI.BeginGroup(Element.GetRect(0, 0, 720, 1280));//0,0
@@ -351,7 +351,7 @@ public abstract class Course {
             temp = textures["bg-1"];
             // The background is 720 wide and up to 273 high, centred in the band from y=872 to
             // 1145, and it grows vertically with progress.
-            drawRect = Element.GetRect(588, itemWidth * lackTime, 0, 872, 720, itemWidth);
+            drawRect = Element.GetRect(588, itemHeight * lackTime, 0, 872, 720, itemHeight);
             GUI.DrawTexture(drawRect, temp);
 
             // Portraits are keyed by the talker's icon name. Only "girl" and "boy" are preloaded.
@@ -371,7 +371,7 @@ public abstract class Course {
             if (stage.IsBusy())
             {
                 temp = textures[dialogContent.Text];
-                drawRect = Element.GetRect(527, 120, 0, 872, 720, itemWidth);
+                drawRect = Element.GetRect(527, 120, 0, 872, 720, itemHeight);
                 GUI.DrawTexture(drawRect, temp);
             }
             GUI.EndGroup();

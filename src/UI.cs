@@ -1228,18 +1228,18 @@ public class UI : GameContraler {
 			GUI.DrawTexture(tipRects[0], tx);
 		}
 
-		Rect rectt;
+		Rect contentRect;
 		for (int i = 0; i < contentNum; i++) {
-			rectt = tipRects[1 + i];
+			contentRect = tipRects[1 + i];
 			// An empty content string becomes an invisible hit area; its key is 'a' + i, so the
 			// gold chooser's four pack slots (content 1..4) report 'b'..'e' to TouchTip.
 			if (string.IsNullOrEmpty(tipStrs[i + 1])) {
-				if (GUI.Button(rectt, "", "None")) {
+				if (GUI.Button(contentRect, "", "None")) {
 					TouchTip(tipIndex, Convert.ToChar(i + 97));
 				}
 			} else {
 				tx = resourceLoader.Load<Texture>("Prefabs/UI/Tip/", tipStrs[i + 1]);
-				GUI.DrawTexture(rectt, tx);
+				GUI.DrawTexture(contentRect, tx);
 			}
 		}
 
@@ -1940,7 +1940,7 @@ public class UI : GameContraler {
 		float sxx = stageInIndex.SurplusTime();
 
 		#region frame
-		bool isTempFeel2 = sxx > 0;
+		bool isSliding = sxx > 0;
 		Rect rect = Element.GetRect(0, -1280 * sxx, planWidth, planHeight);
 		GUI.BeginGroup(rect);
 
@@ -1990,7 +1990,7 @@ public class UI : GameContraler {
 			dragWindow.Update(begin, move);
 		}
 
-		if (!isTempFeel2) {
+		if (!isSliding) {
 			switch (Scene.state) {
 				case Scene.ST_CHOOSEPLANE:
 					DrawChoosePlane(windowIndex, stageInStage);
@@ -2057,7 +2057,7 @@ public class UI : GameContraler {
 	private void DrawChooseWing(Index windowIndex, Index stageInIndex) {
 		if (windowIndex == null)
 			return;
-		bool isTempFeel = indexs[UI_Stage_2].IsBusy();
+		bool isReady = indexs[UI_Stage_2].IsBusy();
 
 		Index x = indexs[Wing_Animation_Bar];
 		Index c = indexs[Wing_Animation_Halo];
@@ -2147,7 +2147,7 @@ public class UI : GameContraler {
 		}
 
 		tempRect = Element.GetRect(85 - sxx * 360, 1008 + 52, 239, 112);
-		if (Button(tempRect, "", "Button", !Teach.IsTeaching) && isTempFeel) {
+		if (Button(tempRect, "", "Button", !Teach.IsTeaching) && isReady) {
 			FreeChooseWing();
 			Player.BulletMng.HideBranchs();
 			ClickChooseButton(Scene.ST_CHOOSEPLANE, false);
@@ -2157,7 +2157,7 @@ public class UI : GameContraler {
 
 		tempRect = Element.GetRect(396f + sxx * 360, 1008 + 52, 239, 112);
 		// Moving on needs the upgrade tutorial to be finished and at least one upgrade done.
-		if (Button(tempRect, "", "Button", !Teach.IsTeaching) && isTempFeel
+		if (Button(tempRect, "", "Button", !Teach.IsTeaching) && isReady
 			&& Course.IsCoursed(Course.CourseName.Wing2Rank)
 			&& Player.Instance.plane.Upgrade >= 1) {
 			if (WingPlane.UNLOCKS[windowIndex.focus]) {
@@ -2278,8 +2278,8 @@ public class UI : GameContraler {
 				(1f * plane.Dep / Plane.DEP_MAX),
 				(1f * plane.Upgrade / Plane.UPGRADE_MAX),
 			};
-			for (int xxx = 0; xxx < 3; xxx++) {
-				tempRect = Element.GetRect(192, 774 + 46 * xxx, bar.width * atks[xxx], bar.height);
+			for (int i = 0; i < 3; i++) {
+				tempRect = Element.GetRect(192, 774 + 46 * i, bar.width * atks[i], bar.height);
 				GUI.BeginGroup(tempRect);
 				GUI.Box(bar, "", "CP_Pro_Bar");
 				GUI.EndGroup();
@@ -2644,11 +2644,11 @@ public class UI : GameContraler {
 
 	private bool DrawBigGift(float x, float y) {
 		tempRect = Element.GetRect(x, y, 259, 259);
-		Vector2 tempScale = new Vector2((tempRect.x + tempRect.width / 2) * autoScaleWidth,
+		Vector2 pivot = new Vector2((tempRect.x + tempRect.width / 2) * autoScaleWidth,
 				 (tempRect.y + tempRect.height / 2) * autoScaleHeight);
-		GUIUtility.RotateAroundPivot(tempAngle, tempScale);
+		GUIUtility.RotateAroundPivot(tempAngle, pivot);
 		GUI.Box(tempRect, "", "Halo");
-		GUIUtility.RotateAroundPivot(-tempAngle, tempScale);
+		GUIUtility.RotateAroundPivot(-tempAngle, pivot);
 		// The halo turns 0.9 degrees per GUI pass, so its speed depends on how often OnGUI runs.
 		tempAngle += .9f;
 
@@ -2836,16 +2836,16 @@ public class UI : GameContraler {
 		int clock = Mathf.RoundToInt(ce.ChallengeClock * 100);
 
 		if (clock >= 0) {
-			int forJust = clock / 100 / 60;
-			Element.DrawDigit(forJust, 2, Element.GetRect(11 - 3, 82, 460, 60), -18, "SmallNum");
+			int part = clock / 100 / 60;
+			Element.DrawDigit(part, 2, Element.GetRect(11 - 3, 82, 460, 60), -18, "SmallNum");
 			GUI.Box(Element.GetRect(67 - 3, 97, 24, 37), "", "CH_Colon");
 
-			forJust = clock / 100 % 60;
-			Element.DrawDigit(forJust, 2, Element.GetRect(73, 82, 460, 60), -18, "SmallNum");
+			part = clock / 100 % 60;
+			Element.DrawDigit(part, 2, Element.GetRect(73, 82, 460, 60), -18, "SmallNum");
 			GUI.Box(Element.GetRect(131 - 3, 97, 24, 37), "", "CH_Colon");
 
-			forJust = clock % 100;
-			Element.DrawDigit(forJust, 2, Element.GetRect(138, 82, 460, 60), -15, "SmallNum");
+			part = clock % 100;
+			Element.DrawDigit(part, 2, Element.GetRect(138, 82, 460, 60), -15, "SmallNum");
 		}
 
 		DrawChallengeClockInfo();
@@ -2960,10 +2960,10 @@ public class UI : GameContraler {
 		if (x == null) {
 			return;
 		}
-		float tempVar;
+		float scale;
 		if (!x.IsLast) {
-			tempVar = x.LackTime();
-			tempRect = Element.GetRect(387 * tempVar, 28 * tempVar, 166, 300, 387, 28);
+			scale = x.LackTime();
+			tempRect = Element.GetRect(387 * scale, 28 * scale, 166, 300, 387, 28);
 			tempRect = Element.GetScaleRect(1.5f, tempRect);
 			// Once the clock banner has fully appeared, it is replaced by an index that holds for
 			// 2 seconds and then slides the banner up while fading.
@@ -2972,9 +2972,9 @@ public class UI : GameContraler {
 				indexs[(int)Play_Challenge_Clock].SetLastDirection(false);
 			}
 		} else {
-			float sportt = x.SurplusTime();
-			tempVar = x.LackTime();
-			tempRect = Element.GetRect(387 * tempVar, 28 * tempVar, 166, 300 - 300 * sportt, 387, 28);
+			float rise = x.SurplusTime();
+			scale = x.LackTime();
+			tempRect = Element.GetRect(387 * scale, 28 * scale, 166, 300 - 300 * rise, 387, 28);
 			tempRect = Element.GetScaleRect(1.5f, tempRect);
 		}
 
@@ -3153,18 +3153,18 @@ public class UI : GameContraler {
 	}
 
 	private void DrawBossName() {
-		Index indexX = indexs[(int)Play_BossIcon];
-		Index indexXX = indexs[(int)Play_BossStay];
-		if (indexX == null) {
+		Index nameIndex = indexs[(int)Play_BossIcon];
+		Index stayIndex = indexs[(int)Play_BossStay];
+		if (nameIndex == null) {
 			return;
 		}
-		float tempPP = indexX.LackTime();
-		float tempPP2 = indexX.SurplusTime();
+		float tempPP = nameIndex.LackTime();
+		float tempPP2 = nameIndex.SurplusTime();
 		Texture tx;
 		if (tempPP > 0) {
 			tx = Resources.Load("Prefabs/UI/waring/guangxian") as Texture;
 			Rect rect, rect2;
-			if (!indexX.IsLast) {
+			if (!nameIndex.IsLast) {
 				rect = Element.GetRect(-900 + planWidth * tempPP, 540, planWidth, 80);
 				rect2 = Element.GetRect(900 - planWidth * tempPP, 680, planWidth, 80);
 			} else {
@@ -3182,15 +3182,15 @@ public class UI : GameContraler {
 		// added on top, so the name images must exist for that offset.
 		string bossName = "Prefabs/UI/waring/name" + (nameLoop[MainScript.gameRank] + (Game.IsChallengeMode ? ChallengeEngine.me.BossIndex : 0));
 		tx = Resources.Load(bossName) as Texture;
-		tempRect = Element.GetRect(442, 204 * indexX.LackTime(), Element.fullRect);
+		tempRect = Element.GetRect(442, 204 * nameIndex.LackTime(), Element.fullRect);
 		GUI.DrawTexture(tempRect, tx);
 
 		// The name slides out after the 5-second stay.
-		if (indexXX.IsEnd()) {
-			indexX.SetLastDirection(false);
+		if (stayIndex.IsEnd()) {
+			nameIndex.SetLastDirection(false);
 		}
-		indexX.ToChange(Time.deltaTime);
-		indexXX.ToChange(Time.deltaTime);
+		nameIndex.ToChange(Time.deltaTime);
+		stayIndex.ToChange(Time.deltaTime);
 	}
 
 	private float[] GetBossHp() {
@@ -3214,9 +3214,9 @@ public class UI : GameContraler {
 		GUI.Box(Element.GetRect(652, 256, 71, 708), "", "BossHpBarBg");
 		// Scales HP to a 565-pixel bar that is filled from the bottom; an hpMax of 0 would divide
 		// by zero.
-		float boss = hp * 565 / hpMax;
-		GUI.BeginGroup(Element.GetRect(688, 896 - boss, 35, 565));
-		GUI.Box(Element.GetRect(0, boss - 565, 35, 565), "", "BossHpBar");
+		float barHeight = hp * 565 / hpMax;
+		GUI.BeginGroup(Element.GetRect(688, 896 - barHeight, 35, 565));
+		GUI.Box(Element.GetRect(0, barHeight - 565, 35, 565), "", "BossHpBar");
 		GUI.EndGroup();
 	}
 
@@ -3649,9 +3649,9 @@ public class UI : GameContraler {
 				resultLevel = 4;
 			}
 			string[] resultStr = { "D", "C", "B", "A", "S" };
-			float x2x2 = xxx.LackTime();
-			GUI.Box(Element.GetScaleRect(x2x2, new Rect(76, 490, 254, 301)), "", "ResultBG");
-			GUI.Box(Element.GetScaleRect(x2x2, new Rect(76, 490, 254, 301)), "", resultStr[resultLevel]);
+			float resultScale = xxx.LackTime();
+			GUI.Box(Element.GetScaleRect(resultScale, new Rect(76, 490, 254, 301)), "", "ResultBG");
+			GUI.Box(Element.GetScaleRect(resultScale, new Rect(76, 490, 254, 301)), "", resultStr[resultLevel]);
 			float sx = xxx.SurplusTime();
 			GUI.Box(
 				Element.GetScaleRect(sx + 1, new Rect(238 + (480) * sx + 26, 647 - 240 * sx - 86, 416, 160))
