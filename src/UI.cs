@@ -398,14 +398,14 @@ public class UI : GameContraler {
 		switch (courseName) {
 			case Course.CourseName.UpgradeFrame:
 				if (MainScript.HasMoney(Player.Instance.plane.NextUpgradePrice)) {
-					indexs[(int)Wing_Animation_Bar].SetLastDirection(true);
+					indexs[Wing_Animation_Bar].SetLastDirection(true);
 				} else {
 					ShowPayGoldTip(Player.Instance.plane.NextUpgradePrice - MainScript.money, 0.4f);
 				}
 				break;
 			case Course.CourseName.Wing2Rank:
 				// click the wing's next button
-				if (WingPlane.UNLOCKS[indexs[(int)Choose_WingWindow].focus]) {
+				if (WingPlane.UNLOCKS[indexs[Choose_WingWindow].focus]) {
 					FreeChooseWing();
 					if (Game.IsChallengeMode) {
 						MainScript.gameRank = 8;
@@ -478,10 +478,10 @@ public class UI : GameContraler {
 			case Course.CourseName.Win:
 				return MainScript.me.IsRankEnd();
 			case Course.CourseName.ChoosePlane:
-				Index index = indexs[(int)UI_Stage];
+				Index index = indexs[UI_Stage];
 				return index.IsBusy();
 			case Course.CourseName.ChooseWing:
-				if (indexs[(int)UI_Stage].IsBusy() && !Camera.main.GetComponent<iTween>()) {
+				if (indexs[UI_Stage].IsBusy() && !Camera.main.GetComponent<iTween>()) {
 					return true;
 				}
 				break;
@@ -733,7 +733,7 @@ public class UI : GameContraler {
 				tempRect = Element.GetRect(49, 1144, 271, 98);
 				if (GUI.Button(tempRect, "", "None")) {
 					FreePaypoint();
-					indexs[(int)UI_Stage] = new Index(0, 0.5f);
+					indexs[UI_Stage] = new Index(0, 0.5f);
 					AndroidLinker.me.SendFaild(AndroidLinker.thisMsgId);
 				}
 				// At rank 0 the decline button reads "continue"; otherwise it reads "leave".
@@ -743,7 +743,7 @@ public class UI : GameContraler {
 				tempRect = Element.GetRect(414, 1144, 271, 98);
 				if (GUI.Button(tempRect, "", "None")) {
 					FreePaypoint();
-					indexs[(int)UI_Stage] = new Index(0, 0.5f);
+					indexs[UI_Stage] = new Index(0, 0.5f);
 					AndroidLinker.SendMessage(AndroidLinker.thisMsgId);
 				}
 				tx = resourceLoader.Load<Texture2D>("Prefabs/UI/Tip/", "payGame");
@@ -753,13 +753,13 @@ public class UI : GameContraler {
 				tempRect = Element.GetRect(49, 1144, 271, 98);
 				if (GUI.Button(tempRect, "", "None")) {
 					FreePaypoint();
-					indexs[(int)UI_Stage] = new Index(0, 0.5f);
+					indexs[UI_Stage] = new Index(0, 0.5f);
 					AndroidLinker.me.SendFaild(AndroidLinker.thisMsgId);
 				}
 				tempRect = Element.GetRect(414, 1144, 271, 98);
 				if (GUI.Button(tempRect, "", "None")) {
 					FreePaypoint();
-					indexs[(int)UI_Stage] = new Index(0, 0.5f);
+					indexs[UI_Stage] = new Index(0, 0.5f);
 					AndroidLinker.SendMessage(AndroidLinker.thisMsgId);
 				}
 				break;
@@ -966,16 +966,16 @@ public class UI : GameContraler {
 				tipButtonCancel = "jixutiaozhan";
 				break;
 			case TIP_BUYPLANE:
-				strs = new string[] { "goumaizhanji", "plane" + indexs[(int)Choose_PlaneWindow].focus };
+				strs = new string[] { "goumaizhanji", "plane" + indexs[Choose_PlaneWindow].focus };
 				rects = new Rect[] { tipRect, Element.GetRect(340, 485, 195, 65) };
-				InitTip("", new Rect(0, 0, 109, 55), strs, rects, "" + MainScript.GetPlanePrice(indexs[(int)Choose_PlaneWindow].focus), Element.GetRect(350, 555, 200, 50));
+				InitTip("", new Rect(0, 0, 109, 55), strs, rects, "" + MainScript.GetPlanePrice(indexs[Choose_PlaneWindow].focus), Element.GetRect(350, 555, 200, 50));
 				tipButtonConfirm = "Confirm";
 				tipButtonX = "X";
 				break;
 			case TIP_BUYWING:
-				strs = new string[] { "goumailiaoji", "wing" + indexs[(int)Choose_WingWindow].focus };
+				strs = new string[] { "goumailiaoji", "wing" + indexs[Choose_WingWindow].focus };
 				rects = new Rect[] { tipRect, Element.GetScaleRect(tipScale, rect.center, rect.x + 315 - 63, rect.y + 40 - 21, 252, 84) };
-				InitTip("", tipRect, strs, rects, "" + WingPlane.PRICES[indexs[(int)Choose_WingWindow].focus], Element.GetRect(350, 515, 200, 50));
+				InitTip("", tipRect, strs, rects, "" + WingPlane.PRICES[indexs[Choose_WingWindow].focus], Element.GetRect(350, 515, 200, 50));
 				tipButtonConfirm = "Confirm";
 				tipButtonX = "X";
 				break;
@@ -1283,10 +1283,10 @@ public class UI : GameContraler {
 				Sound.PlaySound(Sound.BUTTON);
 				switch (tipType) {
 					case TIP_BUYWING:
-						MainScript.BuyWing(indexs[(int)Choose_WingWindow].focus);
+						MainScript.BuyWing(indexs[Choose_WingWindow].focus);
 						break;
 					case TIP_BUYPLANE:
-						MainScript.BuyPlane(indexs[(int)Choose_PlaneWindow].focus);
+						MainScript.BuyPlane(indexs[Choose_PlaneWindow].focus);
 						break;
 					case TIP_MUSIC:
 						InitMenu();
@@ -1322,7 +1322,7 @@ public class UI : GameContraler {
 							if (Scene.IsState(Scene.ST_PLAY)) {
 								Player.Instance.UpgradePlane();
 							} else {
-								indexs[(int)Wing_Animation_Bar].SetLastDirection(true);
+								indexs[Wing_Animation_Bar].SetLastDirection(true);
 							}
 						} else {
 							// Only the shortfall is passed in, so the gold pack offered is the
@@ -1432,7 +1432,7 @@ public class UI : GameContraler {
 	#region Sence-Free daily
 
 	private void InitDaily() {
-		indexs = new Index[(int)UI_Max];
+		indexs = new Index[UI_Max];
 		// Dereferencing indexs[UI_Stage] through the const byte index relies on the implicit
 		// conversion to int.
 		indexs[UI_Stage] = new Index(0, 1f);
@@ -1456,7 +1456,7 @@ public class UI : GameContraler {
 
 	private void DrawDaily() {
 		GUI.skin = skin[2];
-		Index stage = indexs[(int)UI_Stage];
+		Index stage = indexs[UI_Stage];
 
 		Index x = indexs[Daily_Frame];
 		Index c = indexs[Daily_RewardGold];
@@ -1849,7 +1849,7 @@ public class UI : GameContraler {
 
 	internal void ClickChooseButton(byte nextState, bool lastDirection) {
 		Sound.PlaySound(Sound.BUTTON);
-		Index stage = indexs[(int)UI_Stage];
+		Index stage = indexs[UI_Stage];
 		stage.focus = nextState;
 		if (lastDirection) {
 			stage.Feel();
@@ -1864,7 +1864,7 @@ public class UI : GameContraler {
 	private void InitChoose() {
 		Time.timeScale = 1;
 		dragWindow = null;
-		indexs = new Index[(int)UI_Max];
+		indexs = new Index[UI_Max];
 		indexs[UI_Stage] = new Index(0, 0.5f);
 		indexs[UI_Stage_2] = new Index(0, 0.5f, 1f);
 
@@ -1932,10 +1932,10 @@ public class UI : GameContraler {
 
 	private void DrawChoose() {
 		GUI.skin = skin[1];
-		Index windowIndex = indexs[(int)Choose_PlaneWindow];
-		Index stageInIndex = indexs[(int)UI_Stage];
-		Index stageInStage = indexs[(int)UI_Stage_2];
-		Index wingWindowIndex = indexs[(int)Choose_WingWindow];
+		Index windowIndex = indexs[Choose_PlaneWindow];
+		Index stageInIndex = indexs[UI_Stage];
+		Index stageInStage = indexs[UI_Stage_2];
+		Index wingWindowIndex = indexs[Choose_WingWindow];
 
 		float sxx = stageInIndex.SurplusTime();
 
@@ -2232,7 +2232,7 @@ public class UI : GameContraler {
 		int destAngle = GetIndexWithMiddle(focus, Plane.MAX) * planeOffAngle;
 		iTween.RotateTo(planeGroups, Vector3.forward * destAngle, 1);
 
-		Index x = indexs[(int)UI_Stage_2];
+		Index x = indexs[UI_Stage_2];
 		x.direction = false;
 	}
 
@@ -2436,8 +2436,8 @@ public class UI : GameContraler {
 			return;
 		}
 		Index x = indexs[Rank_Halo];
-		Index windowIndex = indexs[(int)Rank_Map];
-		Index stageInIndex = indexs[(int)UI_Stage];
+		Index windowIndex = indexs[Rank_Map];
+		Index stageInIndex = indexs[UI_Stage];
 
 		windowIndex.ToChange(Time.deltaTime);
 		stageInIndex.ToChange(Time.deltaTime);
@@ -2529,7 +2529,7 @@ public class UI : GameContraler {
 
 	#region Sence-Shop
 	private void InitShop() {
-		indexs[(int)UI_Stage] = new Index(0f, 0.5f);
+		indexs[UI_Stage] = new Index(0f, 0.5f);
 		// Returning from a payment (10) keeps the state that opened the shop, so Back still goes
 		// to the right screen.
 		if (Scene.lastState != Scene.ST_PAYPOINT) {
@@ -2558,7 +2558,7 @@ public class UI : GameContraler {
 
 	private byte shopBeforeState;
 	private void DrawShop() {
-		Index x = indexs[(int)UI_Stage];
+		Index x = indexs[UI_Stage];
 		GUI.skin = resourceLoader.Load<GUISkin>("Prefabs/Skin/", "shop");
 		float m = x.SurplusTime();
 		DrawColor(Color.black * .8f * x.LackTime());
@@ -2662,9 +2662,9 @@ public class UI : GameContraler {
 	#region Sence-Play
 
 	private static void InitPlay() {
-		indexs = new Index[(int)UI_Max];
-		indexs[(int)UI_Stage] = new Index(0, 0.5f);
-		indexs[(int)Play_ButtonWave] = new Index(0, 2f);
+		indexs = new Index[UI_Max];
+		indexs[UI_Stage] = new Index(0, 0.5f);
+		indexs[Play_ButtonWave] = new Index(0, 2f);
 	}
 
 	private void DrawPlay() {
@@ -2672,7 +2672,7 @@ public class UI : GameContraler {
 		if (!Scene.IsState(Scene.ST_PLAY) || !player || player.life == null) {
 			return;
 		}
-		Index x = indexs[(int)Play_ButtonWave];
+		Index x = indexs[Play_ButtonWave];
 		DrawPlayerHurt();
 
 		#region draw life
@@ -2798,17 +2798,17 @@ public class UI : GameContraler {
 	public void InitPlayerHurt() {
 		// A new hurt flash only restarts once the current one is fading out, so repeated hits do
 		// not restart it every frame.
-		if (indexs[(int)Play_PlayerHurt] == null || indexs[(int)Play_PlayerHurt].IsLast) {
-			indexs[(int)Play_PlayerHurt] = new Index(0, 1f);
+		if (indexs[Play_PlayerHurt] == null || indexs[Play_PlayerHurt].IsLast) {
+			indexs[Play_PlayerHurt] = new Index(0, 1f);
 		}
 	}
 
 	private void FreePlayerHurt() {
-		indexs[(int)Play_PlayerHurt] = null;
+		indexs[Play_PlayerHurt] = null;
 	}
 
 	private void DrawPlayerHurt() {
-		Index x = indexs[(int)Play_PlayerHurt];
+		Index x = indexs[Play_PlayerHurt];
 		if (x == null) {
 			return;
 		}
@@ -2864,15 +2864,15 @@ public class UI : GameContraler {
 			FreeChallengePhaseInfo();
 			return;
 		}
-		if (indexs[(int)Play_Challenge_Phase] != null) {
+		if (indexs[Play_Challenge_Phase] != null) {
 			return;
 		}
-		indexs[(int)Play_Challenge_Phase] = new Index(0, 1, 3f);
+		indexs[Play_Challenge_Phase] = new Index(0, 1, 3f);
 		ChallengeEngine.me.ChallengePhase++;
 	}
 
 	private void FreeChallengePhaseInfo() {
-		indexs[(int)Play_Challenge_Phase] = null;
+		indexs[Play_Challenge_Phase] = null;
 		InitBossName();
 		if (!Game.IsChallengeMode) {
 			return;
@@ -2888,7 +2888,7 @@ public class UI : GameContraler {
 	}
 
 	private void DrawChallengePhaseInfo() {
-		Index index = indexs[(int)Play_Challenge_Phase];
+		Index index = indexs[Play_Challenge_Phase];
 		if (index == null) {
 			return;
 		}
@@ -2900,8 +2900,8 @@ public class UI : GameContraler {
 		Element.DrawDigit(ChallengeEngine.me.ChallengePhase, Element.GetRect(tempRect.x, tempRect.y, 800 * pp, 80 * pp), 0, "BigNum");
 
 		if (index.IsBusy() && !index.IsLast) {
-			indexs[(int)Play_Challenge_Phase] = new Index(1, 1, 3f);
-			indexs[(int)Play_Challenge_Phase].SetLastDirection(false);
+			indexs[Play_Challenge_Phase] = new Index(1, 1, 3f);
+			indexs[Play_Challenge_Phase].SetLastDirection(false);
 		} else if (index.IsEnd()) {
 			index.End();
 			FreeChallengePhaseInfo();
@@ -2912,20 +2912,20 @@ public class UI : GameContraler {
 
 	#region challenge fail
 	public void InitChallengeFail() {
-		indexs[(int)Play_Challenge_Bomb] = new Index(0, 3f);
+		indexs[Play_Challenge_Bomb] = new Index(0, 3f);
 		Player.CanControl = false;
 		Player.IsControl = false;
 	}
 
 	public void FreeChallengeFail() {
-		indexs[(int)Play_Challenge_Bomb] = null;
+		indexs[Play_Challenge_Bomb] = null;
 		Player.CanControl = true;
 		Player.IsControl = true;
 		ShowTip(TIP_BUYLIFE);
 	}
 
 	private void DrawChallengeFail() {
-		Index index = indexs[(int)Play_Challenge_Bomb];
+		Index index = indexs[Play_Challenge_Bomb];
 		if (index == null) {
 			return;
 		}
@@ -2947,16 +2947,16 @@ public class UI : GameContraler {
 	#region challenge clock info
 	public void InitChallengeClockInfo(ChallengeEngine.ClockEventArgs clockEventArgs) {
 		this.clockEventArgs = clockEventArgs;
-		indexs[(int)Play_Challenge_Clock] = new Index(0, 2f);
+		indexs[Play_Challenge_Clock] = new Index(0, 2f);
 	}
 
 	private void FreeChallengeClockInfo() {
 		clockEventArgs = null;
-		indexs[(int)Play_Challenge_Clock] = null;
+		indexs[Play_Challenge_Clock] = null;
 	}
 
 	private void DrawChallengeClockInfo() {
-		Index x = indexs[(int)Play_Challenge_Clock];
+		Index x = indexs[Play_Challenge_Clock];
 		if (x == null) {
 			return;
 		}
@@ -2968,8 +2968,8 @@ public class UI : GameContraler {
 			// Once the clock banner has fully appeared, it is replaced by an index that holds for
 			// 2 seconds and then slides the banner up while fading.
 			if (x.IsBusy()) {
-				indexs[(int)Play_Challenge_Clock] = new Index(2f, 2f, 2f);
-				indexs[(int)Play_Challenge_Clock].SetLastDirection(false);
+				indexs[Play_Challenge_Clock] = new Index(2f, 2f, 2f);
+				indexs[Play_Challenge_Clock].SetLastDirection(false);
 			}
 		} else {
 			float rise = x.SurplusTime();
@@ -3001,17 +3001,17 @@ public class UI : GameContraler {
 		player.MoveToMiddle();
 
 		IsChangeBoss = true;
-		indexs[(int)Play_CB_Mask] = new Index(0, .5f);
-		indexs[(int)Play_CB_Clock] = new Index(0, 6, 1f);
-		indexs[(int)Play_CB_Clock].SetLast();
+		indexs[Play_CB_Mask] = new Index(0, .5f);
+		indexs[Play_CB_Clock] = new Index(0, 6, 1f);
+		indexs[Play_CB_Clock].SetLast();
 		SecurityCamera.currentScript.MoveTowards(new Vector3(0, 40, -10), 2f);
 	}
 
 	private void FreeChangeBoss() {
 		Player.CanControl = true;
 		IsChangeBoss = false;
-		indexs[(int)Play_CB_Mask] = null;
-		indexs[(int)Play_CB_Clock] = null;
+		indexs[Play_CB_Mask] = null;
+		indexs[Play_CB_Clock] = null;
 
 		GameObject boss = MainScript.GetEnemy();
 		MainScript.effects.DestoryMember("lightningBossAura|", MainScript.effects.GetBranch("LightningBoss"));
@@ -3020,8 +3020,8 @@ public class UI : GameContraler {
 	}
 
 	private void DrawChangeBoss() {
-		Index index = indexs[(int)Play_CB_Mask];
-		Index index2 = indexs[(int)Play_CB_Clock];
+		Index index = indexs[Play_CB_Mask];
+		Index index2 = indexs[Play_CB_Clock];
 		if (index == null || index2 == null) {
 			return;
 		}
@@ -3052,8 +3052,8 @@ public class UI : GameContraler {
 		if (me.isWarning) {
 			return;
 		}
-		indexs[(int)Play_BossWaring] = new Index(0, 5, 0f);
-		indexs[(int)Play_BossWaring].SetLastDirection(true);
+		indexs[Play_BossWaring] = new Index(0, 5, 0f);
+		indexs[Play_BossWaring].SetLastDirection(true);
 		Player.IsControl = false;
 		me.isWarning = true;
 
@@ -3061,12 +3061,12 @@ public class UI : GameContraler {
 	}
 
 	public static bool IsWaringEnd() {
-		return indexs[(int)Play_BossIcon] != null && indexs[(int)Play_BossIcon].IsEnd();
+		return indexs[Play_BossIcon] != null && indexs[Play_BossIcon].IsEnd();
 	}
 
 	public static void SetWaringEnd() {
 		FreeWarning();
-		indexs[(int)Play_BossIcon].End();
+		indexs[Play_BossIcon].End();
 	}
 
 	public static void FreeWarning() {
@@ -3080,7 +3080,7 @@ public class UI : GameContraler {
 		if (!isWarning) {
 			return;
 		}
-		Index index = indexs[(int)Play_BossWaring];
+		Index index = indexs[Play_BossWaring];
 		float x = index.LackTime();
 		// The warning blinks while the index is filling and hides once it is full or empty.
 		if (x > 0 && !index.IsBusy()) {
@@ -3139,9 +3139,9 @@ public class UI : GameContraler {
 					return;
 			}
 		}
-		indexs[(int)Play_BossIcon] = new Index(0, 0.5f);
-		indexs[(int)Play_BossStay] = new Index(0, 5, 1f);
-		indexs[(int)Play_BossStay].SetLastDirection(true);
+		indexs[Play_BossIcon] = new Index(0, 0.5f);
+		indexs[Play_BossStay] = new Index(0, 5, 1f);
+		indexs[Play_BossStay].SetLastDirection(true);
 		Player.IsControl = false;
 	}
 
@@ -3153,8 +3153,8 @@ public class UI : GameContraler {
 	}
 
 	private void DrawBossName() {
-		Index nameIndex = indexs[(int)Play_BossIcon];
-		Index stayIndex = indexs[(int)Play_BossStay];
+		Index nameIndex = indexs[Play_BossIcon];
+		Index stayIndex = indexs[Play_BossStay];
 		if (nameIndex == null) {
 			return;
 		}
@@ -3256,8 +3256,8 @@ public class UI : GameContraler {
 
 	#region Sence-Evementtip
 	private void InitEvementtip() {
-		indexs[(int)UI_Stage] = new Index(0, 0.5f);
-		indexs[(int)Play_Unlock] = new Index(0, 0, 3, 0, 0.5f);
+		indexs[UI_Stage] = new Index(0, 0.5f);
+		indexs[Play_Unlock] = new Index(0, 0, 3, 0, 0.5f);
 		tempCurve = resourceLoader.Load<GameObject>("Prefabs/UI/Tip/", "EvementCurve").GetComponent<Curve>().animationCurve;
 	}
 
@@ -3266,7 +3266,7 @@ public class UI : GameContraler {
 	}
 
 	private void DrawEvementtip() {
-		Index x = indexs[(int)UI_Stage];
+		Index x = indexs[UI_Stage];
 
 		float tempRatio = tempCurve.Evaluate(x.LackTime());
 		GUI.BeginGroup(Element.GetRect(0, planHeight * tempRatio - planHeight, planWidth, planHeight));
@@ -3291,7 +3291,7 @@ public class UI : GameContraler {
 	private static void InitMidmenu() {
 		MainScript.SetGameSpeed(MainScript.GS_PAUSE);
 		Sound.Pause();
-		topindexs[(int)TOP_MIDMENU] = new Index(0, 0.5f);
+		topindexs[TOP_MIDMENU] = new Index(0, 0.5f);
 		Sound.PlaySound(Sound.SWISHIN);
 	}
 
@@ -3300,7 +3300,7 @@ public class UI : GameContraler {
 	}
 
 	private void DrawMidmenu() {
-		Index x = topindexs[(int)TOP_MIDMENU];
+		Index x = topindexs[TOP_MIDMENU];
 		float pp = x.LackTime();
 		GUI.Box(Element.GetRect(planWidth, 924 * pp, Element.fullRect), "", "MidmenuFrame");
 
@@ -3351,7 +3351,7 @@ public class UI : GameContraler {
 	#region Sence-321
 	void Init321Go() {
 		MainScript.SetGameSpeed(MainScript.GS_PAUSE);
-		topindexs[(int)TOP_321GO] = new Index(3, 0, 3, 0, 0.5f);
+		topindexs[TOP_321GO] = new Index(3, 0, 3, 0, 0.5f);
 		Player.CanControl = false;
 	}
 
@@ -3361,7 +3361,7 @@ public class UI : GameContraler {
 	}
 
 	void Draw321Go() {
-		Index x = topindexs[(int)TOP_321GO];
+		Index x = topindexs[TOP_321GO];
 		float pp2 = x.LackTime() * 2;
 		// Each digit spins in while growing (LackTime*2 goes 0 to 2) and does not spin on the way
 		// out.
@@ -3400,9 +3400,9 @@ public class UI : GameContraler {
 	#endregion
 	#region Sence-Treasure
 	void InitTreasure() {
-		indexs[(int)UI_Stage] = new Index(0, 0.5f);
-		indexs[(int)Trea_Click] = new Index(0, 0.5f);
-		indexs[(int)Trea_Click].SetDirection(false);
+		indexs[UI_Stage] = new Index(0, 0.5f);
+		indexs[Trea_Click] = new Index(0, 0.5f);
+		indexs[Trea_Click].SetDirection(false);
 
 		if (MainScript.gameRank == Rank.TEACH_RANK) {
 			MainScript.ThisRank.GoldCount = 0;
@@ -3414,9 +3414,9 @@ public class UI : GameContraler {
 	}
 
 	void DrawTreasure() {
-		Index x = indexs[(int)UI_Stage];
+		Index x = indexs[UI_Stage];
 
-		Index xx = indexs[(int)Trea_Click];
+		Index xx = indexs[Trea_Click];
 		GUI.skin = resourceLoader.Load<GUISkin>("Prefabs/Skin/", "treasure");
 		DrawColor(Color.black * 0.5f);
 
@@ -3485,7 +3485,7 @@ public class UI : GameContraler {
 
 	#region Sence-Stat
 	internal void InitStatistics() {
-		indexs = new Index[(int)UI_Max];
+		indexs = new Index[UI_Max];
 		indexs[0] = new Index(0f, 1f);
 		indexs[1] = new Index(0, 0, 2);
 		indexs[2] = new Index(0, 1, 2f);
@@ -3661,7 +3661,7 @@ public class UI : GameContraler {
 	}
 
 	private void InitStatisticsUnlocks() {
-		indexs[(int)Play_Unlock] = new Index(0, 0, 3, 0, 0.5f);
+		indexs[Play_Unlock] = new Index(0, 0, 3, 0, 0.5f);
 	}
 
 	private void FreeStatisticsUnlocks() {
@@ -3669,7 +3669,7 @@ public class UI : GameContraler {
 	}
 
 	private void DrawStatisticsUnlocks() {
-		Index x = indexs[(int)Play_Unlock];
+		Index x = indexs[Play_Unlock];
 		if (x == null) {
 			return;
 		}
@@ -3695,7 +3695,7 @@ public class UI : GameContraler {
 			// The four unlock banners are shown in turn; after the last one the index is cleared
 			// and the results page opens.
 			if ((++x.focus) >= styles.Length) {
-				indexs[(int)Play_Unlock] = null;
+				indexs[Play_Unlock] = null;
 				Scene.SetNextState(Scene.ST_STATISTICS);
 			} else {
 				x.SetDirection(true);
