@@ -2397,7 +2397,7 @@ public class UI : GameContraler {
 		}
 		// Ranks from 7 upward are not offered as the default page, so the map starts at the first
 		// rank.
-		if (current >= 7) {
+		if (current >= Rank.STORY_RANKMAX) {
 			current = 0;
 		}
 		indexs[Rank_Map] = new Index(current, 0, 6, 0, 0.3f);
@@ -3513,7 +3513,7 @@ public class UI : GameContraler {
 		MainScript.me.SetHighScore();
 		// Finishing a rank unlocks up to two ranks ahead, within 1..9, and never lowers the unlock
 		// already reached.
-		MainScript.unlockRank = Math.Max(MainScript.unlockRank, Mathf.Clamp(MainScript.gameRank + 2, 1, 9));
+		MainScript.unlockRank = Math.Max(MainScript.unlockRank, Mathf.Clamp(MainScript.gameRank + 2, 1, Rank.RANKMAX));
 		Debug.Log("MainScript.ThisRank.GoldCount = " + MainScript.ThisRank.GoldCount);
 		MainScript.money += MainScript.ThisRank.GoldCount;
 		Record.Save();
